@@ -1,0 +1,30 @@
+using System.Collections;
+
+/// <summary>
+/// Base for turn steps run as coroutines; WasCompleted marks when the step is done.
+/// </summary>
+public abstract class BaseMechanic : IMechanic
+{
+    public abstract MechanicType MechanicType { get; }
+    public bool WasCompleted { get; set; }
+
+    public abstract IEnumerator Execute();
+    
+    public virtual void Initialize()
+    {
+        
+    }
+    
+    public virtual void Dispose()
+    {
+        
+    }
+
+    /// <summary>
+    /// Clears WasCompleted so the mechanic can run again.
+    /// </summary>
+    public void ResetMechanic()
+    {
+        WasCompleted = false;
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Base type for data passed to a scene on load.
+/// </summary>
+public class BaseSceneParams
+{
+    public BaseSceneParams()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing beyond Spawner.
+/// </summary>
+public class CheatLvlBtnsSpawner : Spawner
+{
+   
+}

@@ -1,0 +1,10 @@
+namespace EventHandlers.TreeQuests
+{
+    /// <summary>
+    /// Empty event type that handlers implement with no action.
+    /// </summary>
+    public class dummyEvent
+    {
+
+    }
+}

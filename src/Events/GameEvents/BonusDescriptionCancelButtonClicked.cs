@@ -1,0 +1,9 @@
+namespace Events.GameEvents
+{
+    /// <summary>
+    /// Marker event with no data.
+    /// </summary>
+    public class BonusDescriptionCancelButtonClicked
+    {
+    }
+}

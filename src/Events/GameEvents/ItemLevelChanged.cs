@@ -1,0 +1,12 @@
+using Utils;
+
+namespace Events.GameEvents
+{
+    /// <summary>
+    /// Marker event with no data.
+    /// </summary>
+    public class ItemLevelChanged
+    {
+
+    }
+}

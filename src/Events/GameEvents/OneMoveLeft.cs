@@ -1,0 +1,13 @@
+namespace Events.GameEvents
+{
+    /// <summary>
+    /// Marker event with no data.
+    /// </summary>
+    public class OneMoveLeft
+    {
+        public OneMoveLeft()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Events.GameEvents
+{
+    /// <summary>
+    /// Marker event with no data.
+    /// </summary>
+    public class PlayerMadeCombination
+    {
+        
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty MonoBehaviour; it exists so HintController has a host to run its coroutines on.
+/// </summary>
+public class HintView : MonoBehaviour
+{
+}

@@ -1,0 +1,5 @@
+public interface ITargetComponent
+{
+    bool IsBlocked { get; set; }
+    void Initialize();
+}

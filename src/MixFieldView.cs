@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene anchor injected into MixFieldController.
+/// </summary>
+public class MixFieldView : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Target URL and optional POST body for one request.
+/// </summary>
+public class RequestObjectData
+{
+    public string url;
+    public byte[] postData;
+}

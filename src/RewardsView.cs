@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class RewardsView : MonoBehaviour
+{
+    public RewardsView()
+    {
+    }
+}

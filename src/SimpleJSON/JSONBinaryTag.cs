@@ -1,0 +1,19 @@
+namespace SimpleJSON
+{
+	public enum JSONBinaryTag
+	{
+		Array 			= 1,
+		Class 			= 2,
+		Value 			= 3,
+		IntValue 		= 4,
+		DoubleValue 	= 5,
+		BoolValue 		= 6,
+		FloatValue		= 7,
+		
+		/// <summary>
+		/// Value 8 is unassigned; tags are numeric, so keep the existing numbers fixed.
+		/// </summary>
+		String 			= 9,
+		Number			= 10
+	}
+}

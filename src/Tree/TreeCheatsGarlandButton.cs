@@ -1,0 +1,11 @@
+using Zenject;
+
+namespace Tree
+{
+    /// <summary>
+    /// No members; everything comes from TreeCheatsWindowButton.
+    /// </summary>
+    public class TreeCheatsGarlandButton : TreeCheatsWindowButton
+    {
+    }
+}

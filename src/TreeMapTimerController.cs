@@ -1,0 +1,75 @@
+using UnityEngine;
+using System;
+using System.Collections;
+
+/// <summary>
+/// Map countdown to the holiday, in local time.
+/// </summary>
+public class TreeMapTimerController : MonoBehaviour
+{
+    [SerializeField]
+    private GameObject _timer; // The timer itselft
+
+    [SerializeField]
+    private TextMeshController _timerTMC; // Timer numbers.
+
+    private Coroutine timer;
+    private void OnEnable()
+    {
+        // As in the quests button, a second enable stops this timer and does not restart it.
+        if (timer != null)
+        {
+            StopCoroutine(timer);
+        }
+
+        if (timer == null)
+        {
+            timer = StartCoroutine(RefreshTimer());
+        }
+    }
+
+    private IEnumerator RefreshTimer()
+    {
+        var tick = false;
+        bool tnow;
+        do
+        {
+            // Target is set again each tick, so a language change takes effect within a second.
+            var targetDate = new DateTime(2016, 12, 25);
+            try
+            {
+                if (LanguageController.CurrentLanguage == LangType.RU)
+                    targetDate = new DateTime(2017, 1, 1);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+            tick = !tick;
+            var split = !tick ? " " : ":";
+            var span = targetDate - DateTime.Now;
+            // Once the date passes the timer hides and the loop ends.
+            tnow = span.TotalSeconds > 0;
+            _timer.SetActive(tnow);
+            if (tnow)
+            {
+                if (span.TotalDays > 1)
+                {
+                    _timerTMC.Text = span.Days + (LanguageController.CurrentLanguage != LangType.RU ? "d" : "д") +
+                                     ". " +
+                                     span.Hours.ToString("D2") + split +
+                                     span.Minutes.ToString("D2");
+                }
+                else
+                {
+                    _timerTMC.Text = span.Hours.ToString("D2") + split +
+                                     span.Minutes.ToString("D2") + split +
+                                     span.Seconds.ToString("D2");
+                }
+            }
+
+            _timerTMC.Commit();
+            yield return new WaitForSeconds(1f);
+        } while (tnow);
+    }
+}

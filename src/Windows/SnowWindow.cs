@@ -1,0 +1,9 @@
+namespace Windows
+{
+    /// <summary>
+    /// Uses BaseClearFieldWindow behaviour unchanged.
+    /// </summary>
+    public class SnowWindow : BaseClearFieldWindow
+    {
+    }
+}

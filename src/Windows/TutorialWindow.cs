@@ -1,0 +1,9 @@
+namespace Windows
+{
+    /// <summary>
+    /// Uses BaseWindow behaviour unchanged.
+    /// </summary>
+    public class TutorialWindow : BaseWindow
+    {
+    }
+}

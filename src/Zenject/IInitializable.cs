@@ -1,0 +1,10 @@
+namespace Zenject
+{
+    public interface IInitializable
+    {
+        /// <summary>
+        /// Zenject calls this once after injection, before the first tick.
+        /// </summary>
+        void Initialize();
+    }
+}
