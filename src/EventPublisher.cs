@@ -28,4 +28,9 @@ public partial class EventPublisher : IEventPublisher, IInitializable
 		handlers.ToList()
 			.ForEach(x => PublishToEventHandler(x, eventMessage));
 	}
+
+	static void PublishToEventHandler<T>(IEventHandler<T> handler, T eventMessage)
+	{
+		handler.Handle(eventMessage);
+	}
 }

@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Gives each test a fresh player loop, no global container and its own PlayerPrefs file.
+    /// </summary>
+    public abstract class TestWorld : IDisposable
+    {
+        protected TestWorld()
+        {
+            Engine.Reset();
+            SceneCompositionRoot.GlobalContainer = null;
+            PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+            PlayerPrefs.Reload();
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            File.Delete(PlayerPrefs.FilePath);
+        }
+
+        /// <summary>
+        /// An installer written inline, as the game's installers bind in InstallBindings.
+        /// </summary>
+        protected class Bindings : Installer
+        {
+            readonly Action<DiContainer> _install;
+
+            public Bindings(Action<DiContainer> install)
+            {
+                _install = install;
+            }
+
+            public override void InstallBindings()
+            {
+                _install(Container);
+            }
+        }
+    }
+}
