@@ -696,7 +696,7 @@ public class AnalyticsController : IAnalyticsController, IInitializable
         @event.event_label = string.Format("{0} stars", UserDataHolder.GetStarsForLevel(param.Season, param.Level));
         // Score is reported only for Standart levels. Other level types leave event_value at its
         // default.
-        if (param.LevelType == LevelType.Standart)
+        if (param.LevelType == LevelType.Normal)
         {
             @event.event_value = UserDataHolder.GetScoreForLevel(param.Season, param.Level);
         }
@@ -717,7 +717,7 @@ public class AnalyticsController : IAnalyticsController, IInitializable
         @event.screen = "level lose";
 
         var param = _sceneParamsRepository.GetParams<GameParams>(SceneId.Game);
-        if (param.LevelType == LevelType.Standart)
+        if (param.LevelType == LevelType.Normal)
         {
             @event.event_value = UserDataHolder.GetScoreForLevel(param.Season, param.Level);
         }
@@ -738,7 +738,7 @@ public class AnalyticsController : IAnalyticsController, IInitializable
         @event.screen = "level exit";
 
         var param = _sceneParamsRepository.GetParams<GameParams>(SceneId.Game);
-        if (param.LevelType == LevelType.Standart)
+        if (param.LevelType == LevelType.Normal)
         {
             @event.event_value = UserDataHolder.GetScoreForLevel(param.Season, param.Level);
         }
@@ -760,7 +760,7 @@ public class AnalyticsController : IAnalyticsController, IInitializable
         @event.screen = "level lose";
 
         var param = _sceneParamsRepository.GetParams<GameParams>(SceneId.Game);
-        if (param.LevelType == LevelType.Standart)
+        if (param.LevelType == LevelType.Normal)
         {
             @event.event_value = UserDataHolder.GetScoreForLevel(param.Season, param.Level);
         }

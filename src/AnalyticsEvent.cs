@@ -125,7 +125,7 @@ public class AnalyticsEvent : IAnalyticsObject
         {
             GameParams gameParams = _sceneParamsRepository.GetParams<GameParams>(SceneId.Game);
             location_star_total = UserDataHolder.GetStarsForSeason(gameParams.Season);            
-            if (gameParams.LevelType == LevelType.Default)
+            if (gameParams.LevelType == LevelType.Normal)
             {
                 location_mode = "default";
                 // Seasons count as 20 levels each and Level is zero-based, so season 2, level 4

@@ -1,4 +1,4 @@
-using Events;
+using GameEvents = Events.GameEvents;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -263,7 +263,7 @@ public class BirdNewGeneratorBase : BaseGeneratorBase
 				// Only plain birds count: super birds and birds under Box or Wreath blockers are
 				// left out.
 				if (cell.Item != null && cell.Item.ItemType == ItemType.Bird &&
-				    cell.Item.GetSuperableProperty().SuperType == SuperType.None &&
+				    cell.Item.GetSuperableProperty().SuperType == SuperType.Simple &&
 				    !cell.Blockers.ContainsKey(ItemType.Box) && !cell.Blockers.ContainsKey(ItemType.Wreath))
 				{
 					count++;

@@ -272,7 +272,7 @@ public class BirdNewSplitGenerator : BaseGenerator
         cell = cells[i, j];
         // Birds with a super type, or under a box or wreath, do not count toward the cap.
         if (cell.Item != null && cell.Item.ItemType == ItemType.Bird
-          && cell.Item.GetSuperableProperty().SuperType == SuperType.None
+          && cell.Item.GetSuperableProperty().SuperType == SuperType.Simple
           && !cell.Blockers.ContainsKey(ItemType.Box)
           && !cell.Blockers.ContainsKey(ItemType.Wreath))
         {

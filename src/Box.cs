@@ -1,4 +1,4 @@
-using Events;
+using GameEvents = Events.GameEvents;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -24,6 +24,6 @@ public class CheatLvlBtn : MonoBehaviour
         int level = int.Parse(arr[1]) - season * 20 - 1;
 
         // Hard type is chosen only when the computed index equals 20.
-        _scenesController.LoadScene(SceneId.Game, new GameParams(season, level, level != 20 ? LevelType.Default : LevelType.Hard, LevelStartCallType.FromMap));
+        _scenesController.LoadScene(SceneId.Game, new GameParams(season, level, level != 20 ? LevelType.Normal : LevelType.PayWall, LevelStartCallType.FromMap));
     }
 }

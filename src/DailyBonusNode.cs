@@ -36,7 +36,7 @@ public class DailyBonusNode : MonoBehaviour
 		// the label is hidden.
 		RewardSprite.transform.localPosition = new Vector3(0f, 15f, -2f);
 
-		if (giftData.Type == RewardType.Lives)
+		if (giftData.Type == RewardType.Life)
 		{
 			_CountText.SetText(giftData.Count.ToString());
 		}

@@ -28,7 +28,7 @@ public class DefaultSuperComponent : MonoBehaviour, ISuperComponent
     {
         switch (setReason)
         {
-            case SuperTypeSetReason.Init:
+            case SuperTypeSetReason.Initialize:
                 break;
             default:
                 if (superType == SuperType.SuperLong)

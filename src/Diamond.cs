@@ -22,7 +22,7 @@ public class Diamond : BaseItem, IHintable, ISelectable, IMovable, ITargetable, 
     public override void Damage()
     {
         StartCoroutine(DestroyCoroutine());
-        EventPublisher.Publish(new ItemDamaged(this));
+        EventPublisher.Publish(new ItemDamaged(this, true));
         EventPublisher.Publish(new CheckTask(this));
         SoundController.Play(SoundType.g_diamond_damage);
     }

@@ -1,5 +1,214 @@
 using System;
 
+public enum ActionWindowCallReason
+{
+    AppStart,
+    LevelClick,
+    FailedLevel
+}
+
+/// <summary>
+/// None is 0, so an unassigned or unsaved ActionWindowType reads as None. The value is saved as
+/// an int (OffersData), so new members go at the end.
+/// </summary>
+public enum ActionWindowType
+{
+    None,
+    Unavailable,
+    NoviceOffer,
+    HalfPriceOffer,
+    DoubleOffer,
+    Invite,
+    LivesGift
+}
+
+public enum AdditionalPostDataType
+{
+    AppTitle
+}
+
+public enum BonusPackageType
+{
+    Package1,
+    Package2,
+    Package3,
+    Package4,
+    Package5,
+    Package6
+}
+
+/// <summary>
+/// Single, Line and Mixer are the bonuses 0–2; Count ends a loop over them and also marks "no
+/// bonus".
+/// </summary>
+public enum BonusType
+{
+    Single,
+    Line,
+    Mixer,
+    Count
+}
+
+/// <summary>
+/// Only used as the type of a serialized field; no member is read.
+/// </summary>
+public enum ButtonSound
+{
+}
+
+public enum CombinationType
+{
+    Simple,
+    Cross,
+    LongHorizontal,
+    LongVertical,
+    SuperLong,
+    SwapSuperLongAndNotSuperLong,
+    SwapTwoSuperLong,
+    LineBonus,
+    PostWin,
+    Other
+}
+
+/// <summary>
+/// Star, Man and Snowflake are the N of the "cookie_N" keys and sprite names. Any is 0 and
+/// matches every cookie; All ends a loop over the real cookies.
+/// </summary>
+public enum CookieType
+{
+    Any,
+    Star,
+    Man,
+    Snowflake,
+    All
+}
+
+public enum CrossPromoCallReason
+{
+    BeforeLives,
+    AfterFirstLevel,
+    FirstVictory
+}
+
+public enum CrossPromoType
+{
+    CrossPromo,
+    Internal,
+    OfferWall
+}
+
+/// <summary>
+/// Default is 0, so an item with no source set takes ordinary damage.
+/// </summary>
+public enum DamageSource
+{
+    Default,
+    Super,
+    SuperLongExplosion,
+    PartOfAnimatedCombination
+}
+
+/// <summary>
+/// The first three mirror ServerPicked in its order; LocalDatabase reads the built-in asset.
+/// </summary>
+public enum DataSource
+{
+    ProductServer,
+    TestAServer,
+    TestBServer,
+    LocalDatabase
+}
+
+public enum DestroyGroupType
+{
+    Simple,
+    MoveToCenter,
+    LineTopDown,
+    HorizontalLineFromCenter,
+    VerticalLineFromCenter,
+    SuperLong,
+    TwoSuperLong,
+    CrossExplosion
+}
+
+/// <summary>
+/// Item is 0, so a node whose type is never set is an item node.
+/// </summary>
+public enum DestroyNodeType
+{
+    Item,
+    Group
+}
+
+/// <summary>
+/// The names are the level tile strings and the drop factor keys. all ends the loop over drop
+/// kinds and any, last, means no match.
+/// </summary>
+public enum DownItemType
+{
+    sock,
+    all,
+    any
+}
+
+public enum DropGeneratorType
+{
+    DownItem,
+    Petard,
+    Diamond,
+    Cookie,
+    Spirit
+}
+
+/// <summary>
+/// Value is 0, so an enum field without the attribute is stored by its number.
+/// </summary>
+public enum EnumStoreType
+{
+    Value,
+    Name
+}
+
+public enum FieldAppearanceType
+{
+    OneByOne
+}
+
+/// <summary>
+/// Only used as the type of a serialized field; no member is read.
+/// </summary>
+public enum FieldReplayReason
+{
+}
+
+/// <summary>
+/// doesntmatter is 0, so an unset state reads as doesntmatter.
+/// </summary>
+public enum FocusState
+{
+    doesntmatter,
+    OverlayCalled,
+    MimimizedDuringOverlay
+}
+
+public enum FriendsListType
+{
+    AppFriends,
+    InvitableFriends
+}
+
+public enum GeneratorType
+{
+    Yeti,
+    Bird,
+    Elf,
+    Petard,
+    ElfGirl,
+    BirdNew,
+    Treasure,
+    BirdNewSplit
+}
+
 public enum InviteFriendsCallReason
 {
     Popup,
@@ -698,7 +907,8 @@ public enum SceneId
     Menu,
     Map,
     Game,
-    Tree17
+    Tree17,
+    Undefined = -1
 }
 
 public enum SelectFriendsWindowType
@@ -715,6 +925,7 @@ public enum ServerPicked
    ProductServer,
    TestAServer,
    TestBServer,
+   Local
 }
 
 /// <summary>

@@ -33,4 +33,15 @@ public static class EnumUtils {
 			throw new Exception("EnumUtils.Parse<T> MUST have an enum as template, not a \"" + typeof(T) + "\" type.");
 		}
 	}
+	
+	/*
+	With safe set, a value that is not a name of T gives the default instead of an exception.
+	*/
+	public static T Parse<T>(string value, T defaultValue, bool safe) where T : struct, IConvertible {
+		if (!safe) {
+			return (T)Enum.Parse(typeof(T), value);
+		}
+		T result;
+		return Enum.TryParse<T>(value, out result) ? result : defaultValue;
+	}
 }

@@ -558,7 +558,7 @@ public class FacebookRequestResponse {
     }
 }
 
-public class FacebookSocialProfile {
+public class FacebookSocialProfile : SocialProfile {
     public string first_name;
     public string last_name;
     public string name;

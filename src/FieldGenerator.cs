@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Events = EventController.Events;
-using EventHandlers = EventController.EventHandlers;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using Zenject;

@@ -102,7 +102,7 @@ public class FieldRepository : IInitializable
 				}
 				else
 				{
-					if (superableProperty.SuperType == SuperType.None)
+					if (superableProperty.SuperType == SuperType.Simple)
 					{
 						allItems.Add(cell.Item as T);
 					}
@@ -135,7 +135,7 @@ public class FieldRepository : IInitializable
 	{
 		switch (category)
 		{
-			case ItemCategory.None:
+			case ItemCategory.Main:
 				return GetAllMainItems<T>(itemType);
 			case ItemCategory.Substrate:
 				return GetAllSubstrates<T>(itemType);

@@ -113,7 +113,7 @@ public class FriendsPanel : MonoBehaviour
             case SocialNetworkType.FB:
             case SocialNetworkType.VK:
                 // Any parent other than LevelStart is reported as WinGame.
-                InviteFriendsCallReason reason = ParentWindow == WindowType.LevelStart ? InviteFriendsCallReason.LifeBonus : InviteFriendsCallReason.WinGame;
+                InviteFriendsCallReason reason = ParentWindow == WindowType.LevelStart ? InviteFriendsCallReason.LevelStartWindow : InviteFriendsCallReason.LevelWinWindow;
 
                 EventPublisher.Publish(new Events.InviteFriendsWindowRequested(reason: reason));
                 break;

@@ -42,7 +42,7 @@ public class LanguageController : IInitializable
         public string GetText(LangElement element, LangType language)
         {
             // These two elements never have text and always render as "N/A".
-            if (element == LangElement.None || element == LangElement.VariousTitle)
+            if (element == LangElement.NONE || element == LangElement.VariousTitle)
             {
                 return "N/A";
             }

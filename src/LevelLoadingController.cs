@@ -139,7 +139,7 @@ public class LevelLoadingController : IInitializable, ILevelLoadingController
     /// </summary>
     LevelLoading.Level GetLevel(int seasonIndex, int levelIndex, LevelType type)
     {
-        return type == LevelType.Regular ? _seasons[seasonIndex].levels[levelIndex] : _seasons[seasonIndex].paywall;
+        return type == LevelType.Normal ? _seasons[seasonIndex].levels[levelIndex] : _seasons[seasonIndex].paywall;
     }
 
     LevelLoading.TaskData ReadLevelTask(LevelLoading.Level level)
@@ -160,7 +160,7 @@ public class LevelLoadingController : IInitializable, ILevelLoadingController
         JsonObject.JSON[] seasons = data.ToArray<JsonObject.JSON>("seasons");
         if (seasonIndex >= 0 && seasonIndex < seasons.Length) {
             Season season = new Season();
-            if (type == LevelType.Regular) {
+            if (type == LevelType.Normal) {
                 levelData = season.ReadCurrentLevel(seasons[seasonIndex], levelIndex);
             } else if (type == LevelType.PayWall) {
                 levelData = season.ReadPaywallLevel(seasons[seasonIndex]);

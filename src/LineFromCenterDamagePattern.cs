@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Events;
+using GameEvents = Events.GameEvents;
 using UnityEngine;
 using Zenject;
 

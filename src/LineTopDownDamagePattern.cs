@@ -1,6 +1,6 @@
 using System.Collections;
 using DG.Tweening;
-using Events;
+using GameEvents = Events.GameEvents;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Events;
+using GameEvents = Events.GameEvents;
 using UnityEngine;
 
 /// <summary>
@@ -91,7 +91,7 @@ public class MoveToCenterDamagePattern : BaseDamagePattern
 
         // Is item not superItem ?
         ISuperable superable = item.GetSuperableProperty();
-        if (superable != null && superable.SuperType != SuperType.None)
+        if (superable != null && superable.SuperType != SuperType.Simple)
         {
             return true;
         }

@@ -5,7 +5,8 @@ using Zenject;
 
 public interface IMusicController : IInitializable
 {
-
+    void SwitchMusic();
+    void UpdateAudioClip();
 }
 
 /// <summary>

@@ -54,6 +54,36 @@ public partial class PlayerPrefsDataWriter<T> : PlayerPrefsDataHandler<T>
     }
 
     /// <summary>
+    /// Mirrors PlayerPrefsDataReader: lists and arrays become JSON lists (null items stay null),
+    /// dictionaries a list of [key, value] pairs, and strings stay scalars. Other generic
+    /// collections give null.
+    /// </summary>
+    private object GetJsonObjectForCollectionMember( Type memberType, object value, object[] customAttributes )
+    {
+        if ( memberType == typeof( string ) )
+        {
+            return this.GetJsonObjectForNonCollectionMember( memberType, value, customAttributes );
+        }
+        var jsonList = new List<object>();
+        if ( memberType.IsGenericType && memberType.GetGenericTypeDefinition() == typeof( Dictionary<,> ) )
+        {
+            var iterate = typeof( PlayerPrefsDataWriter<T> ).GetMethod( "IterateOverDictionary", BindingFlags.NonPublic | BindingFlags.Instance );
+            iterate.MakeGenericMethod( memberType.GetGenericArguments() ).Invoke( this, new object[] { value, customAttributes, jsonList } );
+            return jsonList;
+        }
+        var elementType = memberType.IsArray ? memberType.GetElementType() : memberType.IsGenericType && memberType.GetGenericTypeDefinition() == typeof( List<> ) ? memberType.GetGenericArguments()[0] : null;
+        if ( elementType == null )
+        {
+            return null;
+        }
+        foreach ( var member in (System.Collections.IEnumerable)value )
+        {
+            jsonList.Add( member == null ? null : this.GetJsonObjectForMember( elementType, member, customAttributes ) );
+        }
+        return jsonList;
+    }
+
+    /// <summary>
     /// Writes each entry as a one- or two-element list of the form [key] or [key, value]. When the
     /// value is null it is left out, and the entry has a single element.
     /// </summary>

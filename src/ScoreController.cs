@@ -244,7 +244,7 @@ public class ScoreController : IScoreController, IInitializable
         {
             case ItemType.Tile:
                 // Tile targets still outstanding that share this tile's color.
-                List<LevelTarget> targets = _taskModel.CurrentTargets.Where(c => c.Type == TargetType.Tile && c.Quantity > 0 && (c as ColoredLevelTarget).Color == item.GetColorableProperty().Color).ToList();
+                List<LevelTarget> targets = _taskModel.CurrentTargets.Where(c => c.Type == TaskType.Tile && c.Quantity > 0 && (c as ColoredLevelTarget).Color == item.GetColorableProperty().Color).ToList();
 
                 // A tile matching an open target scores a flat 300 unless it is SuperLong, which
                 // keeps its own value.

@@ -1,5 +1,5 @@
 using System.Collections;
-using Events;
+using GameEvents = Events.GameEvents;
 
 /// <summary>
 /// Publishes damage for each node straight away in list order.

@@ -26,7 +26,7 @@ public class Snow: BaseItem, ITargetable
         _animator.Play(ItemType + "_" + SnowAnimation.appear);
 
         // The spawn sound plays only for snow created during play, not when a level loads.
-        if (initializationType != ItemInitializationType.OnLoad)
+        if (initializationType != ItemInitializationType.AtStart)
             SoundController.Play(SoundType.g_snow_spawn);
     }
 

@@ -67,7 +67,7 @@ public class Sweet : BaseItem, ITargetable, ISubstrateBlocker, IItemProperty
         EventPublisher.Publish(new Events.GameEvents.CheckTask(this, true));
         // The 0.433 second delay lets the layer animation play before the destroy is handled.
         EventPublisher.Publish(new Events.GameEvents.ItemDamaged(this, isDestroyed, 0.433f));
-        SoundController.Play(isDestroyed ? SoundType.weaken_stone : SoundType.stone_weaken);
+        SoundController.Play(isDestroyed ? SoundType.g_sweet_destroy : SoundType.g_sweet_damage);
     }
 
     protected override void InitializeComponents()

@@ -143,7 +143,7 @@ public class TaskController : ITaskController, IInitializable, IDisposable
         target.Quantity--;
         AnimateTaskItem(item, _taskPanel.GetTaskNode(target));
         // A different sound marks the piece that finishes the goal.
-        SoundController.Play(target.Quantity != 0 ? SoundType.ObjectiveItem : SoundType.ObjectiveItemLast);
+        SoundController.Play(target.Quantity != 0 ? SoundType.g_task_collect : SoundType.g_task_complete);
         
         if (target.Quantity == 0)
             EventPublisher.Publish(new TaskCompleted());
@@ -176,7 +176,7 @@ public class TaskController : ITaskController, IInitializable, IDisposable
         var levelValue = 20 * seasonNumber + levelNumber;
         // The achieved-level event is logged only for a regular level at or past the furthest
         // opened one.
-        if (levelType == LevelType.Regular && (seasonNumber > openSeason || (seasonNumber == openSeason && levelValue >= openedLvlValue)))
+        if (levelType == LevelType.Normal && (seasonNumber > openSeason || (seasonNumber == openSeason && levelValue >= openedLvlValue)))
             _fbStatController.LogAchievedLevelEvent(levelValue);
             
         // One star per threshold reached, from 0 to 3; the thresholds are checked on their own,
@@ -300,7 +300,7 @@ public class TaskController : ITaskController, IInitializable, IDisposable
                     if (item.ItemType != ItemType.Yeti) continue;
                     YetiType yetiType = (target as YetiLevelTarget).YetiType;
                     var yeti = item as Yeti;
-                    if (yetiType == YetiType.Yeti || yeti.Data.Type == yetiType)
+                    if (yetiType == YetiType.Any || yeti.Data.Type == yetiType)
                         return target;
                     break;
                 case TaskType.Ice:
@@ -340,7 +340,7 @@ public class TaskController : ITaskController, IInitializable, IDisposable
                 case TaskType.Cookie:
                     if (item.ItemType != ItemType.Cookie) continue;
                     CookieType cookieType = (target as CookieLevelTarget).CookieType;
-                    if (cookieType == CookieType.Cookie || cookieType == (item as Cookie).Type)
+                    if (cookieType == CookieType.Any || cookieType == (item as Cookie).Type)
                         return target;
                     break;
                 case TaskType.Snow:

@@ -38,7 +38,7 @@ public class TaskGraphicsController : ITaskGraphicsController
                 break;
             case TaskType.Cookie:
                 CookieType cookieType = (levelTarget as CookieLevelTarget).CookieType;
-                if (cookieType != CookieType.Cookie)
+                if (cookieType != CookieType.Any)
                     spriteName += $"_{(int) cookieType}";
                 break;
             case TaskType.Treasure:

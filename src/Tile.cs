@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Events;
+using GameEvents = Events.GameEvents;
 using UnityEngine;
 using Zenject;
 
@@ -60,7 +60,7 @@ public class Tile : BaseItem, IMovable, IColorable, ISelectable, ISuperable, ITa
             
         DamageSource = DamageSource.Default;
         
-        EventPublisher.Publish(new GameEvents.ItemDamaged(this));
+        EventPublisher.Publish(new GameEvents.ItemDamaged(this, true));
         // ItemDamaged is published before CheckTask, so listeners see the damage before the task
         // check.
         EventPublisher.Publish(new GameEvents.CheckTask(this));

@@ -82,7 +82,7 @@ public class TopPerson : MonoBehaviour
             _photo.material.shader = Shader.Find("tk2d/BlendVertexColor");
         }
 
-        if (_mode == TopPersonMode.TopWindow)
+        if (_mode == TopPersonMode.FromLevelStartAndWinWindows)
         {
             _score.SetText(data.Score.ToString());
 

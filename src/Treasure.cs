@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using Events;
+using GameEvents = Events.GameEvents;
 using Events.GameEvents;
 using Game.Task;
 using Game.Task.Signals;

@@ -42,7 +42,7 @@ public class TutorialMaskGenerator : MonoBehaviour
 		this._meshRenderer = base.GetComponent<MeshRenderer>();
 		// Path is Meshes/<level or Season+Level>/<MeshName>Step<Step>, e.g.
 		// Meshes/7/VisibleMeshStep2 for regular level 7.
-		Mesh mesh = Resources.Load(string.Format("Meshes/{0}/{1}", (LevelType != LevelType.Regular) ? ("Season" + Level) : Level.ToString(), MeshName + "Step" + Step), typeof(Mesh)) as Mesh;
+		Mesh mesh = Resources.Load(string.Format("Meshes/{0}/{1}", (LevelType != LevelType.Normal) ? ("Season" + Level) : Level.ToString(), MeshName + "Step" + Step), typeof(Mesh)) as Mesh;
 		this.SetMesh(mesh);
 	}
 

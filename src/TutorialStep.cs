@@ -34,7 +34,7 @@ public class TutorialStep : MonoBehaviour
                 break;
 
         }
-        _ = EventSubscriptions.Add<FinishTutorialStep>();
+        EventSubscriptions.Add<FinishTutorialStep>();
 
         EventPublisher.Publish(new HintItems(HintCoords, delay: 0, true));
     }
@@ -44,7 +44,7 @@ public class TutorialStep : MonoBehaviour
         // BonusType.Count is sent as the focus value to end the step's bonus focus.
         EventPublisher.Publish(new FocusBonus(BonusType.Count));
         // Undoes the subscription added in StartStep, so the two calls must stay paired.
-        _ = EventSubscriptions.Remove<FinishTutorialStep>();
+        EventSubscriptions.Remove<FinishTutorialStep>();
         gameObject.SetActive(false);
     }
 }

@@ -23,8 +23,8 @@ public class TutorialsController : ITutorialsController, IInitializable, System.
     
     public void Initialize()
     {
-        _ = EventSubscriptions.Add<HandleTutorialFinished>();
-        _ = EventSubscriptions.Add<HintItemsHandler>();
+        EventSubscriptions.Add<HandleTutorialFinished>();
+        EventSubscriptions.Add<HintItemsHandler>();
         
         var gameParams = _sceneParamsRepository.GetParams<GameParams>(SceneId.Game);
         var levelType = gameParams.LevelType;
@@ -32,7 +32,7 @@ public class TutorialsController : ITutorialsController, IInitializable, System.
         var level = gameParams.Level;
         // Regular levels are looked up by 20 per season plus level, e.g. season 1 level 3 gives
         // 23; other types by season alone.
-        var sesonLevel = levelType != LevelType.Regular ? season : level + season * 20;
+        var sesonLevel = levelType != LevelType.Normal ? season : level + season * 20;
         GameObject prefab = _view.GetPrefab(levelType, sesonLevel);
         // Without a prefab IsTutorial stays false and _tutorial stays null, so the step methods
         // must not be called.
@@ -51,8 +51,8 @@ public class TutorialsController : ITutorialsController, IInitializable, System.
     public void Dispose()
     {
         // Undoes the subscriptions added in Initialize.
-        _ = EventSubscriptions.Remove<HandleTutorialFinished>();
-        _ = EventSubscriptions.Remove<HintItemsHandler>();
+        EventSubscriptions.Remove<HandleTutorialFinished>();
+        EventSubscriptions.Remove<HintItemsHandler>();
     }
 
     public bool IsTutorial { get; set; }

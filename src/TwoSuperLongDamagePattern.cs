@@ -1,5 +1,5 @@
 using System.Collections;
-using Events;
+using GameEvents = Events.GameEvents;
 using UnityEngine;
 
 /// <summary>

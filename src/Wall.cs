@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using DG.Tweening;
-using Events;
+using GameEvents = Events.GameEvents;
 using UnityEngine;
 using Zenject;
 

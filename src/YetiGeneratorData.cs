@@ -24,6 +24,6 @@ public class YetiGeneratorData : DefaultGeneratorData
 
     // A roll at or below the chance yields a regular yeti, e.g. a chance of 0.7 gives about 70%
     // regular; 0 always yields strong.
-    return chance > ChanceRegularYeti ? YetiType.strong : YetiType.regular;
+    return chance > ChanceRegularYeti ? YetiType.Chief : YetiType.Regular;
   }
 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using Events;
+using GameEvents = Events.GameEvents;
 using UnityEngine;
 
 namespace Game

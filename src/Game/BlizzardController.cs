@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Events;
+using GameEvents = Events.GameEvents;
 using UnityEngine;
 
 namespace Game

@@ -610,7 +610,7 @@ namespace Game
 
 		private void OnClearFieldWindowClosed(ClearFieldType clearFieldType, ClearFieldResult result)
 		{
-			if (result == ClearFieldResult.SuccessPurchase)
+			if (result == ClearFieldResult.Clear)
 			{
 				List<BaseItem> blockers = new List<BaseItem>();
 

@@ -20,6 +20,16 @@ namespace Tree
 
         public List<TreeDecorGainWay> ImpList = new List<TreeDecorGainWay>() { TreeDecorGainWay.Pay4, TreeDecorGainWay.Pay2, TreeDecorGainWay.QuestOnly, TreeDecorGainWay.Coins500, TreeDecorGainWay.Coins300, TreeDecorGainWay.Coins200, TreeDecorGainWay.Coins100 };
 
+        public List<TreeToyData> QuestOnlyToys
+        {
+            get { return _questOnlyToys ?? (_questOnlyToys = _data.Where(t => t.GainWay == TreeDecorGainWay.QuestOnly).ToList()); }
+        }
+
+        public List<TreeToyData> ImplementedData
+        {
+            get { return _implementedData ?? (_implementedData = _data.Where(t => ImpList.Contains(t.GainWay)).ToList()); }
+        }
+
         void Start()
         {
             Instance = this;

@@ -372,7 +372,7 @@ namespace Tree
 			  { TreeQuestType.Invites, 3 }
 			}, 7),
 		// 8
-			new TreeQuest(TreeDecorKind.dress_06, new Dictionary<TreeQuestType, int>()
+			new TreeQuest(TreeDecorKind.toy_39, new Dictionary<TreeQuestType, int>()
 			{
 			  { TreeQuestType.Postcards, 1 },
 			  { TreeQuestType.Levels, 7 },
@@ -385,12 +385,12 @@ namespace Tree
 			  { TreeQuestType.ToysOnTree, 15 }
 			}, 9),
 		// 10
-			new TreeQuest(TreeDecorKind.dress_30, new Dictionary<TreeQuestType, int>()
+			new TreeQuest(TreeDecorKind.toy_39, new Dictionary<TreeQuestType, int>()
 			{
 			  { TreeQuestType.Petards, 500 }
 			}),
 		// 11
-			new TreeQuest(TreeDecorKind.dress_01, new Dictionary<TreeQuestType, int>()
+			new TreeQuest(TreeDecorKind.toy_39, new Dictionary<TreeQuestType, int>()
 			{
 			  { TreeQuestType.Diamonds, 40 }
 			}),
@@ -455,12 +455,12 @@ namespace Tree
 				{ TreeQuestType.Invites, -123 }
 			}),
 		// 24
-			new TreeQuest(TreeDecorKind.dress_29, new Dictionary<TreeQuestType, int>()
+			new TreeQuest(TreeDecorKind.toy_39, new Dictionary<TreeQuestType, int>()
 			{
 			  { TreeQuestType.Yeti, 25 }
 			}),
 		// 25
-			new TreeQuest(TreeDecorKind.dress_03, new Dictionary<TreeQuestType, int>()
+			new TreeQuest(TreeDecorKind.toy_39, new Dictionary<TreeQuestType, int>()
 			{
 			  { TreeQuestType.Chiefs, 25 }
 			}),

@@ -163,7 +163,7 @@ namespace Tree
 				return;
 			
             // Picks one of two messages with equal odds; the same pick is used for every network.
-            LangElement mainMessage = (UnityEngine.Random.value > 0.5f) ? LangElement.Tree_Post_Title2 : LangElement.Tree_Post_Title4;
+            LangElement mainMessage = (UnityEngine.Random.value > 0.5f) ? LangElement.Tree_Post_Message_1 : LangElement.Tree_Post_Message_2;
          
             // image url and link url set in actuall social controller
             string title = LanguageController.GetText(LangElement.Tree_Post_Title);

@@ -10,21 +10,21 @@ namespace Tree
     /// </summary>
     public static class TreeUtils
     {
-        public static TreeDecorType TypeOf(TreeDecorKind kind)
+        public static TreeDecorType TypeOf(this TreeDecorKind kind)
         {
-            if (kind >= TreeDecorKind.Toy_R2D2 && kind <= TreeDecorKind.Toy_Mandalorian)
+            if (kind >= TreeDecorKind.toy_01 && kind < TreeDecorKind.toys_count)
             {
                 return TreeDecorType.Toy;
             }
-            if ((kind >= TreeDecorKind.Top_Star) && kind <= TreeDecorKind.Top_BeSkeptical)
+            if ((kind >= TreeDecorKind.top_01) && kind < TreeDecorKind.tops_count)
             {
                 return TreeDecorType.Top;
             }
-            if (kind >= TreeDecorKind.Garland_Tinsel && kind <= TreeDecorKind.Garland_String_2)
+            if (kind >= TreeDecorKind.garland_01 && kind < TreeDecorKind.garlands_count)
             {
                 return TreeDecorType.Garland;
             }
-            if (kind >= TreeDecorKind.Tinsel_Foil_Blue && kind <= TreeDecorKind.Tinsel_Dot_Red)
+            if (kind >= TreeDecorKind.tinsel_01 && kind < TreeDecorKind.tinsels_count)
             {
                 return TreeDecorType.Tinsel;
             }

@@ -40,6 +40,13 @@ namespace TreeData
 		void AddDecor(TreeDecorKind kind, Tree17StoreItemAddReason reason, int count=1);
 	}
 
+	/// <summary>
+	/// The player's own tree: the same members as ITree17TreeData.
+	/// </summary>
+	public interface ITree17OwnTreeData : ITree17TreeData
+	{
+	}
+
 	public interface ITree17TreeData
 	{
 		List<Tree17TreeItemData> LoadTreeDecorations();

@@ -283,13 +283,3 @@ namespace TreeData
 		}
 	}
 }
-
-namespace TreeData
-{
-
-	public interface ITree17QuestCommonItemData
-	{
-		
-	}
-	
-}

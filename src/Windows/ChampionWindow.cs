@@ -263,7 +263,7 @@ namespace Windows
             MapEntryMode mode = MapEntryMode.None;
             if (_gameParams.LevelType == LevelType.Normal && _gameParams.Level == UserDataHolder.GetOpenedLevel().OpenedLevel-1 && _gameParams.Season == UserDataHolder.GetOpenedLevel().OpenedSeason)
             {
-                mode = _params.Next ? MapEntryMode.LevelNext : MapEntryMode.LevelCurrent;
+                mode = _params.Next ? MapEntryMode.MoveToNextLevelAndStart : MapEntryMode.MoveToNextLevelButDontStart;
             }
             
             _scenesController.LoadScene(SceneId.Map, new MapParams(mode));

@@ -94,9 +94,9 @@ namespace Windows
 			_windowsController.CloseWindow(WindowType.LevelDefeat, true);
 			// A defeat reached from the game restarts as FromRestart; any other reason restarts as
 			// FromDefeat.
-			var startType = _params.CallReason == LevelDefeatCallReason.FromGame
-				? LevelStartCallType.FromRestart
-				: LevelStartCallType.FromDefeat;
+			var startType = _params.CallReason == LevelDefeatCallReason.FromExit
+				? LevelStartCallType.RestartAfterExit
+				: LevelStartCallType.RestartAfterLose;
 
 			_scenesController.RestartScene(new GameParams(_gameParams.Season, _gameParams.Level, _gameParams.LevelType,
 				startType));

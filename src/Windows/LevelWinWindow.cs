@@ -106,7 +106,7 @@ namespace Windows
 			int levelNumber = _gameParams.Season * 20 + _gameParams.Level + 1;
 			// Only Short levels get a number in the title; other types format the title with an
 			// empty string.
-			string levelNumberStr = _gameParams.LevelType == LevelType.Short ? levelNumber.ToString() : string.Empty;
+			string levelNumberStr = _gameParams.LevelType == LevelType.Normal ? levelNumber.ToString() : string.Empty;
 			WindowTitle.SetText(string.Format(text, levelNumberStr));
 
 			int score = UserDataHolder.GetScoreForLevel(_gameParams.Season, _gameParams.Level);
@@ -174,10 +174,10 @@ namespace Windows
 				MapEntryMode mapEntryMode = MapEntryMode.None;
 				// Only when the just-won Short level is the last opened one does the map get a
 				// special entry mode: replay stays on the level, next shakes the current one.
-				if (_gameParams.LevelType == LevelType.Short 
+				if (_gameParams.LevelType == LevelType.Normal 
 				    && _gameParams.Level == UserDataHolder.GetOpenedLevel().OpenedLevel - 1 
 					&& _gameParams.Season == UserDataHolder.GetOpenedLevel().OpenedSeason) {
-					mapEntryMode = !next ? MapEntryMode.StayHereLevelCompetition : MapEntryMode.ShakeCurrentLevel;
+					mapEntryMode = !next ? MapEntryMode.MoveToNextLevelButDontStart : MapEntryMode.MoveToNextLevelAndStart;
 				}
 				_scenesController.LoadScene(SceneId.Map, new MapParams(mapEntryMode));
 			}

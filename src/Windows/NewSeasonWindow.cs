@@ -126,7 +126,7 @@ namespace Windows
 		private void OnAuthWindowClosed(bool loged)
 		{
 			// Needs a logged-in network and a connection; otherwise goes on without posting.
-			if(_socialController.GetCurrentType() != SocialNetworkType.NONE && Application.internetReachability != NetworkReachability.NotReachable) {
+			if(_socialController.GetCurrentType() != SocialNetworkType.None && Application.internetReachability != NetworkReachability.NotReachable) {
 				StartShare();
 			}
 			else {

@@ -123,9 +123,9 @@ namespace Windows
         {
             TransactionCallReason reason;
             if (_params.CallReason == ActionWindowCallReason.FailedLevel)
-                reason = TransactionCallReason.SpecialOfferFailedLevel;
+                reason = TransactionCallReason.ActionAfterLevel;
             else
-                reason = TransactionCallReason.SpecialOfferSpecialGift;
+                reason = TransactionCallReason.ActionAtStartApp;
             AnalyticsEvents.SendClickBuyEvent(TransactionItem.None, reason, _offerData.ShopType);
             // Clearing the callback stops OnClose from invoking it when the window closes because
             // of a purchase.

@@ -104,7 +104,7 @@ namespace Windows
                 return;
             }
             EventPublisher.Publish(
-                new Events.InviteFriendsWindowRequested(callReason: InviteFriendsCallReason.FromViralQuest));
+                new Events.InviteFriendsWindowRequested(reason: InviteFriendsCallReason.FromViralQuest));
         }
 
         private void GetRewardButtonClick()

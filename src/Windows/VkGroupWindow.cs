@@ -1,6 +1,6 @@
 using System;
 using JsonObject;
-using IntegrationData;
+using HttpUtils = IntegrationData.HttpUtils;
 
 using UnityEngine;
 using Zenject;
@@ -119,7 +119,7 @@ namespace Windows
             switch (res.Type)
             {
                 // Only OK responses change the flag; on error it keeps its last value.
-                case HttpUtils.HttpResponseType.OK:
+                case HttpUtils.HttpResponseType.Success:
                     var vkRes = new JSON(res.www.text);
                     // A response value of 1 means the player is a member; any other value means
                     // not.
@@ -133,7 +133,7 @@ namespace Windows
         {
             switch (res.Type)
             {
-                case HttpUtils.HttpResponseType.OK:
+                case HttpUtils.HttpResponseType.Success:
                     var vkRes = new JSON(res.www.text);
                     _isThGroupMember = vkRes.ToInt("response") == 1;
                     break;

@@ -1,0 +1,9 @@
+namespace Events
+{
+    /// <summary>
+    /// Bank button clicked.
+    /// </summary>
+    public class BankButtonClicked
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Events
+{
+    /// <summary>
+    /// Lives button clicked.
+    /// </summary>
+    public class LivesButtonClicked
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Events
+{
+    /// <summary>
+    /// Published once a scene has finished setting up.
+    /// </summary>
+    public class SceneInitialized
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Events
+{
+    /// <summary>
+    /// Published when a social login starts.
+    /// </summary>
+    public class SocialLoginStarted
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Events
+{
+    /// <summary>
+    /// Published when a social logout starts.
+    /// </summary>
+    public class SocialLogoutStarted
+    {
+    }
+}

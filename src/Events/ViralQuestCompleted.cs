@@ -1,0 +1,9 @@
+namespace Events
+{
+    /// <summary>
+    /// Published when the viral quest is completed.
+    /// </summary>
+    public class ViralQuestCompleted
+    {
+    }
+}

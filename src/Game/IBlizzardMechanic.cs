@@ -1,0 +1,5 @@
+public interface IBlizzardMechanic
+{
+    void InitializeBlizzards();
+    void ResetDamageToggle();
+}

@@ -1,0 +1,8 @@
+using System;
+
+public interface IActionsController
+{
+    void IncreaseGamesCount();
+    bool TryOpenActionWindow(ActionWindowCallReason callReason, Action onClosedCallback = null);
+    bool TryOpenActionWindow(ActionWindowType actionType, ActionWindowCallReason callReason, bool tryOpenNextIfUnavailable, Action onClosedCallback = null);
+}

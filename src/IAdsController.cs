@@ -1,0 +1,5 @@
+public interface IAdsController
+{
+    void ShowAd();
+    void ReportSessionStarted();
+}

@@ -1,0 +1,6 @@
+public interface IColorable : IItemProperty
+{
+    bool CanMakeCombination { get; }
+    bool InvolvedInCombination { get; }
+    ItemColor Color { get; }
+}

@@ -1,0 +1,5 @@
+public interface IExplosionsFactory
+{
+    void CreateExplosion(BaseItem item);
+    void ReleaseExplosion(ItemExplosion explosion);
+}

@@ -1,0 +1,8 @@
+public interface IFBStatController
+{
+    void LogCompletedRegistrationEvent(SocialNetworkType socialNetworkType);
+    void LogInvite(int count);
+    void LogRequest(int count);
+    void LogPaidAd();
+    void LogAchievedLevelEvent(int level);
+}

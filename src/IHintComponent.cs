@@ -1,0 +1,5 @@
+public interface IHintComponent
+{
+    void StartHint(bool forTutor = false);
+    void StopHint();
+}

@@ -1,0 +1,5 @@
+public interface IHintable : IItemProperty
+{
+    void StartHint(bool forTutor = false);
+    void StopHint();
+}

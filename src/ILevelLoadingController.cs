@@ -1,0 +1,10 @@
+public interface ILevelLoadingController
+{
+    /// <summary>
+    /// Set by RemoteLevelLoadingController once the remote level pack has arrived.
+    /// </summary>
+    bool isRemoteDataReceived { get; set; }
+    LevelFieldData GetLevelFieldData(int seasonIndex, int levelIndex, LevelType type);
+    TaskData GetTaskForLevel(int seasonIndex, int levelIndex, LevelType type);
+    void CheckLevels();
+}

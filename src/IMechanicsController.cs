@@ -1,0 +1,11 @@
+using System;
+using System.Collections;
+
+public interface IMechanicsController
+{
+    bool IsExecuting { get; }
+    IEnumerator ExecuteMechanics(Action onMechanicFinished);
+    void ResetMechanics();
+    void ResetMechanicsDependingOnFieldChanges();
+    bool WasAllMechanicsCompleted();
+}

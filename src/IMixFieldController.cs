@@ -1,0 +1,6 @@
+using System;
+
+public interface IMixFieldController
+{
+    void MixField(Action callback);
+}

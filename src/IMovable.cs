@@ -1,0 +1,4 @@
+public interface IMovable : IItemProperty
+{
+    void Move(MoveInfo moveInfo);
+}

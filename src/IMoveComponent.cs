@@ -1,0 +1,5 @@
+public interface IMoveComponent
+{
+    void Initialize();
+    void Move(MoveInfo moveInfo);
+}

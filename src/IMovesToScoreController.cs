@@ -1,0 +1,6 @@
+using System;
+
+public interface IMovesToScoreController
+{
+    void AddPointsForMoves(Action callback);
+}

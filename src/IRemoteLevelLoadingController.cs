@@ -1,0 +1,5 @@
+public interface IRemoteLevelLoadingController
+{
+    ILevelLoadingController LevelLoadingController { get; set; }
+    void CheckLevels();
+}

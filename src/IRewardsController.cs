@@ -1,0 +1,4 @@
+public interface IRewardsController
+{
+    void AddRewardToQueue(RewardType rewardType, int count);
+}

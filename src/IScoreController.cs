@@ -1,0 +1,6 @@
+public interface IScoreController
+{
+    int Score { get; }
+    void AddPointsForItem(BaseItem item);
+    void AddPointsForMove();
+}

@@ -1,0 +1,5 @@
+public interface ISelectComponent
+{
+    void Initialize();
+    void Select(bool value);
+}

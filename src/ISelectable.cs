@@ -1,0 +1,4 @@
+public interface ISelectable : IItemProperty
+{
+    void Select(bool value);
+}

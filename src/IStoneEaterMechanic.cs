@@ -1,0 +1,4 @@
+public interface IStoneEaterMechanic
+{
+    bool NeedToShowNextTask { get; set; }
+}
