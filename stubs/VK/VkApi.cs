@@ -1,20 +1,22 @@
-// Stands in for the VK plugin for Unity (com.playGenesis.VkUnityPlugin): SDK sign-in and API calls, answered locally.
+// Stands in for the VK plugin for Unity (com.playGenesis.VkUnityPlugin): SDK sign-in answered locally; API calls go to the web API over WWW.
 using System;
 using System.Collections.Generic;
 
 namespace com.playGenesis.VkUnityPlugin
 {
     /// <summary>
-    /// The plugin's entry point. Sign-in hands out the stub user's token at once; Call answers at
-    /// once from the stub responder (by default a plain success). Members whose names start with
+    /// The plugin's entry point. Sign-in hands out the stub user's token at once; Call sends the
+    /// request to VK's web API, or answers from a test's stub responder. Members whose names start with
     /// Stub exist only in this stand-in.
     /// </summary>
     public class VkApi
     {
         /// <summary>Stub only: the user a sign-in gives. Null makes the sign-in end in AccessDenied.</summary>
         public static VkStubUser StubUser = VkStubUser.Default;
-        /// <summary>Stub only: answers a Call (argument: the request text; result: the response text). Null: {"response":1}.</summary>
+        /// <summary>Stub only: answers a Call (argument: the request text; result: the response text). Null: the web API answers.</summary>
         public static Func<string, string> StubResponder;
+        /// <summary>The web API that Call sends requests to (GAME_HOSTS maps its host to a local server).</summary>
+        public const string ApiUrl = "https://api.vk.com/method/";
         /// <summary>Stub only: every request text passed to Call.</summary>
         public static readonly List<string> StubCalls = new List<string>();
         /// <summary>Stub only: restores the defaults above and signs out.</summary>
@@ -67,13 +69,32 @@ namespace com.playGenesis.VkUnityPlugin
             if (handler != null) handler();
         }
 
-        /// <summary>Sends an API request (a method name with its query) and hands the response to the callback.</summary>
+        /// <summary>
+        /// Sends an API request (a method name with its query) to VK's web API over WWW, with the
+        /// signed-in user's token, and hands the response to the callback on the player loop.
+        /// </summary>
         public void Call(string request, Action<VkResponseRaw, object[]> callback, object[] args)
         {
             StubCalls.Add(request);
-            var text = StubResponder != null ? StubResponder(request) : "{\"response\":1}";
-            if (callback != null)
-                callback(new VkResponseRaw { text = text, request = request }, args);
+            if (StubResponder != null)
+            {
+                if (callback != null)
+                    callback(new VkResponseRaw { text = StubResponder(request), request = request }, args);
+                return;
+            }
+            var www = new UnityEngine.WWW(ApiUrl + request + (request.Contains("?") ? "&" : "?") + "access_token="
+                + (currentToken == null ? string.Empty : currentToken.access_token));
+            Action poll = null;
+            poll = () =>
+            {
+                if (!www.isDone) return;
+                UnityEngine.Engine.RemoveFrameCallback(poll);
+                var text = string.IsNullOrEmpty(www.error) ? www.text
+                    : "{\"error\":{\"error_code\":0,\"error_msg\":\"" + www.error.Replace("\"", "'") + "\"}}";
+                if (callback != null)
+                    callback(new VkResponseRaw { text = text, request = request }, args);
+            };
+            UnityEngine.Engine.AddFrameCallback(poll);
         }
     }
 
