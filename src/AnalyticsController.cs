@@ -58,7 +58,11 @@ public class AnalyticsController : IAnalyticsController, IInitializable
         _sceneParamsRepository = sceneParamsRepository;
         _instantiator = instantiator;
         _treeDataView = treeDataView;
+        // The most recently constructed controller replaces the static Instance.
+        Instance = this;
     }
+
+    public static AnalyticsController Instance { get; private set; }
 
     /// <summary>
     /// Must run before any Send method, because _workers is only created here. A send before this

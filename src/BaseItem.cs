@@ -24,6 +24,9 @@ public abstract class BaseItem : MonoBehaviour
     
 	protected Dictionary<ItemProperty, IItemProperty> _properties = new Dictionary<ItemProperty, IItemProperty>();
 	
+	[SerializeField]
+	private Animator _pairsEffect;
+
 	protected Transform _transform;
 
 	private bool _isComponentsInitialized = false;
@@ -125,6 +128,14 @@ public abstract class BaseItem : MonoBehaviour
 	public void SetDamageSource(DamageSource damageSource)
 	{
 		DamageSource = damageSource;
+	}
+
+	/// <summary>
+	/// The effect played where a line blast passes this item; null when the prefab has none.
+	/// </summary>
+	public Animator GetPairsEffect()
+	{
+		return _pairsEffect;
 	}
 	
 	/// <summary>

@@ -142,7 +142,7 @@ public class LevelLoadingController : IInitializable, ILevelLoadingController
         return type == LevelType.Normal ? _seasons[seasonIndex].levels[levelIndex] : _seasons[seasonIndex].paywall;
     }
 
-    LevelLoading.TaskData ReadLevelTask(LevelLoading.Level level)
+    TaskData ReadLevelTask(LevelLoading.Level level)
     {
 		TaskData data = new TaskData();
         data.Read(level);

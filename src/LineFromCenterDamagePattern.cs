@@ -32,7 +32,7 @@ public abstract class LineFromCenterDamagePattern : BaseDamagePattern
 
         foreach (var nodesPair in GetPairsFromNodes())
         {
-            Animator pairEffect = nodesPair.FirstNode.Item.GetPairsEffect();
+            Animator pairEffect = nodesPair.FirstNode.GetItem().GetPairsEffect();
             pairEffect?.CrossFade("PairEffectAnimation", 0);
 
             // The holder wraps the central item so the first node's damage event carries the

@@ -110,7 +110,7 @@ public class OfferWallController : IInitializable
 			
 			if (needLoadOnline)
 			{
-				using (www = new WWW (banner.ImageUrl))
+				using (www = new WWW (banner.DisplayInfo.remotePath))
 				{
 					yield return www;
 					
@@ -128,10 +128,10 @@ public class OfferWallController : IInitializable
 				// existing cache entry and date.
 				if (!isCahced)
 				{
-					var lastDate = banner.GetLastDate ();
+					var lastDate = DateTime.Now + EXPIRATION_SPAN;
 					if (TryWriteBannerToDisk (tex, banner, cachedPath))
 					{
-						_cacheData.AddItem (banner.ID, lastDate, cachedPath);
+						_cacheData.ReportBannerLoaded (banner.ID, lastDate, cachedPath);
 					}
 				}
 			}

@@ -885,6 +885,7 @@ public class SocialController : IInitializable, ISocialController
                         // Lives from friends restore one life per sender id. A gift restores
                         // exactly one, whatever the number of ids.
                         UserDataHolder.RestoreLivesWithFriends(data.UserIds.Length);
+                        EventPublisher.Publish(new Events.LivesFromFriendsReceived(data.UserIds.Length));
                         break;
                     case PostMessageType.LivesGift:
                         UserDataHolder.RestoreLivesWithGift(1);

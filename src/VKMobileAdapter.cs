@@ -104,19 +104,20 @@ public class VKMobileAdapter : BaseSocialAdapter
 	/// </summary>
 	public override void PostWall(PostWallData post, Action<BaseResponse> callback)
 	{
-		if (string.IsNullOrEmpty(post.link))
+		post.GetData(SocialNetworkType.VK, out string message, out string link, out string imageURL, out string name);
+		if (string.IsNullOrEmpty(link))
 		{
-			UploadPhoto(post.imageURL, delegate(BaseResponse response)
+			UploadPhoto(imageURL, delegate(BaseResponse response)
 			{
 				// Code 10 carries the saved photo id in Text. Code 0 means the upload response
 				// contained "error", and in that case the post goes out without a picture.
 				switch (response.Code)
 				{
 				case 10:
-					PerformWallPost(post.message, post.name, response.Text, callback);
+					PerformWallPost(message, name, response.Text, callback);
 					break;
 				case 0:
-					PerformWallPost(post.message, post.link, null, callback);
+					PerformWallPost(message, link, null, callback);
 					break;
 				default:
 					callback(response);
@@ -127,7 +128,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 	}
 
 	/// <summary>
-	/// Sends app requests to FriendsList one friend at a time. REQUEST_INDEX moves forward before
+	/// Sends app requests to UserIds one friend at a time. REQUEST_INDEX moves forward before
 	/// each call. The overall result is 10 if at least one send succeeded, otherwise -11.
 	/// </summary>
 	public override void AppRequest(InviteData requestData, Action<BaseResponse> callback)
@@ -155,7 +156,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 	public void AppCicleRequest(Action<BaseResponse> callback)
 	{
 		// Running past the end of the list, including an empty list, counts as success (10).
-		if (REQUEST_INDEX >= REQUEST_DATA.FriendsList.Count)
+		if (REQUEST_INDEX >= REQUEST_DATA.UserIds.Length)
 		{
 			callback(new BaseResponse
 			{
@@ -163,6 +164,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 			});
 			return;
 		}
+		REQUEST_DATA.GetData(SocialNetworkType.VK, out string message, out _);
 		Dictionary<string, string> request = new Dictionary<string, string>
 		{
 			{
@@ -175,11 +177,11 @@ public class VKMobileAdapter : BaseSocialAdapter
 			},
 			{
 				"text",
-				REQUEST_DATA.Message
+				message
 			},
 			{
 				"user_id",
-				REQUEST_DATA.FriendsList[REQUEST_INDEX].Uid
+				REQUEST_DATA.UserIds[REQUEST_INDEX]
 			},
 			{
 				"v",
@@ -253,7 +255,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		REQUEST_DATA = invite;
 		REQUEST_INDEX = 0;
 		int num = 0;
-		if (REQUEST_INDEX + num >= REQUEST_DATA.FriendsList.Count)
+		if (REQUEST_INDEX + num >= REQUEST_DATA.UserIds.Length)
 		{
 			callback(new BaseResponse
 			{
@@ -261,11 +263,12 @@ public class VKMobileAdapter : BaseSocialAdapter
 			});
 			return;
 		}
+		REQUEST_DATA.GetData(SocialNetworkType.VK, out _, out string link);
 		Dictionary<string, string> request = new Dictionary<string, string>
 		{
 			{
 				"appId",
-				_baseVkAuthAppId
+				_appId
 			},
 			{
 				"redirect_uri",
@@ -281,7 +284,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 			},
 			{
 				"request_key",
-				REQUEST_DATA.InviteID
+				link
 			},
 			{
 				"response_type",
@@ -293,7 +296,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 			},
 			{
 				"sig",
-				_API_KEY + "_" + _userID
+				_appKey + "_" + _userID
 			}
 		};
 		REQUEST_INDEX += num;
@@ -310,11 +313,11 @@ public class VKMobileAdapter : BaseSocialAdapter
 			{
 				// When the dialog fails, each listed friend who is not yet in Wins gets a Wins
 				// entry of 1. This assumes REQUEST_DATA is a PushNotificationsInvite.
-				foreach (SocialProfile item in REQUEST_DATA.FriendsList)
+				foreach (string item in REQUEST_DATA.UserIds)
 				{
-					if (!(REQUEST_DATA as PushNotificationsInvite).Wins.ContainsKey(item.Uid))
+					if (!(REQUEST_DATA as PushNotificationsInvite).Wins.ContainsKey(item))
 					{
-                        (REQUEST_DATA as PushNotificationsInvite).Wins[item.Uid] = 1;
+                        (REQUEST_DATA as PushNotificationsInvite).Wins[item] = 1;
 					}
 				}
 			}
@@ -478,14 +481,14 @@ public class VKMobileAdapter : BaseSocialAdapter
 	}
 
 	/// <summary>
-	/// If there is no saved login, the saved Code is not 10, or the saved token is empty, the
+	/// If there is no saved login or the saved token is empty, the
 	/// callback gets a default BaseResponse and no request is made. The token actually checked is
 	/// the saved one, not the token argument.
 	/// </summary>
 	public override void CheckToken(string token, string id, Action<BaseResponse> callback)
 	{
-		LoginResponse savedLoginResponse = GetSavedLoginResponse();
-		if (savedLoginResponse == null || savedLoginResponse.Code != 10 || string.IsNullOrEmpty(savedLoginResponse.AccessToken))
+		BaseAuthData savedLoginResponse = LoadAuthData();
+		if (savedLoginResponse == null || string.IsNullOrEmpty(savedLoginResponse.access_token))
 		{
 			if (callback != null)
 			{
@@ -496,7 +499,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		dictionary.Add("user_ids", id);
 		dictionary.Add("fields", "uid");
-		dictionary.Add("access_token", savedLoginResponse.AccessToken);
+		dictionary.Add("access_token", savedLoginResponse.access_token);
 		Dictionary<string, string> args = dictionary;
 		string url = PrepareRequest("users.get", args);
 		StartWebRequest(new HttpRequest

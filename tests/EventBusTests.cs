@@ -20,13 +20,6 @@ namespace Game.Tests
             public void Handle(PlayButtonClicked eventMessage) { Handled.Add("play"); }
         }
 
-        // The first lines of GlobalInstaller and of every scene installer.
-        static void BindEventBus(DiContainer container)
-        {
-            container.BindAllInterfacesToSingle<EventSubscriptions>();
-            container.BindAllInterfacesToSingle<EventPublisher>();
-        }
-
         [Fact]
         public void PublishedEventReachesGlobalAndSceneHandlersUntilRemoved()
         {

@@ -28,6 +28,15 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The first lines of GlobalInstaller and of every scene installer.
+        /// </summary>
+        protected static void BindEventBus(DiContainer container)
+        {
+            container.BindAllInterfacesToSingle<EventSubscriptions>();
+            container.BindAllInterfacesToSingle<EventPublisher>();
+        }
+
+        /// <summary>
         /// An installer written inline, as the game's installers bind in InstallBindings.
         /// </summary>
         protected class Bindings : Installer

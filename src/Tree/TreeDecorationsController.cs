@@ -95,7 +95,7 @@ namespace Tree
             {
                 var garland = garlands[i];
                 if (garland.activeSelf)
-                    toyList.Add(new Tree17TreeItemData(TreeDecorKind.garland_0 + i, Vector2.zero));
+                    toyList.Add(new Tree17TreeItemData(TreeDecorKind.garland_01 + i, Vector2.zero));
             }
 
             var tinsels = _view.Tinsels;
@@ -135,7 +135,7 @@ namespace Tree
         private void SwitchGarland(TreeDecorKind kind, SinglePickMode mode)
         {
             // Assumes the kind lies in the garland range; anything else indexes outside Garlands.
-            var index = kind - TreeDecorKind.garland_0;
+            var index = kind - TreeDecorKind.garland_01;
             var obj = _view.Garlands[index];
             var was = obj.activeSelf;
             var active = !was;

@@ -28,6 +28,11 @@ namespace Tree
 		TilesAny,
 		Birds,
 		Yeti,
-		Chiefs
+		Chiefs,
+		/// <summary>
+		/// The base of TreeItemsQuestsHandler's colour arithmetic: the any-colour quest, so that
+		/// each colour lands on its Tiles* quest.
+		/// </summary>
+		SmashBlue = TilesAny
 	}
 }

@@ -63,9 +63,9 @@ namespace Tree
                 return;
 
             // Если ничего не получилось делаем запрос на авторизацию
-            _windowsController.OpenWindow(WindowType.Authorization, param1: new Windows.AuthorizationWindowParams(
-                    callback: ret => TakeShotIfLoggined(),
-                    reason: Windows.AuthWindowCallReason.TreePost));
+            _windowsController.OpenWindow(WindowType.Authorization, @params: new Windows.AuthorizationWindowParams(
+                    onCloseCallback: ret => TakeShotIfLoggined(),
+                    callReason: Windows.AuthWindowCallReason.TreePost));
         }
 
         /// <returns>TRUE if should be taken screenshot and post on the wall had made, otherwise FALSE</returns>

@@ -95,29 +95,29 @@ namespace Windows
             switch (_params.CallReason)
             {
                 case AuthWindowCallReason.InviteFriendsFromMap:
-                    _analyticsController.LoginCallReason = LoginCallReason.JoinFriendsFromMap;
+                    aag.LoginCallReason = LoginCallReason.JoinFriendsFromMap;
                     break;
                 case AuthWindowCallReason.PlayButton:
-                    _analyticsController.LoginCallReason = LoginCallReason.PlayWithFriends;
+                    aag.LoginCallReason = LoginCallReason.PlayWithFriends;
                     break;
                 case AuthWindowCallReason.WinGame:
-                    _analyticsController.LoginCallReason = LoginCallReason.WinGame;
+                    aag.LoginCallReason = LoginCallReason.WinGame;
                     break;
                 case AuthWindowCallReason.AppTask:
-                    _analyticsController.LoginCallReason = LoginCallReason.AppTask;
+                    aag.LoginCallReason = LoginCallReason.AppTask;
                     break;
 				case AuthWindowCallReason.PostcardWindow:
-					_analyticsController.LoginCallReason = LoginCallReason.PostcardWindow;
+					aag.LoginCallReason = LoginCallReason.PostcardWindow;
 					break;
 				case AuthWindowCallReason.OpenBagWindow:
-                    _analyticsController.LoginCallReason = LoginCallReason.OpenBagWindow;
+                    aag.LoginCallReason = LoginCallReason.OpenBagWindow;
                     break;
                 case AuthWindowCallReason.TreePost:
-                    _analyticsController.LoginCallReason = LoginCallReason.TreePost;
+                    aag.LoginCallReason = LoginCallReason.TreePost;
                     break;
             }
 
-            _analyticsController.SendAuthWindowScreenViewEvent();
+            aag.SendAuthWindowScreenViewEvent();
 
             // AutoLogin starts the delayed login at once, so the Auth state is shown only briefly.
             if (_params.AutoLogin != SocialNetworkType.None)

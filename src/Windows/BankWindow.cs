@@ -33,11 +33,11 @@ public class BankWindow : BaseWindow
 
 		if (_params == null || _params.CallReason == TransactionCallReason.Default)
 		{
-			_analyticsController.SendViewCoinStoreClickEvent();
+			aag.SendViewCoinStoreClickEvent();
 		}
 		else
 		{
-			_analyticsController.SendViewCoinStoreNeedEvent(_params.CallReason, _params.TransactionItem);
+			aag.SendViewCoinStoreNeedEvent(_params.CallReason, _params.TransactionItem);
 		}
 
         CheckForActions();
@@ -149,11 +149,11 @@ public class BankWindow : BaseWindow
 		// Windows opened without params are reported as Default with no item.
 		if (_params != null)
 		{
-			_analyticsController.SendClickBuyEvent(_params.TransactionItem, _params.CallReason, shopType);
+			aag.SendClickBuyEvent(_params.TransactionItem, _params.CallReason, shopType);
 			return;
 		}
 
-		_analyticsController.SendClickBuyEvent(TransactionItem.None, TransactionCallReason.Default, shopType);
+		aag.SendClickBuyEvent(TransactionItem.None, TransactionCallReason.Default, shopType);
 	}
 
 

@@ -68,7 +68,7 @@ namespace Windows
             // closes; otherwise the invite window is requested without a follow-up.
             if (!_isInviteAvailable)
             {
-                _actionsController.TryOpenActionWindow(ActionWindowType.Invite, ActionWindowCallReason.AppStart);
+                _actionsController.TryOpenActionWindow(ActionWindowType.Invite, ActionWindowCallReason.AppStart, false);
             }
             else
             {

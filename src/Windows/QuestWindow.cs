@@ -100,7 +100,7 @@ namespace Windows
             {
                 // Если не залогинен, то открываем окно выбора сетей
                 _windowsController.OpenWindow(WindowType.Authorization, 
-                    new AuthorizationWindowParams(reason:AuthWindowCallReason.AppTask));
+                    new AuthorizationWindowParams(null, AuthWindowCallReason.AppTask));
                 return;
             }
             EventPublisher.Publish(

@@ -21,5 +21,12 @@ namespace Events.GameEvents
         {
             Node = node;
         }
+
+        /// <summary>
+        /// Line blasts also pass the node of the blast's centre; nothing reads it.
+        /// </summary>
+        public DealDamageToNode(DestroyNode node, DestroyNode centerNode) : this(node)
+        {
+        }
     }
 }
