@@ -7,6 +7,7 @@ namespace Payment
     {
         public event Action<PurchaseData> OnItemPurchaseSucceded;
         public event Action<ShopType> OnItemPurchaseFailed;
+        public event Action OnQueryInventorySucceded;
 
         protected void FireOnItemPurchaseSucceded(PurchaseData data)
         {
@@ -28,6 +29,16 @@ namespace Payment
             if (handler != null)
             {
                 handler(type);
+            }
+        }
+
+        protected void FireOnQueryInventorySucceded()
+        {
+            var handler = OnQueryInventorySucceded;
+
+            if (handler != null)
+            {
+                handler();
             }
         }
 

@@ -13,6 +13,15 @@ namespace OnePF
         public string DeveloperPayload { get; set; }
     }
 
+    /// <summary>A product as the store lists it; PriceValue is the amount without the currency.</summary>
+    public class SkuDetails
+    {
+        public string Sku { get; set; }
+        public string Price { get; set; }
+        public string CurrencyCode { get; set; }
+        public string PriceValue { get; set; }
+    }
+
     /// <summary>Billing set-up; the stand-in only keeps it.</summary>
     public class Options
     {
@@ -23,6 +32,14 @@ namespace OnePF
     public class Inventory
     {
         private readonly Dictionary<string, Purchase> _purchases = new Dictionary<string, Purchase>();
+        private readonly Dictionary<string, SkuDetails> _skuMap = new Dictionary<string, SkuDetails>();
+
+        /// <summary>No store is reached, so no product is listed: always null here.</summary>
+        public SkuDetails GetSkuDetails(string sku)
+        {
+            SkuDetails d;
+            return _skuMap.TryGetValue(sku, out d) ? d : null;
+        }
 
         public void AddPurchase(Purchase purchase)
         {

@@ -1,0 +1,6 @@
+public interface IPaymentCheckResult {
+
+	PaymentCheckResultCode GetCode ();
+	IPaymentCheckItem GetItem ();
+	string GetResponceString ();
+}
