@@ -2,8 +2,10 @@
 // and the prefab table that Resources.Load answers from.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Zenject;
 
 namespace Host
 {
@@ -15,7 +17,10 @@ namespace Host
         public const string Game = "Game";
         public const string Tree17 = "Tree17";
 
-        static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>();
+        static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
+        {
+            { Preloader, BuildPreloader },
+        };
 
         /// <summary>
         /// Hands the scene list, the scene builders and the prefab table to the stand-ins.
@@ -24,6 +29,20 @@ namespace Host
         {
             SceneManager.BuildScenes = new List<string> { Preloader, Menu, Map, Game, Tree17 };
             SceneManager.SceneBuilder = Build;
+            RegisterWindowPrefabs();
+            UnityEngine.Resources.Loader = path => path == "SoundsDatabase" ? SoundsDatabaseAsset() : null;
+        }
+
+        /// <summary>
+        /// The sound table: a clip for each SoundType, named after it.
+        /// </summary>
+        static SoundsDatabase SoundsDatabaseAsset()
+        {
+            var asset = ScriptableObject.CreateInstance<SoundsDatabase>();
+            asset.data.Data = Enum.GetValues(typeof(SoundType)).Cast<SoundType>().Distinct()
+                .Select(type => new SoundData { SoundType = type, Audio = new AudioData { AudioClip = new AudioClip { name = type.ToString() } } })
+                .ToList();
+            return asset;
         }
 
         static void Build(string name)
@@ -31,6 +50,86 @@ namespace Host
             Action builder;
             if (Builders.TryGetValue(name, out builder))
                 builder();
+        }
+
+        /// <summary>
+        /// Each window prefab "<WindowType>Window" carries the window class of that type.
+        /// </summary>
+        static void RegisterWindowPrefabs()
+        {
+            Type[] types = typeof(GlobalInstaller).Assembly.GetTypes();
+            foreach (WindowType windowType in Enum.GetValues(typeof(WindowType)))
+            {
+                string className = windowType == WindowType.ExitGame ? "ExitWindow" : windowType + "Window";
+                Type window = types.FirstOrDefault(t => t.Name == className && typeof(MonoBehaviour).IsAssignableFrom(t));
+                if (window != null)
+                    UnityEngine.Resources.Prefabs[windowType + "Window"] = new[] { window };
+            }
+        }
+
+        static T Add<T>(Transform parent) where T : Component
+        {
+            var node = new GameObject(typeof(T).Name);
+            node.transform.SetParent(parent);
+            return node.AddComponent<T>();
+        }
+
+        static SceneCompositionRoot Context(GameObject root, MonoInstaller installer, bool isGlobal)
+        {
+            var context = root.AddComponent<SceneCompositionRoot>();
+            context.IsGlobal = isGlobal;
+            context.Installers.Add(installer);
+            return context;
+        }
+
+        /// <summary>
+        /// The global root that ApplicationView keeps across scenes, with every view GlobalInstaller
+        /// finds, and the preloader's own screen.
+        /// </summary>
+        static void BuildPreloader()
+        {
+            var root = new GameObject("Application");
+            root.AddComponent<ApplicationView>();
+            Transform views = root.transform;
+            Add<AsyncProcessor>(views);
+            Add<AnalyticsView>(views);
+            Add<DeviceIdBridge>(views);
+            Add<LanguageView>(views);
+            Add<NotificationSenderView>(views);
+            Add<SocialView>(views);
+            Add<ServerView>(views);
+            Add<RequestView>(views);
+            Add<ActionsView>(views);
+            Add<OfferWallView>(views);
+            Add<Tree.TreeDecorDataView>(views);
+            Add<RewardsView>(views);
+            Add<RewardsPanel>(views);
+            Add<PaymentView>(views);
+
+            var scenesView = Add<ScenesView>(views);
+            foreach (SceneId scene in new[] { SceneId.Preloader, SceneId.Menu, SceneId.Map, SceneId.Game, SceneId.Tree17 })
+            {
+                scenesView.scenesData.Add(new ScenesView.SceneData { scene = scene, name = scene.ToString() });
+                scenesView.LoaderData.Add(new ScenesView.LoaderSceneData { Scene = scene });
+            }
+
+            var windowsView = Add<WindowsView>(views);
+            windowsView.Background.gameObject.AddComponent<BoxCollider>();
+            Add<SoundView>(views);
+
+            var musicView = Add<MusicView>(views);
+            musicView.audioSources.Add(musicView.gameObject.AddComponent<AudioSource>());
+            musicView.audioSources.Add(musicView.gameObject.AddComponent<AudioSource>());
+            foreach (SceneId scene in new[] { SceneId.Menu, SceneId.Map, SceneId.Game, SceneId.Tree17 })
+                musicView.musicData.Add(new MusicView.MusicData { scene = scene, audioClip = new AudioClip { name = "music_" + scene } });
+
+            var integrationView = Add<IntegrationView>(views);
+            foreach (SocialNetworkType network in new[] { SocialNetworkType.VK, SocialNetworkType.FB, SocialNetworkType.OK })
+                integrationView.Apps.Add(new SocialNetworkAppData { Type = network, AppId = network + "-app" });
+
+            Context(root, Add<GlobalInstaller>(views), true);
+
+            new GameObject("Preloader").AddComponent<PreloaderController>();
         }
     }
 }

@@ -319,7 +319,15 @@ namespace Zenject
             }
             try
             {
-                instance = b.Kind == BindKind.PrefabResource ? CreateFromPrefabResource(b) : InstantiateInternal(b.Concrete);
+                // As in Zenject, the singleton is known once constructed, so [Inject] fields may
+                // depend on it in a cycle; constructor parameters may not.
+                instance = b.Kind == BindKind.PrefabResource ? CreateFromPrefabResource(b)
+                    : InstantiateInternal(b.Concrete, constructed => _singletons[key] = constructed);
+            }
+            catch
+            {
+                _singletons.Remove(key);
+                throw;
             }
             finally
             {
@@ -390,7 +398,7 @@ namespace Zenject
             return clone;
         }
 
-        private object InstantiateInternal(Type concreteType)
+        private object InstantiateInternal(Type concreteType, Action<object> constructed = null)
         {
             if (concreteType.IsAbstract || concreteType.IsInterface || concreteType.ContainsGenericParameters)
             {
@@ -422,6 +430,7 @@ namespace Zenject
                     }
                     instance = ctor.Invoke(BindingFlags.DoNotWrapExceptions, null, args, null);
                 }
+                if (constructed != null) constructed(instance);
                 InjectInternal(instance, concreteType);
                 return instance;
             }

@@ -108,7 +108,8 @@ namespace UnityEngine.SceneManagement
                 Engine.s_buildDepth--;
                 Engine.EndCollect(outer);
             }
-            Engine.Broadcast("OnLevelWasLoaded", index);
+            // As in Unity, the first scene of a run gets no OnLevelWasLoaded.
+            if (old.name.Length > 0) Engine.Broadcast("OnLevelWasLoaded", index);
             Raise(() => { if (sceneLoaded != null) sceneLoaded(new Scene(s_active), LoadSceneMode.Single); });
         }
 
