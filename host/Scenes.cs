@@ -20,6 +20,7 @@ namespace Host
         static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
         {
             { Preloader, BuildPreloader },
+            { Menu, BuildMenu },
         };
 
         /// <summary>
@@ -30,6 +31,7 @@ namespace Host
             SceneManager.BuildScenes = new List<string> { Preloader, Menu, Map, Game, Tree17 };
             SceneManager.SceneBuilder = Build;
             RegisterWindowPrefabs();
+            UnityEngine.Resources.PrefabBuilt = AddPrefabChildren;
             UnityEngine.Resources.Loader = path => path == "SoundsDatabase" ? SoundsDatabaseAsset() : null;
         }
 
@@ -64,6 +66,42 @@ namespace Host
                 Type window = types.FirstOrDefault(t => t.Name == className && typeof(MonoBehaviour).IsAssignableFrom(t));
                 if (window != null)
                     UnityEngine.Resources.Prefabs[windowType + "Window"] = new[] { window };
+            }
+        }
+
+        /// <summary>
+        /// Child objects that the windows look up by path in their prefabs.
+        /// </summary>
+        static readonly Dictionary<string, string[]> PrefabChildren = new Dictionary<string, string[]>
+        {
+            { "SettingsWindow", new[]
+                {
+                    "MenuSettingsGroup/SocialGroup", "MenuSettingsGroup/ButtonsGroup/LangSelector",
+                    "MenuSettingsGroup/ButtonsGroup/HelpButton", "MenuSettingsGroup/PrivatePolicy",
+                    "MenuSettingsGroup/Underline", "MapSettingsGroup/LanguageGroup",
+                    "MapSettingsGroup/PrivatePolicy", "MapSettingsGroup/Underline",
+                }
+            },
+        };
+
+        static void AddPrefabChildren(string path, GameObject prefab)
+        {
+            string[] children;
+            if (!PrefabChildren.TryGetValue(path, out children))
+                return;
+            foreach (string child in children)
+            {
+                Transform node = prefab.transform;
+                foreach (string name in child.Split('/'))
+                {
+                    Transform next = node.Find(name);
+                    if (next == null)
+                    {
+                        next = new GameObject(name).transform;
+                        next.SetParent(node);
+                    }
+                    node = next;
+                }
             }
         }
 
@@ -130,6 +168,13 @@ namespace Host
             Context(root, Add<GlobalInstaller>(views), true);
 
             new GameObject("Preloader").AddComponent<PreloaderController>();
+        }
+
+        static void BuildMenu()
+        {
+            var root = new GameObject("Menu");
+            root.AddComponent<Menu.MenuView>();
+            Context(root, root.AddComponent<MenuInstaller>(), false);
         }
     }
 }

@@ -160,7 +160,7 @@ using Zenject;
 				{
 					return current;
 				}
-				if (current == lastWindow)
+				if (current == lastWindow || index == (lastWindowIndex + _view.Windows.Count - 1) % _view.Windows.Count)
 				{
 					return ActionWindowType.Unavailable;
 				}

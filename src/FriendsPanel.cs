@@ -219,13 +219,6 @@ public class FriendsPanel : MonoBehaviour
         if (loginResponse.Code == 10)
         {
             SwitchToState(State.Friends);
-
-            // A reward token adds 300 coins to the queue and sends an analytics event.
-            if (loginResponse.RewardToken)
-            {
-                _analyticsController.SendGetUserDataAppGiftEvent(loginResponse.Type);
-                _rewardsController.AddRewardToQueue(RewardType.Coins, 300);
-            }
         }
         else
         {

@@ -8,6 +8,9 @@ using Zenject;
 public class MapParams: BaseSceneParams {
     public MapEntryMode Mode;
 
+    public MapParams() {
+    }
+
     public MapParams(MapEntryMode mode) {
         Mode = mode;
     }

@@ -81,7 +81,7 @@ namespace Map
         {
             EventSubscriptions.Add<EventHandlers.MapEventHandlers.SwitchToMenu>();
             EventSubscriptions.Add<EventHandlers.MapEventHandlers.OpenSettingsWindow>();
-            EventSubscriptions.Add<EventHandlers.MapEventHandlers.UpdateCoins>();
+            EventSubscriptions.Add<EventHandlers.GameEventHandlers.UpdateCoins>();
             EventSubscriptions.Add<EventHandlers.MapEventHandlers.OpenQuestWindow>();
             EventSubscriptions.Add<EventHandlers.MapEventHandlers.OpenAdWindow>();
             EventSubscriptions.Add<EventHandlers.MapEventHandlers.OpenPostcardsWindow>();
@@ -155,10 +155,7 @@ namespace Map
                 {
                     // The bag window takes the screen first, so the arrow must not start the level
                     // by itself; the window callback starts it instead.
-                    if (_mapEntryMode == MapEntryMode.MoveToNextLevelAndStart)
-                    {
-                        _mapEntryMode = MapEntryMode.MoveToNextLevelButDontStart;
-                    }
+                    _view.Arrow.RemoveCallback();
 
                     _windowsController.OpenWindow(WindowType.OpenBag, new OpenBagWindow.OpenBagWindowParams(seasonIndex, starsCount, bagIndex, () =>
                     {
@@ -166,10 +163,7 @@ namespace Map
                         // tried, and if none opens the current level is started directly.
                         if (day < 0)
                         {
-                            if (!_actionsController.TryOpenActionWindow(ActionWindowCallReason.AppStart, OnArrowMoveComplete))
-                            {
-                                OnArrowMoveComplete();
-                            }
+                            _actionsController.TryOpenActionWindow(ActionWindowCallReason.AppStart, OnArrowMoveComplete);
                         } else
                         {
                             _windowsController.OpenWindow(WindowType.DailyBonus, new DailyBonusWindowParams(day));
@@ -197,7 +191,7 @@ namespace Map
         {
             EventSubscriptions.Remove<EventHandlers.MapEventHandlers.SwitchToMenu>();
             EventSubscriptions.Remove<EventHandlers.MapEventHandlers.OpenSettingsWindow>();
-            EventSubscriptions.Remove<EventHandlers.MapEventHandlers.UpdateCoins>();
+            EventSubscriptions.Remove<EventHandlers.GameEventHandlers.UpdateCoins>();
             EventSubscriptions.Remove<EventHandlers.MapEventHandlers.OpenQuestWindow>();
             EventSubscriptions.Remove<EventHandlers.MapEventHandlers.OpenAdWindow>();
             EventSubscriptions.Remove<EventHandlers.MapEventHandlers.OpenPostcardsWindow>();
@@ -372,10 +366,7 @@ namespace Map
         {
             if (UserDataHolder.IsNeedOpenActionWindowAtStart)
             {
-                if (_mapEntryMode == MapEntryMode.MoveToNextLevelAndStart)
-                {
-                    _mapEntryMode = MapEntryMode.MoveToNextLevelButDontStart;
-                }
+                _view.Arrow.RemoveCallback();
                 UserDataHolder.IsNeedOpenActionWindowAtStart = false;
                 var day = UserDataHolder.GetEverdayGiftData();
                 if (day < 0)
@@ -462,8 +453,8 @@ namespace Map
             else
             {
                 // Animated entry starts the arrow at the previous level and moves it to the opened
-                // one; OpenedLevel must be at least 1 here.
-                _view.Arrow.SetToPosition(_view.Levels[_openedLevelData.OpenedLevel - 1].LevelController.transform.localPosition);
+                // one; at level 0 it starts on the opened level.
+                _view.Arrow.SetToPosition(_view.Levels[Mathf.Max(_openedLevelData.OpenedLevel - 1, 0)].LevelController.transform.localPosition);
 
                 Action moveCallback = (_mapEntryMode == MapEntryMode.MoveToNextLevelAndStart) ? OnArrowMoveComplete : (Action)null;
                 _view.Arrow.MoveToPosition(_view.Levels[_openedLevelData.OpenedLevel].LevelController.transform.localPosition, moveCallback);

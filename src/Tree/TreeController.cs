@@ -54,7 +54,7 @@ namespace Tree
 
             EventSubscriptions.Add<EventHandlers.Tree.TreeDecorPickedHandler>();
 
-            EventSubscriptions.Add<EventHandlers.MapEventHandlers.UpdateCoins>();
+            EventSubscriptions.Add<EventHandlers.GameEventHandlers.UpdateCoins>();
 
             // The scene starts by cancelling, which reloads the saved tree; SceneInitialized is
             // published only from that callback.
@@ -96,7 +96,7 @@ namespace Tree
 
             // This must list the same handlers as Initialize, or handlers stay subscribed after
             // the scene is disposed.
-            EventSubscriptions.Remove<EventHandlers.MapEventHandlers.UpdateCoins>();
+            EventSubscriptions.Remove<EventHandlers.GameEventHandlers.UpdateCoins>();
         }
 
         public void SpawnToy(TreeDecorKind kind, Vector2 position, bool pick)

@@ -18,6 +18,10 @@ namespace UnityEngine
         /// <summary>Stub-only: fallback for paths that are neither prefabs nor files.</summary>
         public static Func<string, Object> Loader;
 
+        /// <summary>Stub-only: called with each prefab made from the Prefabs table (path, prefab), so the
+        /// host can add what the prefab holds beyond its components' blanks (child objects found by path).</summary>
+        public static Action<string, GameObject> PrefabBuilt;
+
         /// <summary>Stub-only: the folder of text assets. Default: $GAME_RESOURCES, else the nearest src/Resources
         /// above the current directory or the program's directory.</summary>
         public static string Folder
@@ -78,6 +82,7 @@ namespace UnityEngine
             {
                 var go = new GameObject(name);
                 foreach (Type t in types) if (t != typeof(Transform)) go.AddComponent(t);
+                if (PrefabBuilt != null) PrefabBuilt(path, go);
                 return go;
             }
             finally { Engine.s_assetDepth--; }
