@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zenject;
@@ -65,7 +66,10 @@ namespace Host
                 string className = windowType == WindowType.ExitGame ? "ExitWindow" : windowType + "Window";
                 Type window = types.FirstOrDefault(t => t.Name == className && typeof(MonoBehaviour).IsAssignableFrom(t));
                 if (window != null)
+                {
                     UnityEngine.Resources.Prefabs[windowType + "Window"] = new[] { window };
+                    WindowPrefabs[windowType + "Window"] = windowType;
+                }
             }
         }
 
@@ -84,8 +88,19 @@ namespace Host
             },
         };
 
+        static readonly Dictionary<string, WindowType> WindowPrefabs = new Dictionary<string, WindowType>();
+
+        /// <summary>
+        /// A window prefab holds its own WindowType, and the child objects its window looks up.
+        /// </summary>
         static void AddPrefabChildren(string path, GameObject prefab)
         {
+            WindowType windowType;
+            if (WindowPrefabs.TryGetValue(path, out windowType))
+            {
+                typeof(Windows.BaseWindow).GetField("_windowType", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(prefab.GetComponent<Windows.BaseWindow>(), windowType);
+            }
             string[] children;
             if (!PrefabChildren.TryGetValue(path, out children))
                 return;

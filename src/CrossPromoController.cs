@@ -51,6 +51,9 @@ public class CrossPromoController : IInitializable
 
     public void Initialize()
     {
+        LoadPrefs();
+        CheckOldCachedFiles();
+        _asyncProcessor.StartCoroutine(PreloadWithDelay());
     }
 
     #region PRELOAD
@@ -114,7 +117,14 @@ public class CrossPromoController : IInitializable
 
     public bool PreloadNext()
     {
-        return false;
+        if (isPreloading)
+        {
+            return false;
+        }
+
+        isPreloading = true;
+        _asyncProcessor.StartCoroutine(StartPreloading());
+        return true;
     }
 
     /// <summary>

@@ -92,7 +92,7 @@ public class OfferWallCacheData
             addItem.ExpirationDate = expirationDate.ToString("yyyy.MM.dd HH:mm:ss");
             addItem.ID = bannerId;
             // Stored as the cache folder plus the id and ".jpg", e.g. id 42 ends in "42.jpg".
-            addItem.Path = _cacheBannerPath + bannerId.ToString() + ".jpg";
+            addItem.Path = path;
             Items.Add(addItem);
         }
     }

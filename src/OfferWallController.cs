@@ -35,6 +35,11 @@ public class OfferWallController : IInitializable
 
 	public void Initialize()
 	{
+		LoadedBanners = new List<OfferWallBannerCompleteInfo>();
+		_cacheBannerPath = Application.persistentDataPath + "/offerwall/";
+		_cacheData = PlayerPrefsSaver.ReadOfferWallCacheData();
+		CleanCache();
+		_view.StartCoroutine(LoadOfferWallCoroutine());
 	}
 
 	/// <summary>

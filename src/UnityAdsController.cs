@@ -23,15 +23,21 @@ public class UnityAdsController: AdsController, IInitializable
 
 	public void Initialize()
 	{
+		_adSessions = ReadAdData();
+		_asyncProcessor.StartCoroutine(InitializeCoroutine());
 	}
 
 	public override bool IsVideoReady()
 	{
-		return false;
+		return Advertisement.IsReady();
 	}
 
 	public override void ShowAd()
 	{
+		if (IsVideoReady())
+		{
+			Advertisement.Show(new ShowOptions { resultCallback = OnAdShowEnds });
+		}
 	}
 
 	private IEnumerator InitializeCoroutine()

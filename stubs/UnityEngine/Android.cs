@@ -1,4 +1,4 @@
-// Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy): there is no Java here, so construction succeeds and every call and field read returns the type's default (null, 0, false); Application.platform is LinuxPlayer, so only direct calls reach these.
+// Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy): there is no Java here, so making a Java object throws, as it does off Android in Unity (code that catches it then takes its non-Android path); a class handle is made and every call and field read on it returns the type's default (null, 0, false); Application.platform is LinuxPlayer, so only direct calls reach these.
 using System;
 
 namespace UnityEngine
@@ -8,7 +8,8 @@ namespace UnityEngine
         /// <summary>Stub-only: the Java class name given to the constructor.</summary>
         public string ClassName { get; private set; }
 
-        public AndroidJavaObject(string className, params object[] args) { ClassName = className; }
+        public AndroidJavaObject(string className, params object[] args) { throw new Exception("JNI: no Java object " + className + " off Android"); }
+        internal AndroidJavaObject(string className, bool isClass) { ClassName = className; }
 
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return default(T); }
@@ -25,7 +26,7 @@ namespace UnityEngine
 
     public partial class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className) : base(className, true) { }
     }
 
     public partial class AndroidJavaProxy

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Advertisements (Advertisement, ShowOptions, ShowResult): a plain ads stand-in; Initialize is recorded, no ad is ever ready, and Show reports Failed at once, so the stand-in itself never grants a reward.
+// Stand-in for UnityEngine.Advertisements (Advertisement, ShowOptions, ShowResult): a plain ads stand-in; an ad is always ready, and Show at once reports how the ad ended: Finished, unless a test sets StubResult to Skipped or Failed.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -8,40 +8,20 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback { get; set; }
-        public string gamerSid { get; set; }
     }
 
-    public static partial class Advertisement
+    public static class Advertisement
     {
-        public static bool isSupported { get { return true; } }
-        public static bool isInitialized { get; private set; }
-        public static bool isShowing { get { return false; } }
-        public static bool testMode { get; private set; }
-        public static string version { get { return "stub"; } }
-        /// <summary>Stub-only: the game id given to Initialize and the placement last asked to show (null for the default).</summary>
-        public static string GameId { get; private set; }
-        public static string LastShowRequest { get; private set; }
-        public static int ShowRequests { get; private set; }
+        /// <summary>Stub-only: how every shown ad ends; Finished unless a test sets it.</summary>
+        public static ShowResult StubResult = ShowResult.Finished;
 
-        public static void Initialize(string gameId) { Initialize(gameId, false); }
-        public static void Initialize(string gameId, bool testMode)
+        public static void Initialize(string gameId) { }
+
+        public static bool IsReady() { return true; }
+
+        public static void Show(ShowOptions showOptions)
         {
-            GameId = gameId;
-            Advertisement.testMode = testMode;
-            isInitialized = true;
-        }
-
-        public static bool IsReady() { return false; }
-        public static bool IsReady(string placementId) { return false; }
-
-        public static void Show() { Show(null, null); }
-        public static void Show(string placementId) { Show(placementId, null); }
-        public static void Show(ShowOptions showOptions) { Show(null, showOptions); }
-        public static void Show(string placementId, ShowOptions showOptions)
-        {
-            LastShowRequest = placementId;
-            ShowRequests++;
-            if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(ShowResult.Failed);
+            if (showOptions.resultCallback != null) showOptions.resultCallback(StubResult);
         }
     }
 }
