@@ -1,0 +1,79 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The start as a player runs it: the host program, fed commands, with a PlayerPrefs file that
+    /// lives on between its runs.
+    /// </summary>
+    public class StartTests : TestWorld
+    {
+        static string RunHost(params string[] commands)
+        {
+            string script = Path.GetTempFileName();
+            File.WriteAllLines(script, commands);
+            var start = new ProcessStartInfo("dotnet", "\"" + typeof(Host.Program).Assembly.Location + "\" \"" + script + "\"")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            start.Environment["PLAYERPREFS_PATH"] = PlayerPrefs.FilePath;
+            using (Process host = Process.Start(start))
+            {
+                string output = host.StandardOutput.ReadToEnd();
+                host.WaitForExit();
+                File.Delete(script);
+                return output;
+            }
+        }
+
+        static int Count(string text, string part)
+        {
+            return Regex.Matches(text, Regex.Escape(part)).Count;
+        }
+
+        [Fact]
+        public void SettingsChangeTheShownOptionsAndTheNextStartKeepsThem()
+        {
+            string first = RunHost("wait 2", "dump", "click Menu.MenuView.SettingsButtonClick", "wait 1", "dump",
+                "click Windows.SettingsWindow.SoundSliderClick", "click Windows.SettingsWindow.MusicSliderClick",
+                "click Windows.SettingsWindow.LanguageButtonClick", "wait 1",
+                "click Windows.LanguageWindow.RussianButtonClick", "wait 2", "dump", "quit");
+            string[] dumps = first.Split("scene ").Skip(1).ToArray();
+            Assert.StartsWith("Menu", dumps[0]);
+            Assert.Contains("Menu [MenuView]", dumps[0]);
+            Assert.Contains("TextMesh \"On\"", dumps[1]);
+            Assert.Contains("SettingsWindow(Clone)", dumps[2]);
+            Assert.Contains("TextMesh \"Вкл\"", dumps[2]);
+
+            string second = RunHost("wait 2", "click Menu.MenuView.SettingsButtonClick", "wait 1", "dump", "quit");
+            Assert.Contains("TextMesh \"Выкл\"", second);
+            Assert.Equal(4, Count(second, "bgSliderOff"));
+        }
+
+        [Fact]
+        public void PlayOpensTheFirstLevelForANewPlayerAndTheMapOnceItIsScored()
+        {
+            Assert.Contains("scene Game", RunHost("wait 2", "click Menu.MenuView.PlayButtonClick", "wait 2", "dump", "quit"));
+
+            SceneCompositionRoot.Run(null, new Bindings(BindEventBus));
+            UserDataHolder.LoadUserData();
+            UserDataHolder.EndBattle(new LevelEndData { IsWin = true, Season = 0, LevelNumber = 0, Type = LevelType.Normal, Points = 500, Stars = 1 });
+            Assert.Contains("scene Map", RunHost("wait 2", "click Menu.MenuView.PlayButtonClick", "wait 2", "dump", "quit"));
+        }
+
+        [Fact]
+        public void QuitAsksInTheExitWindow()
+        {
+            string output = RunHost("wait 2", "click Menu.MenuView.QuitButtonClick", "wait 1", "dump", "quit");
+            Assert.Contains("ExitGameWindow(Clone) [ExitWindow]", output);
+        }
+    }
+}
