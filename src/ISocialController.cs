@@ -7,6 +7,7 @@ public interface ISocialController
     event Action<bool, InviteData> OnInviteFinished;
     event Action<bool> OnServerSyncFinished;
     event Action<LoginResponse> OnLoginFinished;
+    event Action OnLogoutFinished;
     event Action<InviteData, PostMessageType, bool> OnSendMessageFinished;
     event Action<InviteData, PostMessageType, bool, bool> OnMessageAccepted;
     event Action<FriendsBestScore> OnGetFriendsBestScore;

@@ -17,8 +17,8 @@ namespace Windows
 		{
 			string titleElement = string.Empty;
 			string messageElement = string.Empty;
-			// Params must be NoConnectionWindowParams; null params throw here.
-			switch((@params as NoConnectionWindowParams).Type) {
+			// Most callers pass no params: that is the lost-connection window.
+			switch(@params == null ? NoConnectionWindowType.NoConnection : (@params as NoConnectionWindowParams).Type) {
 				case NoConnectionWindowType.NoConnection:
 					titleElement = LanguageController.GetText(LangElement.NoConnectionWindow_Title);
 					messageElement = LanguageController.GetText(LangElement.NoConnectionWindow_Text);

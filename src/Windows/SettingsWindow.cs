@@ -59,11 +59,19 @@ namespace Windows
         public override void Initialize(BaseWindowParams @params)
         {
             base.Initialize(@params);
+            _avatarController.OnAvatarLoaded += OnAvatarLoaded;
+            LanguageController.OnLanguageChanged += OnLanguageChanged;
+            _socialController.OnLogoutFinished += OnSocialLogoutFinished;
+            _socialController.OnLoginFinished += OnSocialLoginFinished;
             UpdateWindow();
         }
 
         public override void OnClose()
         {
+            _avatarController.OnAvatarLoaded -= OnAvatarLoaded;
+            LanguageController.OnLanguageChanged -= OnLanguageChanged;
+            _socialController.OnLogoutFinished -= OnSocialLogoutFinished;
+            _socialController.OnLoginFinished -= OnSocialLoginFinished;
             base.OnClose();
         }
 
