@@ -70,6 +70,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PauseAndResumeReachTheApplicationController()
+        {
+            Host.Scenes.Register();
+            UnityEngine.SceneManagement.SceneManager.LoadScene(Host.Scenes.Preloader);
+            Engine.RunFor(2);
+            EventTracker.StubSent.Clear();
+
+            Engine.Broadcast("OnApplicationPause", true);
+            Engine.Frame();
+            Assert.Contains(EventTracker.StubSent, sent => sent.Contains("app deactivate"));
+            Assert.DoesNotContain(EventTracker.StubSent, sent => sent.Contains("app activate"));
+
+            Engine.Broadcast("OnApplicationPause", false);
+            Engine.Frame();
+            Assert.Contains(EventTracker.StubSent, sent => sent.Contains("app activate"));
+        }
+
+        [Fact]
         public void QuitAsksInTheExitWindow()
         {
             string output = RunHost("wait 2", "click Menu.MenuView.QuitButtonClick", "wait 1", "dump", "quit");
