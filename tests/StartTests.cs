@@ -42,10 +42,10 @@ namespace Game.Tests
         [Fact]
         public void SettingsChangeTheShownOptionsAndTheNextStartKeepsThem()
         {
-            string first = RunHost("wait 2", "dump", "click Menu.MenuView.SettingsButtonClick", "wait 1", "dump",
-                "click Windows.SettingsWindow.SoundSliderClick", "click Windows.SettingsWindow.MusicSliderClick",
-                "click Windows.SettingsWindow.LanguageButtonClick", "wait 1",
-                "click Windows.LanguageWindow.RussianButtonClick", "wait 2", "dump", "quit");
+            string first = RunHost("wait 2", "dump", "click MenuView.SettingsButtonClick", "wait 1", "dump",
+                "click SettingsWindow.SoundSliderClick", "click SettingsWindow.MusicSliderClick",
+                "click SettingsWindow.LanguageButtonClick", "wait 1",
+                "click LanguageWindow.RussianButtonClick", "wait 2", "dump", "quit");
             string[] dumps = first.Split("scene ").Skip(1).ToArray();
             Assert.StartsWith("Menu", dumps[0]);
             Assert.Contains("Menu [MenuView]", dumps[0]);
@@ -53,7 +53,7 @@ namespace Game.Tests
             Assert.Contains("SettingsWindow(Clone)", dumps[2]);
             Assert.Contains("TextMesh \"Вкл\"", dumps[2]);
 
-            string second = RunHost("wait 2", "click Menu.MenuView.SettingsButtonClick", "wait 1", "dump", "quit");
+            string second = RunHost("wait 2", "click MenuView.SettingsButtonClick", "wait 1", "dump", "quit");
             Assert.Contains("TextMesh \"Выкл\"", second);
             Assert.Equal(4, Count(second, "bgSliderOff"));
         }
@@ -61,12 +61,12 @@ namespace Game.Tests
         [Fact]
         public void PlayOpensTheFirstLevelForANewPlayerAndTheMapOnceItIsScored()
         {
-            Assert.Contains("scene Game", RunHost("wait 2", "click Menu.MenuView.PlayButtonClick", "wait 2", "dump", "quit"));
+            Assert.Contains("scene Game", RunHost("wait 2", "click MenuView.PlayButtonClick", "wait 2", "dump", "quit"));
 
             SceneCompositionRoot.Run(null, new Bindings(BindEventBus));
             UserDataHolder.LoadUserData();
             UserDataHolder.EndBattle(new LevelEndData { IsWin = true, Season = 0, LevelNumber = 0, Type = LevelType.Normal, Points = 500, Stars = 1 });
-            Assert.Contains("scene Map", RunHost("wait 2", "click Menu.MenuView.PlayButtonClick", "wait 2", "dump", "quit"));
+            Assert.Contains("scene Map", RunHost("wait 2", "click MenuView.PlayButtonClick", "wait 2", "dump", "quit"));
         }
 
         [Fact]
@@ -90,7 +90,7 @@ namespace Game.Tests
         [Fact]
         public void QuitAsksInTheExitWindow()
         {
-            string output = RunHost("wait 2", "click Menu.MenuView.QuitButtonClick", "wait 1", "dump", "quit");
+            string output = RunHost("wait 2", "click MenuView.QuitButtonClick", "wait 1", "dump", "quit");
             Assert.Contains("ExitGameWindow(Clone) [ExitWindow]", output);
         }
     }
