@@ -37,7 +37,8 @@ namespace Host
         {
             Scenes.Register();
             SceneManager.LoadScene(Scenes.Preloader);
-            Engine.Frame();
+            // The preloader passes on to the menu within the first second.
+            Engine.RunFor(1);
         }
     }
 }

@@ -168,6 +168,9 @@ namespace Host
 
             var windowsView = Add<WindowsView>(views);
             windowsView.Background.gameObject.AddComponent<BoxCollider>();
+            // Leaving the game and a lost connection come before any other window.
+            foreach (WindowType urgent in new[] { WindowType.ExitGame, WindowType.NoConnection })
+                windowsView.WindowsPriority.Add(new WindowsView.WindowPriorityData { WindowType = urgent, Priority = 10 });
             Add<SoundView>(views);
 
             var musicView = Add<MusicView>(views);

@@ -88,10 +88,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void QuitAsksInTheExitWindow()
+        public void QuitAsksInTheExitWindowWhichALesserWindowWaitsBehind()
         {
-            string output = RunHost("wait 2", "click MenuView.QuitButtonClick", "wait 1", "dump", "quit");
-            Assert.Contains("ExitGameWindow(Clone) [ExitWindow]", output);
+            string[] dumps = RunHost("wait 2", "click MenuView.QuitButtonClick", "wait 1",
+                "click MenuView.SettingsButtonClick", "wait 1", "dump",
+                "click ExitWindow.CloseButtonClick", "wait 1", "dump", "quit").Split("scene ").Skip(1).ToArray();
+            Assert.Contains("ExitGameWindow(Clone) [ExitWindow]", dumps[0]);
+            Assert.DoesNotContain("SettingsWindow(Clone)", dumps[0]);
+            Assert.DoesNotContain("ExitGameWindow(Clone)", dumps[1]);
+            Assert.Contains("SettingsWindow(Clone) [SettingsWindow]", dumps[1]);
         }
     }
 }
