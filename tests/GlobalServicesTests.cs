@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using JsonObject;
@@ -8,6 +11,7 @@ using LocalNotifications;
 using Payment;
 using UnityEngine;
 using UnityEngine.Advertisements;
+using Windows;
 using Xunit;
 using Zenject;
 using Recorder = Game.Tests.PaymentTests.Recorder;
@@ -147,6 +151,97 @@ namespace Game.Tests
             Engine.Broadcast("OnApplicationPause", false);
 
             Assert.Empty(LocalNotificationPlugin.StubScheduled);
+        }
+
+        /// <summary>
+        /// The stand-in servers as a child process on a free loopback port, answering for crosspromo.example.
+        /// </summary>
+        static Process StartServer(string statePath)
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint) free.LocalEndpoint).Port;
+            free.Stop();
+            var start = new ProcessStartInfo("dotnet", "\"" + typeof(StandInServer.Program).Assembly.Location + "\" --port " + port + " --state \"" + statePath + "\"")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            Process server = Process.Start(start);
+            Assert.StartsWith("Listening", server.StandardOutput.ReadLine());
+            WWW.HostMap["crosspromo.example"] = "127.0.0.1:" + port;
+            return server;
+        }
+
+        /// <summary>
+        /// Frames until the preload's delay is over and no request is left in flight.
+        /// </summary>
+        static void RunUntilLoaded()
+        {
+            Engine.RunFor(1.1f);
+            var watch = Stopwatch.StartNew();
+            for (int idle = 0; idle < 3 && watch.Elapsed < TimeSpan.FromSeconds(10); idle = WWW.PendingCount == 0 ? idle + 1 : 0)
+            {
+                System.Threading.Thread.Sleep(10);
+                Engine.Frame();
+            }
+        }
+
+        CrossPromoController StartCrossPromo(IWindowsController windows)
+        {
+            var container = SceneCompositionRoot.Run(null, new Bindings(c =>
+            {
+                BindEventBus(c);
+                c.Bind<AsyncProcessor>().ToSingleInstance(View<AsyncProcessor>());
+                c.Bind<IWindowsController>().ToSingleInstance(windows);
+                Record<ISocialController>(c);
+                Record<IAnalyticsController>(c);
+                Record<IIntegrationController>(c);
+                c.BindAllInterfacesToSingle<CrossPromoController>();
+                c.Bind<CrossPromoController>().ToSingle();
+                c.Bind<CrossPromoAnalyticsController>().ToSingle();
+            }));
+            RunUntilLoaded();
+            return container.Resolve<CrossPromoController>();
+        }
+
+        [Fact]
+        public void CachedCrossPromoBannerIsShownOncePerDay()
+        {
+            string state = Path.GetTempFileName();
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "crosspromo-" + Guid.NewGuid().ToString("N"));
+            Process server = StartServer(state);
+            try
+            {
+                UserDataHolder.LoadOptions();
+                UserDataHolder.LoadUserData();
+                UserDataHolder.CheatOpenLevel(1, 6, false);
+                var windows = DispatchProxy.Create<IWindowsController, Recorder>();
+                var calls = ((Recorder) (object) windows).Calls;
+                CrossPromoController promo = StartCrossPromo(windows);
+
+                Assert.True(promo.ShowCachedBanner(null, CrossPromoCallReason.BeforeLives));
+                promo.CrossPromoWindowClosed(false);
+                RunUntilLoaded();
+                Assert.False(promo.ShowCachedBanner(null, CrossPromoCallReason.BeforeLives));
+
+                // The next day the same banner is offered again.
+                PlayerPrefs.SetString("CrossPromoLastDay", DateTime.Today.AddDays(-1).ToString("d"));
+                Assert.True(StartCrossPromo(windows).ShowCachedBanner(null, CrossPromoCallReason.BeforeLives));
+
+                Assert.Equal(new object[] { WindowType.CrossPromo, WindowType.CrossPromo }, calls.ConvertAll(args => args[0]));
+                Assert.Equal(new[] { 101, 101 }, calls.ConvertAll(args => ((CrossPromoWindowParams) args[1]).Json.ToInt("ID")));
+            }
+            finally
+            {
+                server.Kill();
+                server.WaitForExit();
+                server.Dispose();
+                WWW.HostMap.Remove("crosspromo.example");
+                File.Delete(state);
+                Directory.Delete(Application.persistentDataPath, true);
+                Application.persistentDataPath = null;
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 // The stand-in servers on 127.0.0.1: the game server (POST "/" dispatching on "method"), VK's web API (/method/...),
-// Facebook's Graph API (/v2.6/...), the image proxy (/PostImage.ashx) and avatars (/stub/avatar/<id>.png).
+// Facebook's Graph API (/v2.6/...), the image proxy (/PostImage.ashx), avatars (/stub/avatar/<id>.png) and the cross-promo
+// banners (GET /v1, pictures /stub/promo/<name>.png).
 // Requests are told apart by their path, so one port serves every host name that GAME_HOSTS maps to it.
 using System;
 using System.Collections.Generic;
@@ -17,7 +18,7 @@ namespace StandInServer
         public static readonly string[] HostNames =
         {
             "game-prod.example", "game-test-a.example", "game-test-b.example",
-            "api.vk.com", "graph.facebook.com", "imageproxy.example",
+            "api.vk.com", "graph.facebook.com", "imageproxy.example", "crosspromo.example",
         };
 
         static bool s_log;
@@ -28,6 +29,7 @@ namespace StandInServer
             string statePath = Environment.GetEnvironmentVariable("GAME_SERVER_STATE");
             string usersPath = Environment.GetEnvironmentVariable("GAME_SERVER_USERS");
             string seasonsPath = Environment.GetEnvironmentVariable("GAME_SERVER_SEASONS");
+            string bannersPath = Environment.GetEnvironmentVariable("GAME_SERVER_BANNERS");
             string envPort = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
             if (!string.IsNullOrEmpty(envPort)) int.TryParse(envPort, out port);
 
@@ -41,11 +43,12 @@ namespace StandInServer
                     case "--state": statePath = next; i++; break;
                     case "--users": usersPath = next; i++; break;
                     case "--seasons": seasonsPath = next; i++; break;
+                    case "--banners": bannersPath = next; i++; break;
                     case "--log": s_log = true; break;
                     case "-h":
                     case "--help":
-                        Console.WriteLine("Server [--port 8080] [--state FILE] [--users FILE] [--seasons FILE] [--log]");
-                        Console.WriteLine("env: GAME_SERVER_PORT, GAME_SERVER_STATE, GAME_SERVER_USERS, GAME_SERVER_SEASONS");
+                        Console.WriteLine("Server [--port 8080] [--state FILE] [--users FILE] [--seasons FILE] [--banners FILE] [--log]");
+                        Console.WriteLine("env: GAME_SERVER_PORT, GAME_SERVER_STATE, GAME_SERVER_USERS, GAME_SERVER_SEASONS, GAME_SERVER_BANNERS");
                         return 0;
                     default:
                         Console.Error.WriteLine("unknown option " + a);
@@ -56,11 +59,13 @@ namespace StandInServer
             if (string.IsNullOrEmpty(statePath)) statePath = Path.Combine(Path.GetTempPath(), "game-stand-in-server-state.json");
             if (string.IsNullOrEmpty(usersPath)) usersPath = Path.Combine(AppContext.BaseDirectory, "users.json");
             if (string.IsNullOrEmpty(seasonsPath)) seasonsPath = Path.Combine(AppContext.BaseDirectory, "seasons.json");
+            if (string.IsNullOrEmpty(bannersPath)) bannersPath = Path.Combine(AppContext.BaseDirectory, "banners.json");
 
             var users = Users.Load(usersPath);
             var state = new State(statePath);
             var game = new GameServer(state, users, seasonsPath);
             var social = new SocialApis(state, users);
+            var promo = new CrossPromo(bannersPath);
 
             var listener = new HttpListener();
             // "+" accepts any Host header (the client's host names arrive unchanged); requests from other machines are
@@ -96,7 +101,7 @@ namespace StandInServer
                     HttpListenerContext ctx;
                     try { ctx = listener.GetContext(); }
                     catch { break; }
-                    Task.Run(() => Handle(ctx, game, social));
+                    Task.Run(() => Handle(ctx, game, social, promo));
                 }
             });
 
@@ -105,7 +110,7 @@ namespace StandInServer
             return 0;
         }
 
-        static void Handle(HttpListenerContext ctx, GameServer game, SocialApis social)
+        static void Handle(HttpListenerContext ctx, GameServer game, SocialApis social, CrossPromo promo)
         {
             var req = ctx.Request;
             var res = ctx.Response;
@@ -127,7 +132,9 @@ namespace StandInServer
                 string query = req.Url.Query;
                 Reply reply;
 
-                if (path.StartsWith("/method/", StringComparison.Ordinal))
+                if (path == "/v1" && req.HttpMethod == "GET")
+                    reply = promo.Banners(Query.Parse(query), req.UserHostName);
+                else if (path.StartsWith("/method/", StringComparison.Ordinal))
                     reply = social.Vk(path.Substring("/method/".Length), Query.Merge(query, req.ContentType, body));
                 else if (path.StartsWith("/v2.", StringComparison.Ordinal) || path.StartsWith("/v1.", StringComparison.Ordinal))
                     reply = social.Facebook(req.HttpMethod, path.Substring(path.IndexOf('/', 1) < 0 ? path.Length : path.IndexOf('/', 1)),
@@ -138,6 +145,8 @@ namespace StandInServer
                     reply = social.Upload(Query.Parse(query), body.Length);
                 else if (path.StartsWith("/stub/avatar/", StringComparison.Ordinal))
                     reply = Reply.Png(SocialApis.AvatarPng);
+                else if (path.StartsWith("/stub/promo/", StringComparison.Ordinal))
+                    reply = Reply.Png(CrossPromo.BannerPng);
                 else if (path == "/stub/state")
                     reply = game.DumpState();
                 else if (path == "/" && req.HttpMethod == "POST")
