@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using UniRx;
 
 /// <summary>
 /// Base for turn steps run as coroutines; WasCompleted marks when the step is done.
@@ -9,6 +11,9 @@ public abstract class BaseMechanic : IMechanic
     public bool WasCompleted { get; set; }
 
     public abstract IEnumerator Execute();
+    public bool CheckForExecute() => !WasCompleted;
+    public IObservable<Unit> ExecuteEffect(Action onMechanicFinished) => Observable.FromCoroutine(Execute);
+    public void ExecuteEvents() { }
     
     public virtual void Initialize()
     {

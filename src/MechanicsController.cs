@@ -56,7 +56,7 @@ public class MechanicsController : IMechanicsController, IInitializable, IDispos
         foreach (var executeOrder in _view.ExecuteOrders)
         {
             var mechanic = GetMechanic(executeOrder);
-            if (!mechanic.CheckForExecute())
+            if (mechanic == null || !mechanic.CheckForExecute())
             {
                 continue;
             }
@@ -70,6 +70,7 @@ public class MechanicsController : IMechanicsController, IInitializable, IDispos
             IsExecuting = false;
             mechanic.WasCompleted = true;
         }
+        onMechanicFinished();
     }
 
     public void ResetMechanics()
