@@ -72,9 +72,7 @@ namespace Game.Tests
         [Fact]
         public void PauseAndResumeReachTheApplicationController()
         {
-            Host.Scenes.Register();
-            UnityEngine.SceneManagement.SceneManager.LoadScene(Host.Scenes.Preloader);
-            Engine.RunFor(2);
+            Boot();
             EventTracker.StubSent.Clear();
 
             Engine.Broadcast("OnApplicationPause", true);

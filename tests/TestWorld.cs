@@ -28,6 +28,23 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Starts the game as the host does, through the Preloader, and runs it for two seconds.
+        /// SoundController's sound table is static and filled once a process; it is emptied
+        /// first, as a new process would have it.
+        /// </summary>
+        protected static void Boot()
+        {
+            foreach (string name in new[] { "_sounds", "_requestedSounds" })
+            {
+                object table = typeof(SoundController).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                table.GetType().GetMethod("Clear").Invoke(table, null);
+            }
+            Host.Scenes.Register();
+            UnityEngine.SceneManagement.SceneManager.LoadScene(Host.Scenes.Preloader);
+            Engine.RunFor(2);
+        }
+
+        /// <summary>
         /// The first lines of GlobalInstaller and of every scene installer.
         /// </summary>
         protected static void BindEventBus(DiContainer container)
