@@ -10,7 +10,7 @@ using Zenject;
 
 namespace Host
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string Preloader = "Preloader";
         public const string Menu = "Menu";
@@ -22,6 +22,9 @@ namespace Host
         {
             { Preloader, BuildPreloader },
             { Menu, BuildMenu },
+            { Map, BuildMap },
+            { Game, BuildGame },
+            { Tree17, BuildTree17 },
         };
 
         /// <summary>
