@@ -104,6 +104,8 @@ namespace Host
                 typeof(Windows.BaseWindow).GetField("_windowType", BindingFlags.Instance | BindingFlags.NonPublic)
                     .SetValue(prefab.GetComponent<Windows.BaseWindow>(), windowType);
             }
+            if (path == "WindowsShowListWindow")
+                WindowsShowListPrefab(prefab);
             string[] children;
             if (!PrefabChildren.TryGetValue(path, out children))
                 return;

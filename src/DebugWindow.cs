@@ -49,7 +49,8 @@ public class DebugWindow : MonoBehaviour
     public static void AddLog(string condition, string stacktrace, LogType type)
     {
         System.DateTime time = System.DateTime.Now;
-        TLogRecord record = new TLogRecord(time.ToString("hh:mm:ss") + ": " + condition, stacktrace, type);
+        TLogRecord record = new TLogRecord(condition, stacktrace, type);
+        record.condition = time.ToString("hh:mm:ss") + ": " + condition;
         lock (lockObj)
         {
             allLogs.Add(record);

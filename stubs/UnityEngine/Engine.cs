@@ -216,7 +216,7 @@ namespace UnityEngine
                     if (needed != null && !needed.IsAbstract && needed != typeof(Transform) && go.GetComponent(needed) == null)
                         AddComponent(go, needed);
             Component c;
-            try { c = (Component)Activator.CreateInstance(type, true); }
+            try { c = type.GetConstructor(AnyInstance, null, Type.EmptyTypes, null) != null ? (Component)Activator.CreateInstance(type, true) : Unconstructed(type); }
             catch (Exception e)
             {
                 Debug.LogException(e is System.Reflection.TargetInvocationException && e.InnerException != null ? e.InnerException : e);
@@ -224,6 +224,19 @@ namespace UnityEngine
             }
             AttachComponent(go, c);
             return c;
+        }
+
+        const System.Reflection.BindingFlags AnyInstance = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+
+        /// <summary>A script with no parameterless constructor is made, as Unity makes it, without one: only the
+        /// constructor of its nearest base class that has one runs.</summary>
+        static Component Unconstructed(Type type)
+        {
+            object c = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            Type owner = type.BaseType;
+            while (owner.GetConstructor(AnyInstance, null, Type.EmptyTypes, null) == null) owner = owner.BaseType;
+            owner.GetConstructor(AnyInstance, null, Type.EmptyTypes, null).Invoke(c, null);
+            return (Component)c;
         }
 
         internal static void AttachComponent(GameObject go, Component c)
