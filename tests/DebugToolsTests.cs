@@ -93,5 +93,46 @@ namespace Game.Tests
             CheatSettings.CanUseCheat = false;
             Assert.True(cheats.activeSelf);
         }
+
+        [Fact]
+        public void StandaloneEditorGrowsOnShowAndGoesOffAfterHiding()
+        {
+            var editor = new GameObject("StandaloneEditor").AddComponent<StandaloneEditor.StandaloneEditor>();
+            editor.SwitchState();
+            Engine.RunFor(0.2f);
+            Assert.Equal(Vector3.one, editor.transform.localScale);
+            editor.SwitchState();
+            Engine.RunFor(0.2f);
+            Assert.False(editor.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void WinListerLaysTheWindowsOutInAGridWithTheirNames()
+        {
+            var lister = new GameObject("WinLister").AddComponent<WinLister>();
+            lister.WndParent = new GameObject("Windows").transform;
+            lister.WndParent.SetParent(lister.transform);
+            foreach (string name in new[] { "SettingsWindow", "BankWindow", "AdWindow" })
+                new GameObject(name).transform.SetParent(lister.WndParent);
+            lister.TextPrefab = new GameObject("Label");
+            lister.TextPrefab.AddComponent<TextMesh>();
+            Engine.Frame();
+
+            Assert.Equal(new Vector3(0, 800, 0), lister.WndParent.Find("SettingsWindow").position);
+            Assert.Equal(new Vector3(700, 0, 0), lister.WndParent.Find("BankWindow").position);
+            Assert.Equal("Settings", lister.transform.Find("Texts/Settings").GetComponent<TextMesh>().text);
+        }
+
+        [Fact]
+        public void TestScriptLogsItsToysJson()
+        {
+            var logged = new List<string>();
+            Application.LogCallback record = (condition, stack, type) => logged.Add(condition);
+            Application.logMessageReceived += record;
+            new GameObject("TestScript").AddComponent<TestScript>();
+            Engine.Frame();
+            Application.logMessageReceived -= record;
+            Assert.Contains("{\"toys\":[]}", logged);
+        }
     }
 }
