@@ -29,16 +29,19 @@ namespace Game.Tests
 
         /// <summary>
         /// Starts the game as the host does, through the Preloader, and runs it for two seconds.
-        /// SoundController's sound table is static and filled once a process; it is emptied
-        /// first, as a new process would have it.
+        /// SoundController's sound table is static and filled once a process, and a window left
+        /// open by an earlier test stays on LanguageController's static event; both are emptied
+        /// first, as a new process would have them.
         /// </summary>
         protected static void Boot()
         {
+            const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
             foreach (string name in new[] { "_sounds", "_requestedSounds" })
             {
-                object table = typeof(SoundController).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                object table = typeof(SoundController).GetField(name, statics).GetValue(null);
                 table.GetType().GetMethod("Clear").Invoke(table, null);
             }
+            typeof(LanguageController).GetField("OnLanguageChanged", statics).SetValue(null, null);
             Host.Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.LoadScene(Host.Scenes.Preloader);
             Engine.RunFor(2);
