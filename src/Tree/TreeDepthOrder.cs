@@ -44,6 +44,13 @@ namespace Tree
       ChangeList(TreeUtils.TypeOf(kind), tf, add);
     }
     #endregion
+
+    public void Clear()
+    {
+      _toys.Clear();
+      _garlands.Clear();
+      _tinsels.Clear();
+    }
     #endregion
 
     #region Private

@@ -139,8 +139,12 @@ namespace StandInServer
                 else if (path.StartsWith("/v2.", StringComparison.Ordinal) || path.StartsWith("/v1.", StringComparison.Ordinal))
                     reply = social.Facebook(req.HttpMethod, path.Substring(path.IndexOf('/', 1) < 0 ? path.Length : path.IndexOf('/', 1)),
                         Query.Merge(query, req.ContentType, body));
+                else if (path.Equals("/PostImage.ashx", StringComparison.OrdinalIgnoreCase) && req.HttpMethod == "POST")
+                    reply = social.StoreImage(body, req.UserHostName);
                 else if (path.Equals("/PostImage.ashx", StringComparison.OrdinalIgnoreCase))
                     reply = social.ImageProxy(Query.Parse(query));
+                else if (path.StartsWith("/stub/image/", StringComparison.Ordinal))
+                    reply = social.Image(path.Substring("/stub/image/".Length));
                 else if (path == "/stub/upload")
                     reply = social.Upload(Query.Parse(query), body.Length);
                 else if (path.StartsWith("/stub/avatar/", StringComparison.Ordinal))

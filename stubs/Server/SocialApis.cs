@@ -231,6 +231,32 @@ namespace StandInServer
             return UploadResult();
         }
 
+        readonly Dictionary<string, byte[]> _images = new Dictionary<string, byte[]>();
+
+        /// <summary>
+        /// POST /PostImage.ashx with a picture as the body: the picture is kept (in memory) and the answer is the plain
+        /// URL it is served at, /stub/image/&lt;id&gt;.png on the Host that was asked.
+        /// </summary>
+        public Reply StoreImage(byte[] body, string host)
+        {
+            if (body.Length == 0) return Reply.Text(400, "no picture");
+            string name;
+            lock (_state.Lock)
+            {
+                name = "tree" + _state.NextId() + ".png";
+                _images[name] = body;
+            }
+            return Reply.Text(200, "http://" + host + "/stub/image/" + name);
+        }
+
+        /// <summary>GET /stub/image/&lt;name&gt;: a picture kept by StoreImage.</summary>
+        public Reply Image(string name)
+        {
+            byte[] png;
+            lock (_state.Lock) _images.TryGetValue(name, out png);
+            return png == null ? Reply.Text(404, "no picture " + name) : Reply.Png(png);
+        }
+
         /// <summary>VK's upload server (the upload_url of photos.getWallUploadServer).</summary>
         public Reply Upload(Dictionary<string, string> q, int bytes)
         {

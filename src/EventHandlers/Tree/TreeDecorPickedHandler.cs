@@ -24,7 +24,7 @@ namespace EventHandlers.Tree
 			// open.
 			_windowsController.CloseWindow(WindowType.TreeDecorations, true);
 			
-			_treeController.SpawnToy(decor.Kind, decor.Position);
+			_treeController.SpawnToy(decor.Kind, decor.Position, true);
 		}
 
 		public void Handle(TreeGarlandPicked decor)
