@@ -98,6 +98,7 @@ namespace Host
         /// </summary>
         static void AddPrefabChildren(string path, GameObject prefab)
         {
+            BuildTreePrefab(path, prefab);
             WindowType windowType;
             if (WindowPrefabs.TryGetValue(path, out windowType))
             {
@@ -157,7 +158,7 @@ namespace Host
             Add<RequestView>(views);
             Add<ActionsView>(views);
             Add<OfferWallView>(views);
-            Add<Tree.TreeDecorDataView>(views);
+            FillTreeDecorCatalogue(Add<Tree.TreeDecorDataView>(views));
             Add<RewardsView>(views);
             Add<RewardsPanel>(views);
             Add<PaymentView>(views);

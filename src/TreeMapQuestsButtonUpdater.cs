@@ -11,34 +11,24 @@ public class TreeMapQuestsButtonUpdater : MonoBehaviour
 {
 	void OnEnable ()
 	{
-		// Only the first enable ever starts each coroutine; the handle is never cleared, so later
-		// enables stop and do not restart it.
+		// Every enable restarts each coroutine; one left from an earlier enable is stopped first.
 		if (_questsCheckCoroutine != null)
 		{
 			StopCoroutine(_questsCheckCoroutine);
 		}
-		if (_questsCheckCoroutine == null)
-		{
-			_questsCheckCoroutine = StartCoroutine(Check());
-		}
+		_questsCheckCoroutine = StartCoroutine(Check());
 		
 		if (_timedUpdateCoroutine != null)
 		{
 			StopCoroutine(_timedUpdateCoroutine);
 		}
-		if (_timedUpdateCoroutine == null)
-		{
-			_timedUpdateCoroutine = StartCoroutine(UpdateTimed());
-		}
+		_timedUpdateCoroutine = StartCoroutine(UpdateTimed());
 		
 		if (_timerCoroutine != null)
 		{
 			StopCoroutine(_timerCoroutine);
 		}
-		if (_timerCoroutine == null)
-		{
-			_timerCoroutine = StartCoroutine(Timer());
-		}
+		_timerCoroutine = StartCoroutine(Timer());
 	}
 	
 	IEnumerator Check()

@@ -16,16 +16,13 @@ public class TreeMapTimerController : MonoBehaviour
     private Coroutine timer;
     private void OnEnable()
     {
-        // As in the quests button, a second enable stops this timer and does not restart it.
+        // As in the quests button, every enable restarts the timer.
         if (timer != null)
         {
             StopCoroutine(timer);
         }
 
-        if (timer == null)
-        {
-            timer = StartCoroutine(RefreshTimer());
-        }
+        timer = StartCoroutine(RefreshTimer());
     }
 
     private IEnumerator RefreshTimer()

@@ -8,9 +8,7 @@ public class TreePersonNode : BasePersonNode
     public override void Initialize(PersonNodeData data)
     {
         base.Initialize(data);
-        // With an empty template, string.Format returns an empty string and the name is never
-        // shown.
-        var textTemplate = string.Empty;
+        var textTemplate = "{0}";
         _nameTextMesh.Text = string.Format(textTemplate, data.Name);
         _nameTextMesh.Commit();
     }

@@ -34,6 +34,7 @@ namespace Tree
 
         public override void Initialize(BaseWindowParams @params)
         {
+            base.Initialize(@params);
             // Params must be TreeToyWindowParams; any other type leaves _params null and the next
             // line throws.
             _params = @params as TreeToyWindowParams;

@@ -152,9 +152,8 @@ namespace Tree
 					{
 						if (current != null)
 						{
-							// This is the template's own dictionary, so the edits below change the
-							// shared template in Templates; after the first call its negative
-							// tasks and RndTiles key are gone.
+							// A copy of the template, so the edits below leave Templates as they are.
+							current = new TreeQuest(current);
 							var copy_conditions = current.Conditions;
 							var keys = new List<TreeQuestType>(copy_conditions.Keys);
 
@@ -188,7 +187,7 @@ namespace Tree
 							}
 
 							// toys_count as a reward means "any quest toy": a random kind is
-							// chosen from QuestOnlyToys. This also writes into the template.
+							// chosen from QuestOnlyToys.
 							if (current.Reward == TreeDecorKind.toys_count)
 							{
 								var onlyToysList = TreeDecorDataView.Instance.QuestOnlyToys;

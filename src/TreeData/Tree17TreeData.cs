@@ -103,13 +103,12 @@ namespace TreeData
 		public Tree17TreeItemData(TreeDecorKind kind, Vector2 coords)
 		{
 			Kind = kind;
-			Type = kind.TypeOf();
 			Coords = coords;
 		}
 
 		#region ITree17TreeItemData
 		/// <inheritdoc/>
-		public TreeDecorType Type { get; private set; }
+		public TreeDecorType Type { get { return _kind.TypeOf(); } }
 
 		/// <inheritdoc/>
 		public TreeDecorKind Kind
