@@ -89,6 +89,9 @@ namespace Host
                     "MapSettingsGroup/PrivatePolicy", "MapSettingsGroup/Underline",
                 }
             },
+            { "LevelWinWindow", new[] { "SocialPanel" } },
+            { "LevelStartWindow", new[] { "SocialPanel" } },
+            { "QuestWindow", new[] { "Layout/TasksGroup/Task3" } },
         };
 
         static readonly Dictionary<string, WindowType> WindowPrefabs = new Dictionary<string, WindowType>();
@@ -104,6 +107,9 @@ namespace Host
                 typeof(Windows.BaseWindow).GetField("_windowType", BindingFlags.Instance | BindingFlags.NonPublic)
                     .SetValue(prefab.GetComponent<Windows.BaseWindow>(), windowType);
             }
+            Action<GameObject> fill;
+            if (WindowPrefabData.TryGetValue(path, out fill))
+                fill(prefab);
             string[] children;
             if (!PrefabChildren.TryGetValue(path, out children))
                 return;

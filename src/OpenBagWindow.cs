@@ -84,6 +84,7 @@ public class OpenBagWindow : Windows.BaseWindow
         _socialController.OnPostFinished -= OnPostFinished;
         _shareIndication.OnAnimationFinished -= OnIndicatorAnimationFinished;
         base.OnClose();
+        _params.Callback();
     }
 
     /// <summary>

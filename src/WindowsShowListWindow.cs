@@ -29,12 +29,10 @@ public class WindowsShowListWindow : BaseWindow
 
         Debug.Log(string.Format("W={0}\tH={1}\trowCount={4}\nw={2}\th={3}\tcolCount={5}", W, H, w, h, rowCount, colCount));
 
-        // Assumes WindowType values run from 0 without gaps, since each index is cast straight
-        // back to the enum.
         int max = Enum.GetValues(typeof(WindowType)).Length;
         for (int i = 0; i < max; i++)
         {
-            WindowType type = (WindowType)i;
+            WindowType type = (WindowType)Enum.GetValues(typeof(WindowType)).GetValue(i);
 
             GameObject go = Instantiate<GameObject>(WindowButtonPrefab);
             // r is the column and c the row: index 7 with rowCount 6 lands in column 1, row 1.
@@ -53,10 +51,10 @@ public class WindowsShowListWindow : BaseWindow
 
     void Update()
     {
-        // GetKey is true on every frame the key is held, so OnClose can run more than once.
+        // GetKey is true on every frame the key is held, so CloseWindow can run more than once.
         if (Input.GetKey(KeyCode.Tab))
         {
-            OnClose();
+            _windowsController.CloseWindow(WindowType);
         }
     }
 }

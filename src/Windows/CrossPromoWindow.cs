@@ -128,9 +128,7 @@ namespace Windows
 
         private void CloseCrossPromoWindow()
         {
-            // Without a callback, the window is destroyed on close instead of just being hidden.
-            var shouldDestroy = _params.Callback == null;
-            _windowsController.CloseWindow(WindowType.CrossPromo, shouldDestroy);
+            _windowsController.CloseWindow(WindowType.CrossPromo);
         }
     }
 }

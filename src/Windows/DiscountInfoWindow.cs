@@ -58,7 +58,7 @@ namespace Windows
 
 				if (Timer.Text == "00:00:00")
 				{
-					OnClose();
+					_windowsController.CloseWindow(WindowType);
 				}
 
 				yield return new UnityEngine.WaitForSeconds(1f);
