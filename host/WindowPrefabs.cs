@@ -39,6 +39,23 @@ namespace Host
                     }
                 }
             },
+            { "BuyBonusWindow", prefab =>
+                {
+                    var window = prefab.GetComponent<BuyBonusWindow>();
+                    var names = new[] { "Snowball", "Lightning", "Wind" };
+                    foreach (BonusType type in new[] { BonusType.Single, BonusType.Line, BonusType.Mixer })
+                        window.BonusesData.Add(new BuyBonusWindow.BonusData
+                        {
+                            BonusType = type, RewardType = (RewardType) Enum.Parse(typeof(RewardType), "Bonus" + names[(int) type]),
+                            BonusNameId = (LangElement) Enum.Parse(typeof(LangElement), "Bonus_Name_" + names[(int) type]),
+                            BonusDescriptionId = (LangElement) Enum.Parse(typeof(LangElement), "Bonus_Description_" + names[(int) type]),
+                            spriteName = "Bonus" + names[(int) type],
+                            FirstPackageType = (BonusPackageType) (2 * (int) type), SecondPackageType = (BonusPackageType) (2 * (int) type + 1),
+                        });
+                    foreach (BonusPackageType package in Enum.GetValues(typeof(BonusPackageType)))
+                        window.Analytics.Add(new BuyBonusWindow.AnalyticsData { BonusPackageType = package, TransactionItem = TransactionItem.BonusPackage1 + (int) package });
+                }
+            },
             { "OfferWindow", prefab =>
                 {
                     Child<TextMeshController>(prefab, "For");

@@ -1,0 +1,180 @@
+using System.IO;
+using JsonObject;
+using UnityEngine;
+using Windows;
+using Xunit;
+using Zenject;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Pop-up windows as WindowsController opens them after the start, their buttons pressed as the
+    /// host's click command presses them.
+    /// </summary>
+    public class WindowTests : TestWorld
+    {
+        readonly Host.Commands _host = new Host.Commands(TextWriter.Null);
+
+        static IWindowsController Windows
+        {
+            get { return SceneCompositionRoot.GlobalContainer.Resolve<IWindowsController>(); }
+        }
+
+        static void Open(WindowType type, BaseWindowParams @params = null)
+        {
+            Windows.OpenWindow(type, @params);
+            Engine.RunFor(1);
+        }
+
+        void Click(string target)
+        {
+            _host.Run("click " + target);
+            Engine.RunFor(1);
+        }
+
+        [Fact]
+        public void BuyingLivesSpendsEightyCoinsOrWithTooFewOpensTheBank()
+        {
+            Boot();
+            UserDataHolder.CheatSetLives(1);
+            UserDataHolder.Cheat();
+            int coins = UserDataHolder.GetCoins();
+            EventPublisher.Publish(new global::Events.LivesButtonClicked());
+            Engine.RunFor(1);
+            Click("BuyLivesWindow.BuyButtonClick");
+            Assert.Equal(5, UserDataHolder.GetLives());
+            Assert.Equal(coins - 80, UserDataHolder.GetCoins());
+            Assert.False(Windows.IsWindowOpened(WindowType.BuyLives));
+
+            UserDataHolder.CheatSetLives(1);
+            UserDataHolder.Pay(UserDataHolder.GetCoins() - 79);
+            EventPublisher.Publish(new global::Events.LivesButtonClicked());
+            Engine.RunFor(1);
+            Click("BuyLivesWindow.BuyButtonClick");
+            Assert.Equal(1, UserDataHolder.GetLives());
+            Assert.True(Windows.IsWindowOpened(WindowType.Bank));
+        }
+
+        [Fact]
+        public void UnpaidBankPurchaseGrantsNothingAndShowsTheFailure()
+        {
+            Boot();
+            int coins = UserDataHolder.GetCoins();
+            EventPublisher.Publish(new global::Events.BankButtonClicked());
+            Engine.RunFor(1);
+            Click("BankOfferPackage.PurchaseButtonClick");
+            Assert.Equal(coins, UserDataHolder.GetCoins());
+            Assert.True(Windows.IsWindowOpened(WindowType.NoConnection));
+            Assert.Contains("NoConnectionWindow(Clone)", Host.Commands.Dump());
+        }
+
+        [Fact]
+        public void BoosterPackIsPaidForAndItsBoostersQueued()
+        {
+            Boot();
+            UserDataHolder.Cheat();
+            int coins = UserDataHolder.GetCoins(), boosters = UserDataHolder.GetBonus(BonusType.Line);
+            bool closed = false;
+            Open(WindowType.BuyBonus, new BuyBonusWindowParams(BonusType.Line, done => closed = done));
+            Click("BuyBonusWindow.BuyFirstPackageButtonClick");
+            Assert.Equal(coins - 290, UserDataHolder.GetCoins());
+            Assert.True(UserDataHolder.GetBonus(BonusType.Line) > boosters);
+            Assert.True(closed);
+        }
+
+        [Fact]
+        public void OfferPurchaseClosesTheWindowWithoutItsCallbackAndUnpaidShowsTheFailure()
+        {
+            Boot();
+            bool called = false;
+            Open(WindowType.Offer, new OfferWindowParams(OfferType.Double, () => called = true, ActionWindowCallReason.AppStart));
+            Assert.Contains("TextMesh \"750+750\"", Host.Commands.Dump());
+            Click("OfferWindow.GetButtonClick");
+            Assert.False(called);
+            Assert.False(Windows.IsWindowOpened(WindowType.Offer));
+            Assert.True(Windows.IsWindowOpened(WindowType.NoConnection));
+        }
+
+        [Fact]
+        public void PaywallWithTooFewCoinsSendsToTheBankForTheSeason()
+        {
+            Boot();
+            Open(WindowType.Paywall, new PaywallWindowParams(1, PaywallWindowCallReason.FromMap));
+            Click("PaywallWindow.BuyButtonClick");
+            Assert.False(UserDataHolder.IsSeasonOpened(1));
+            Assert.True(Windows.IsWindowOpened(WindowType.Bank));
+        }
+
+        [Fact]
+        public void HelpReportWritesToSupportAndRateRemembersThePress()
+        {
+            Boot();
+            Open(WindowType.Help);
+            Click("HelpWindow.ReportButtonClick");
+            Assert.StartsWith("mailto:apple.support@support.example?subject=Merry%20Christmas", Application.LastOpenedUrl);
+
+            Open(WindowType.RateApp, new RateAppWindowParams(null));
+            Click("RateAppWindow.RateButtonClick");
+            Assert.True(ViralController.IsAppRatePressed());
+            Assert.False(Windows.IsWindowOpened(WindowType.RateApp));
+        }
+
+        [Fact]
+        public void RewardedAdFromTheAdWindowGivesTenCoins()
+        {
+            Boot();
+            int coins = UserDataHolder.GetCoins();
+            Open(WindowType.Ad);
+            Click("AdWindow.GetButtonClick");
+            Assert.Equal(coins + 10, UserDataHolder.GetCoins());
+            Assert.False(Windows.IsWindowOpened(WindowType.Ad));
+        }
+
+        [Fact]
+        public void QuestRewardIsPaidOnceTheTenthLevelIsPassed()
+        {
+            Boot();
+            UserDataHolder.CheatOpenLevel(1, 10, false);
+            int coins = UserDataHolder.GetCoins();
+            Open(WindowType.Quest);
+            Click("QuestWindow.GetRewardButtonClick");
+            Assert.Equal(coins + 500, UserDataHolder.GetCoins());
+            Open(WindowType.Quest);
+            Click("QuestWindow.GetRewardButtonClick");
+            Assert.Equal(coins + 500, UserDataHolder.GetCoins());
+        }
+
+        [Fact]
+        public void ClosingTheCrossPromoWindowRunsItsCallbackAndClearsTheBackground()
+        {
+            Boot();
+            bool called = false;
+            var banner = new GameObject("Banner").AddComponent<tk2dSprite>();
+            Open(WindowType.CrossPromo, new CrossPromoWindowParams(new JSON("{\"ProjectSlug\":\"p\",\"Url\":\"https://promo.example/app\"}"), banner, () => called = true));
+            Click("CrossPromoWindow.CloseButtonClicked");
+            Assert.True(called);
+            Assert.False(Object.FindObjectOfType<WindowsView>().Background.GetComponent<BoxCollider>().enabled);
+        }
+
+        static int _removals;
+
+        class RemovalCounter : IEventHandler<global::Events.Tree.TreeRemoveAllApplyEvent>
+        {
+            public void Handle(global::Events.Tree.TreeRemoveAllApplyEvent @event) { _removals++; }
+        }
+
+        [Fact]
+        public void RemoveAllWindowPublishesTheRemovalOnYesOnly()
+        {
+            Boot();
+            _removals = 0;
+            EventSubscriptions.Add<RemovalCounter>();
+            Open(WindowType.TreeRemoveAll);
+            Click("TreeRemoveAllWindow.NoButtonClick");
+            Open(WindowType.TreeRemoveAll);
+            Click("TreeRemoveAllWindow.YesButtonClick");
+            Assert.Equal(1, _removals);
+            Assert.False(Windows.IsAnyWindowOpened());
+        }
+    }
+}
