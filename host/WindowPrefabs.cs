@@ -152,6 +152,8 @@ namespace Host
                     Set(prefab.GetComponent<OfferWallWindow>(), "_smallOffers", Enumerable.Range(0, 4).Select(i => Child<OfferWallBanner>(prefab, "Small" + i)).ToList());
                 }
             },
+            { "OpenBagWindow", prefab =>
+                    prefab.GetComponent<OpenBagWindow>().TextWithStar.gameObject.AddComponent<GUILocalizedText>().Element = LangElement.OpenBagWindow_Text_1 },
             { "LevelWinWindow", prefab => AddStars(prefab.GetComponent<LevelStarTopWindow>()) },
             { "LevelStartWindow", prefab => AddStars(prefab.GetComponent<LevelStarTopWindow>()) },
         };

@@ -176,5 +176,15 @@ namespace Game.Tests
             Assert.Equal(1, _removals);
             Assert.False(Windows.IsAnyWindowOpened());
         }
+        [Fact]
+        public void OpenBagWindowRunsItsCallbackWhenClosed()
+        {
+            Boot();
+            bool called = false;
+            Open(WindowType.OpenBag, new OpenBagWindow.OpenBagWindowParams(0, 20, 0, () => called = true));
+            Click("OpenBagWindow.OnNextButtonClick");
+            Assert.True(called);
+            Assert.True(UserDataHolder.CheckBag(0, 0));
+        }
     }
 }
