@@ -89,6 +89,9 @@ namespace Host
                     "MapSettingsGroup/PrivatePolicy", "MapSettingsGroup/Underline",
                 }
             },
+            { "LevelWinWindow", new[] { "SocialPanel" } },
+            { "LevelStartWindow", new[] { "SocialPanel" } },
+            { "QuestWindow", new[] { "Layout/TasksGroup/Task3" } },
         };
 
         static readonly Dictionary<string, WindowType> WindowPrefabs = new Dictionary<string, WindowType>();
@@ -107,6 +110,9 @@ namespace Host
             }
             if (path == "WindowsShowListWindow")
                 WindowsShowListPrefab(prefab);
+            Action<GameObject> fill;
+            if (WindowPrefabData.TryGetValue(path, out fill))
+                fill(prefab);
             string[] children;
             if (!PrefabChildren.TryGetValue(path, out children))
                 return;

@@ -119,7 +119,7 @@ namespace Game.Tests
             View.ClickTree();
             View.RemoveAllClick();
             Engine.RunFor(1);
-            Object.FindObjectOfType<Windows.TreeRemoveAllWindow>().SendMessage("ApplyButtonClick");
+            Object.FindObjectOfType<Tree.TreeRemoveAllWindow>().SendMessage("YesButtonClick");
             Engine.RunFor(1);
             View.SaveTreeClick();
             Engine.RunFor(1);
