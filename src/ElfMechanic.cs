@@ -137,7 +137,7 @@ public class ElfMechanic : BaseMechanic {
 
             targetCoords = newItemCoords;
             count--;
-            if (_fieldRepository.IsOnTop(elf) && count > 0) {
+            if (_fieldRepository.IsOnTop(elf)) {
                 elf.IsCollectable = true;
             }
         }

@@ -1316,9 +1316,10 @@ public enum WindowType
     Tutorial            = 36,
     VkGroup             = 37,
     Yeti                = 38,
+    Snow                = 39,
 
     /// <summary>
-    /// Tree windows start at 1001, well above the 0–38 range of the other windows.
+    /// Tree windows start at 1001, well above the 0–39 range of the other windows.
     /// </summary>
     TreeDecorations     = 1001,
     TreeQuests          = 1002,

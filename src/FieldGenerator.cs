@@ -363,6 +363,9 @@ public class FieldGenerator : IInitializable, IDisposable
                     case GeneratorType.Yeti:
                         cell.Generator = _instantiator.Instantiate<YetiGenerator>();
                         break;
+                    case GeneratorType.Petard:
+                        cell.Generator = _instantiator.Instantiate<PetardGenerator>();
+                        break;
                     case GeneratorType.ElfGirl:
                         cell.Generator = _instantiator.Instantiate<ElfGirlGenerator>();
                         break;

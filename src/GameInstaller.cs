@@ -158,5 +158,6 @@ public class GameInstaller : MonoInstaller
         Container.Bind<StoneEaterController>().ToSinglePrefabResource("Items/StoneEaterControllerPrefab");
         Container.Bind<IMechanic>().ToSingle<StoneEaterMechanic>();
         Container.Bind<IStoneEaterMechanic>().ToSingle<StoneEaterMechanic>();
+        Container.Bind<IMechanic>().ToSingle<TreasureMechanic>();
     }
 }

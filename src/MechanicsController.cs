@@ -61,14 +61,13 @@ public class MechanicsController : IMechanicsController, IInitializable, IDispos
                 continue;
             }
             // WasCompleted stays false while the effect runs, so WasAllMechanicsCompleted reports
-            // false mid-execution.
+            // false mid-execution; the mechanic itself sets it when done.
             mechanic.WasCompleted = false;
             IsExecuting = true;
             yield return mechanic.ExecuteEffect(onMechanicFinished).ToYieldInstruction();
             // Events fire only after the effect's observable completes.
             mechanic.ExecuteEvents();
             IsExecuting = false;
-            mechanic.WasCompleted = true;
         }
         onMechanicFinished();
     }

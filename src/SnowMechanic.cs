@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// Spreads each snow blocker onto one orthogonally adjacent tile per turn and marks every snow with
-/// a "Destroyed" property.
+/// In a turn in which no snow was destroyed, one snow blocker spreads onto an orthogonally adjacent
+/// tile.
 /// </summary>
 public class SnowMechanic : BaseMechanic
 {
@@ -31,10 +31,10 @@ public class SnowMechanic : BaseMechanic
         // Waits one frame before reading the board.
         yield return null;
 
-        var snows = GetSnows();
+        // Snow spreads only in a turn in which no snow was destroyed.
+        var snows = _wasDestroyed ? new List<Snow>() : GetSnows();
 
-        // Snows are visited in random order, so which snow claims a contested tile first differs
-        // between turns.
+        // Snows are visited in random order, so which snow spreads differs between turns.
         foreach (var snow in snows.OrderBy(s => System.Guid.NewGuid()))
         {
             var availableTargets = GetAvailableTargets(snow);
@@ -45,24 +45,13 @@ public class SnowMechanic : BaseMechanic
             // Only the first candidate is taken; candidates run in ascending I, then J, so the
             // lowest row and column wins.
             var target = availableTargets[0];
-            _fieldRepository.GetCell(target).Item = snow;
-            // The snow leaves its old cell, so each snow moves one step per turn.
-            _fieldRepository.GetCell(snow.Coords).RemoveSubstrate(snow);
-            snow.Coords = target;
-            // Any successful move clears the destroyed flag set by the destroy event since the
-            // last turn.
-            _wasDestroyed = false;
+            _fieldRepository.AddAsBlocker(_itemsFactory.GetItem(ItemType.Snow, new SnowData(), target, ItemInitializationType.AtRuntime), target);
+            // One snow spreads per turn.
+            break;
         }
 
-        // A snow that already has a "Destroyed" entry set to "True" keeps it; all others get an
-        // entry added each turn, so a snow can collect several entries.
-        foreach (var snow in snows)
-        {
-            if (snow.Properties.Exists(p => p.Key == "Destroyed" && p.Value == "True"))
-                continue;
-
-            snow.Properties.Add(new ItemProperty { Key = "Destroyed", Value = _wasDestroyed ? "True" : "False" });
-        }
+        _wasDestroyed = false;
+        WasCompleted = true;
     }
 
     public override void Initialize()

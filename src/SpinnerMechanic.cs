@@ -31,10 +31,12 @@ public class SpinnerMechanic : BaseMechanic
 
         _spinnerGroups = new Dictionary<SpinnerGroup, List<SpinnerCell>>();
 
-        // Every spinner group receives every spinner cell on the field, not only its own.
+        // Each spinner group receives the spinner cells inside its own square.
         foreach (var spinnerGroup in _fieldModel.Spinners)
         {
-            foreach (var spinnerCell in spinnerCells)
+            var data = spinnerGroup.SpinnerGroupData;
+            foreach (var spinnerCell in spinnerCells.FindAll(c => c.Coords.I >= data.Col && c.Coords.I < data.Col + data.Size &&
+                                                                   c.Coords.J >= data.Row && c.Coords.J < data.Row + data.Size))
             {
                 if (!_spinnerGroups.ContainsKey(spinnerGroup))
                 {
@@ -55,6 +57,8 @@ public class SpinnerMechanic : BaseMechanic
 
             yield return Rotate(spinnerGroup, spinnerCells);
         }
+
+        WasCompleted = true;
     }
 
     private IEnumerator Rotate(SpinnerGroup spinnerGroup, List<SpinnerCell> spinnerCells)

@@ -124,6 +124,7 @@ public class StoneEaterController : MonoBehaviour
             StopCoroutine(_idleCoroutine);
 
         _isMouthOpen = true;
+        ResetOpenMouthTimer();
         StartCoroutine(OpenMouthCoroutine());
     }
 

@@ -119,15 +119,15 @@ namespace Game
         public override void Initialize()
         {
             base.Initialize();
-            EventSubscriptions.Add<EventHandlers.Blizzard.FieldInitializedEventHandler>();
-            EventSubscriptions.Add<EventHandlers.Blizzard.FieldHasBeenChangedHandler>();
+            EventSubscriptions.Add<global::EventHandlers.Blizzard.FieldInitializedEventHandler>();
+            EventSubscriptions.Add<global::EventHandlers.Blizzard.FieldHasBeenChangedHandler>();
         }
 
         public override void Dispose()
         {
             base.Dispose();
-            EventSubscriptions.Remove<EventHandlers.Blizzard.FieldInitializedEventHandler>();
-            EventSubscriptions.Remove<EventHandlers.Blizzard.FieldHasBeenChangedHandler>();
+            EventSubscriptions.Remove<global::EventHandlers.Blizzard.FieldInitializedEventHandler>();
+            EventSubscriptions.Remove<global::EventHandlers.Blizzard.FieldHasBeenChangedHandler>();
         }
 
         /// <summary>

@@ -605,6 +605,9 @@ namespace Game
 			if (yetiBlockers.Count > snowBlockers.Count)
 				_windowsController.OpenWindow(WindowType.Yeti,
 					new ClearFieldWindowParams(OnClearFieldWindowClosed));
+			else
+				_windowsController.OpenWindow(WindowType.Snow,
+					new ClearFieldWindowParams(OnClearFieldWindowClosed));
 			return true;
 		}
 
