@@ -13,7 +13,7 @@ namespace Game.Tests
     /// The turn's mechanics without the Game scene: MechanicsController with real mechanics on a
     /// board model bound by a test installer.
     /// </summary>
-    public class MechanicsTests : TestWorld
+    public class MechanicsTests : TestWorld, IDisposable
     {
         static readonly List<MechanicType> Ran = new List<MechanicType>();
 
@@ -74,6 +74,15 @@ namespace Game.Tests
             _controller = (MechanicsController)container.Resolve<IMechanicsController>();
             _field = container.Resolve<FieldRepository>();
             _items = container.Resolve<IItemsFactory>();
+        }
+
+        /// <summary>The item prefabs set here are the Game scene's own later; they are dropped again.</summary>
+        public new void Dispose()
+        {
+            foreach (string type in new[] { "Snow", "SpinnerCell", "Tile" })
+                Resources.Prefabs.Remove("Items/" + type + "Prefab");
+            Resources.PrefabBuilt = null;
+            base.Dispose();
         }
 
         int Turn()
