@@ -1,10 +1,112 @@
-// The Map scene: what its scene file holds for MapInstaller.
+// The Map scene: what its scene file holds for MapInstaller, and the season backgrounds it loads.
+using System.Reflection;
+using Map;
+using UnityEngine;
+
 namespace Host
 {
     public static partial class Scenes
     {
+        /// <summary>
+        /// Map height 1920, levels from the bottom up, each MapOffset bringing its level to the
+        /// middle of a 768 high screen.
+        /// </summary>
         static void BuildMap()
         {
+            RegisterSeasonBackgrounds();
+            var root = new GameObject("Map");
+            var view = root.AddComponent<MapView>();
+            var mapTransform = new GameObject("MapTransform").transform;
+            mapTransform.SetParent(root.transform);
+            view.Arrow.transform.SetParent(mapTransform);
+            var arrowSprite = view.Arrow.gameObject.AddComponent<tk2dSprite>();
+            view.TopRightButtons.TopY = 0;
+            view.TopRightButtons.BottomY = -120;
+            foreach (TextMeshController text in new[] { view.ComingSoonMessage, view.ClosedSeasonMessage, view.ComingSoonButton })
+                text.transform.SetParent(view.ComingSoonGroup.transform);
+            view.ComingSoonMessage.gameObject.AddComponent<GUILocalizedText>().Element = LangElement.ComingSoonMessage;
+            view.ClosedSeasonMessage.gameObject.AddComponent<GUILocalizedText>().Element = LangElement.ClosedSeasonMessage;
+            view.ComingSoonGroup.SetActive(false);
+
+            for (int i = 0; i < 21; i++)
+            {
+                var node = new GameObject(i < 20 ? "Level" + i : "Paywall");
+                node.transform.SetParent(mapTransform);
+                float y = 100 + i * 85;
+                node.transform.localPosition = new Vector3(i % 2 == 0 ? -150 : 150, y, 0);
+                BaseLevelController level = i < 20 ? node.AddComponent<LevelController>() : (BaseLevelController)node.AddComponent<PaywallLevelController>();
+                foreach (LevelState state in new[] { LevelState.Available, LevelState.Current, LevelState.Unavailable })
+                    level.StatesData.Add(new StateData { LevelState = state, OutlineColor = Color.white, SpriteName = "Checkpoint" + state });
+                for (int star = 0; i < 20 && star < 3; star++)
+                    ((LevelController)level).Stars.Add(Add<tk2dSprite>(node.transform));
+                view.Levels.Add(new MapView.LevelData { LevelController = level, MapOffset = 384 - y });
+            }
+
+            for (int index = 1; index <= 3; index++)
+            {
+                var bag = new GameObject("GiftsBag" + index).AddComponent<GiftsBagController>();
+                bag.transform.SetParent(mapTransform);
+                bag.GiftsBagIndex = index;
+                bag.StarsAmountLabel.gameObject.AddComponent<GUILocalizedText>().Element = LangElement.GiftsBagToolTipText;
+                bag.ToolTipObject.SetActive(false);
+                view.GiftsBags.Add(bag);
+            }
+
+            var mover = new GameObject("MapMover").AddComponent<MapMover>();
+            Set(mover, "_mapTransform", mapTransform);
+            Set(mover, "_lerpSpeed", 10f);
+            Set(mover, "_speedMul", 1f);
+            Set(mover, "_maxCloudsOffset", 300f);
+            Set(mover, "_minCloudsOffset", -300f);
+            Set(mover, "_maxFadeOffset", 50f);
+            foreach (CloudsType place in new[] { CloudsType.Top, CloudsType.Bottom })
+            {
+                var clouds = new GameObject(place + "Clouds").AddComponent<CloudsController>();
+                int side = place == CloudsType.Top ? 1 : -1;
+                Set(clouds, "_placeType", place);
+                Set(clouds, "_arrowSprite", arrowSprite);
+                Set(clouds, "_yWhenHiding", side * 900);
+                Set(clouds, "_yWhenShowing", side * 500);
+                Set(clouds, "_yWhenNextSeason", 0);
+                Set(clouds, "_yWhenLastSeason", 0);
+                Set(clouds, "_yStartWhenSwitchSeason", side * -900);
+                Set(mover, place == CloudsType.Top ? "_topCloudsController" : "_bottomCloudsController", clouds);
+            }
+
+            new GameObject("LivesPanel").AddComponent<LivesController>();
+            new GameObject("CoinsPanel").AddComponent<CoinsController>();
+            new GameObject("BackgroundLoading").AddComponent<BackgroundLoadingView>();
+            // The scene's texts show on their own TextMesh, as the editor wires them.
+            foreach (TextMeshController text in Object.FindObjectsOfType<TextMeshController>(true))
+            {
+                if (text.TextMesh != null && text.TextMesh.gameObject != text.gameObject)
+                    Object.Destroy(text.TextMesh.gameObject);
+                text.TextMesh = text.GetComponent<TextMesh>();
+            }
+            Context(root, root.AddComponent<MapInstaller>(), false);
+        }
+
+        /// <summary>
+        /// Each season's background "SeasonBackgrounds/Season{n}" is a sprite collection whose
+        /// first sprite is named after it.
+        /// </summary>
+        static void RegisterSeasonBackgrounds()
+        {
+            for (int season = 0; season < 53; season++)
+                UnityEngine.Resources.Prefabs["SeasonBackgrounds/Season" + season] = new[] { typeof(tk2dSpriteCollectionData) };
+            UnityEngine.Resources.PrefabBuilt -= NameSeasonBackground;
+            UnityEngine.Resources.PrefabBuilt += NameSeasonBackground;
+        }
+
+        static void NameSeasonBackground(string path, GameObject prefab)
+        {
+            if (path.StartsWith("SeasonBackgrounds/"))
+                prefab.GetComponent<tk2dSpriteCollectionData>().EnsureSprite(prefab.name);
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
     }
 }

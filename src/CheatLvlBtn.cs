@@ -23,7 +23,7 @@ public class CheatLvlBtn : MonoBehaviour
         // E.g. "2-25" gives season 1, level 4.
         int level = int.Parse(arr[1]) - season * 20 - 1;
 
-        // Hard type is chosen only when the computed index equals 20.
+        // PayWall type is chosen only when the computed index equals 20.
         _scenesController.LoadScene(SceneId.Game, new GameParams(season, level, level != 20 ? LevelType.Normal : LevelType.PayWall, LevelStartCallType.FromMap));
     }
 }

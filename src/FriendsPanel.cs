@@ -112,7 +112,7 @@ public class FriendsPanel : MonoBehaviour
         {
             case SocialNetworkType.FB:
             case SocialNetworkType.VK:
-                // Any parent other than LevelStart is reported as WinGame.
+                // Any parent other than LevelStart is reported as LevelWinWindow.
                 InviteFriendsCallReason reason = ParentWindow == WindowType.LevelStart ? InviteFriendsCallReason.LevelStartWindow : InviteFriendsCallReason.LevelWinWindow;
 
                 EventPublisher.Publish(new Events.InviteFriendsWindowRequested(reason: reason));

@@ -35,14 +35,14 @@ public class LivesController : TopPanelController
     /// <summary>
     /// Updates the panel.
     /// </summary>
-    public void UpdatePanel()
+    public void UpdatePanel(bool isTimerTick = false)
     {
         // Fake lives and real lives are counted separately; five counts as full in both.
         var lives = Mode == LivesMode.FakeLives ? UserDataHolder.GetFakeLives() : UserDataHolder.GetLives();
         var isFull = lives == 5;
 
-        // The refill timer only advances while lives are below five.
-        if (lives < 5)
+        // The refill timer only advances once a second while lives are below five.
+        if (lives < 5 && isTimerTick)
         {
             UserDataHolder.IncreaseTimer();
         }
@@ -131,7 +131,7 @@ public class LivesController : TopPanelController
         while (true)
         {
             yield return new WaitForSeconds(1f);
-            UpdatePanel();
+            UpdatePanel(true);
         }
     }
 }

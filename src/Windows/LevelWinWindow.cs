@@ -104,7 +104,7 @@ namespace Windows
 			// Twenty levels per season, shown one-based: season 2, level 4 gives 2 * 20 + 4 + 1 =
 			// 45.
 			int levelNumber = _gameParams.Season * 20 + _gameParams.Level + 1;
-			// Only Short levels get a number in the title; other types format the title with an
+			// Only Normal levels get a number in the title; other types format the title with an
 			// empty string.
 			string levelNumberStr = _gameParams.LevelType == LevelType.Normal ? levelNumber.ToString() : string.Empty;
 			WindowTitle.SetText(string.Format(text, levelNumberStr));
@@ -172,8 +172,8 @@ namespace Windows
 			}
 			else {
 				MapEntryMode mapEntryMode = MapEntryMode.None;
-				// Only when the just-won Short level is the last opened one does the map get a
-				// special entry mode: replay stays on the level, next shakes the current one.
+				// Only when the just-won Normal level is the last opened one does the map get a
+				// special entry mode: the arrow moves on to the opened level, and next also starts it.
 				if (_gameParams.LevelType == LevelType.Normal 
 				    && _gameParams.Level == UserDataHolder.GetOpenedLevel().OpenedLevel - 1 
 					&& _gameParams.Season == UserDataHolder.GetOpenedLevel().OpenedSeason) {
