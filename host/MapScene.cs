@@ -13,7 +13,6 @@ namespace Host
         /// </summary>
         static void BuildMap()
         {
-            RegisterSeasonBackgrounds();
             var root = new GameObject("Map");
             var view = root.AddComponent<MapView>();
             var mapTransform = new GameObject("MapTransform").transform;
@@ -90,23 +89,58 @@ namespace Host
         /// Each season's background "SeasonBackgrounds/Season{n}" is a sprite collection whose
         /// first sprite is named after it.
         /// </summary>
-        static void RegisterSeasonBackgrounds()
+        static void RegisterMapPrefabs()
         {
             for (int season = 0; season < 53; season++)
                 UnityEngine.Resources.Prefabs["SeasonBackgrounds/Season" + season] = new[] { typeof(tk2dSpriteCollectionData) };
-            UnityEngine.Resources.PrefabBuilt -= NameSeasonBackground;
-            UnityEngine.Resources.PrefabBuilt += NameSeasonBackground;
+            UnityEngine.Resources.PrefabBuilt += AddMapPrefabParts;
         }
 
-        static void NameSeasonBackground(string path, GameObject prefab)
+        /// <summary>
+        /// A season background's sprite, and the daily bonus window's day cells DayNode1..7.
+        /// </summary>
+        static void AddMapPrefabParts(string path, GameObject prefab)
         {
             if (path.StartsWith("SeasonBackgrounds/"))
                 prefab.GetComponent<tk2dSpriteCollectionData>().EnsureSprite(prefab.name);
+            if (path != "DailyBonusWindow")
+                return;
+            var nodesParent = (Transform)Get(Get(prefab.GetComponent<Windows.DailyBonusWindow>(), "NodeSpawner"), "NodesParent");
+            for (int day = 0; day < Constants.EVERYDAY_GIFTS.Length; day++)
+            {
+                var node = Add<DailyBonusNode>(nodesParent);
+                node.Day = day;
+                node.gameObject.name = "DayNode" + (day + 1);
+            }
+        }
+
+        /// <summary>
+        /// The rewards panel's group for each RewardType: an icon sprite and a count label.
+        /// </summary>
+        static void AddRewardGroups(RewardsPanel panel)
+        {
+            var groups = (System.Collections.IList)Get(panel, "_rewardGroupsList");
+            foreach (RewardType reward in System.Enum.GetValues(typeof(RewardType)))
+            {
+                var group = Add<BaseRewardGroup>(panel.transform);
+                group.gameObject.name = reward + "Group";
+                Set(group, "_spriteTransform", group.Sprite.transform);
+                Set(group, "_countTransformIfUsedFormat", ((Component)Get(group, "_count")).transform);
+                object wrap = System.Activator.CreateInstance(groups.GetType().GetGenericArguments()[0], true);
+                Set(wrap, "Reward", reward);
+                Set(wrap, "Group", group);
+                groups.Add(wrap);
+            }
         }
 
         static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        static object Get(object target, string field)
+        {
+            return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
         }
     }
 }

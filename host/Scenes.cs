@@ -36,6 +36,7 @@ namespace Host
             SceneManager.SceneBuilder = Build;
             RegisterWindowPrefabs();
             UnityEngine.Resources.PrefabBuilt = AddPrefabChildren;
+            RegisterMapPrefabs();
             UnityEngine.Resources.Loader = path => path == "SoundsDatabase" ? SoundsDatabaseAsset() : null;
         }
 
@@ -159,7 +160,7 @@ namespace Host
             Add<OfferWallView>(views);
             Add<Tree.TreeDecorDataView>(views);
             Add<RewardsView>(views);
-            Add<RewardsPanel>(views);
+            AddRewardGroups(Add<RewardsPanel>(views));
             Add<PaymentView>(views);
 
             var scenesView = Add<ScenesView>(views);
