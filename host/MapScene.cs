@@ -23,8 +23,8 @@ namespace Host
             view.TopRightButtons.BottomY = -120;
             foreach (TextMeshController text in new[] { view.ComingSoonMessage, view.ClosedSeasonMessage, view.ComingSoonButton })
                 text.transform.SetParent(view.ComingSoonGroup.transform);
-            view.ComingSoonMessage.gameObject.AddComponent<GUILocalizedText>().Element = LangElement.ComingSoonMessage;
-            view.ClosedSeasonMessage.gameObject.AddComponent<GUILocalizedText>().Element = LangElement.ClosedSeasonMessage;
+            Localized(view.ComingSoonMessage, LangElement.ComingSoonMessage);
+            Localized(view.ClosedSeasonMessage, LangElement.ClosedSeasonMessage);
             view.ComingSoonGroup.SetActive(false);
 
             for (int i = 0; i < 21; i++)
@@ -46,7 +46,9 @@ namespace Host
                 var bag = new GameObject("GiftsBag" + index).AddComponent<GiftsBagController>();
                 bag.transform.SetParent(mapTransform);
                 bag.GiftsBagIndex = index;
-                bag.StarsAmountLabel.gameObject.AddComponent<GUILocalizedText>().Element = LangElement.GiftsBagToolTipText;
+                bag.StarsLabel.transform.SetParent(bag.StarsGroup.transform);
+                bag.StarsAmountLabel.transform.SetParent(bag.ToolTipObject.transform);
+                Localized(bag.StarsAmountLabel, LangElement.GiftsBagToolTipText);
                 bag.ToolTipObject.SetActive(false);
                 view.GiftsBags.Add(bag);
             }
@@ -72,7 +74,7 @@ namespace Host
                 Set(mover, place == CloudsType.Top ? "_topCloudsController" : "_bottomCloudsController", clouds);
             }
 
-            new GameObject("LivesPanel").AddComponent<LivesController>();
+            Localized((TextMeshController)Get(new GameObject("LivesPanel").AddComponent<LivesController>(), "Full"), LangElement.FullLives);
             new GameObject("CoinsPanel").AddComponent<CoinsController>();
             new GameObject("BackgroundLoading").AddComponent<BackgroundLoadingView>();
             // The scene's texts show on their own TextMesh, as the editor wires them.
@@ -103,6 +105,9 @@ namespace Host
         {
             if (path.StartsWith("SeasonBackgrounds/"))
                 prefab.GetComponent<tk2dSpriteCollectionData>().EnsureSprite(prefab.name);
+            var friends = prefab.GetComponentInChildren<FriendsPanel>(true);
+            if (friends != null)
+                AddFriendsPanelStates(friends, WindowPrefabs[path]);
             if (path != "DailyBonusWindow")
                 return;
             var nodesParent = (Transform)Get(Get(prefab.GetComponent<Windows.DailyBonusWindow>(), "NodeSpawner"), "NodesParent");
@@ -126,11 +131,42 @@ namespace Host
                 group.gameObject.name = reward + "Group";
                 Set(group, "_spriteTransform", group.Sprite.transform);
                 Set(group, "_countTransformIfUsedFormat", ((Component)Get(group, "_count")).transform);
-                object wrap = System.Activator.CreateInstance(groups.GetType().GetGenericArguments()[0], true);
-                Set(wrap, "Reward", reward);
-                Set(wrap, "Group", group);
-                groups.Add(wrap);
+                AddEntry(groups, "Reward", reward, "Group", group);
             }
+        }
+
+        /// <summary>
+        /// A friends panel's group for each of its states, and the window that holds it.
+        /// </summary>
+        static void AddFriendsPanelStates(FriendsPanel panel, WindowType parentWindow)
+        {
+            var states = (System.Collections.IList)Get(panel, "StatesData");
+            foreach (object state in System.Enum.GetValues(states.GetType().GetGenericArguments()[0].GetField("State").FieldType))
+            {
+                var group = new GameObject(state + "Group");
+                group.transform.SetParent(panel.transform);
+                AddEntry(states, "State", state, "Group", group);
+            }
+            Set(panel, "ParentWindow", parentWindow);
+        }
+
+        /// <summary>
+        /// Adds to an inspector list an entry of its element class with two fields set.
+        /// </summary>
+        static void AddEntry(System.Collections.IList list, string field, object value, string otherField, object otherValue)
+        {
+            object entry = System.Activator.CreateInstance(list.GetType().GetGenericArguments()[0], true);
+            Set(entry, field, value);
+            Set(entry, otherField, otherValue);
+            list.Add(entry);
+        }
+
+        /// <summary>
+        /// A text that shows the element in the current language once it wakes.
+        /// </summary>
+        static void Localized(TextMeshController text, LangElement element)
+        {
+            Set(text.gameObject.AddComponent<GUILocalizedText>(), "_element", element);
         }
 
         static void Set(object target, string field, object value)

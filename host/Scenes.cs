@@ -82,6 +82,7 @@ namespace Host
         /// </summary>
         static readonly Dictionary<string, string[]> PrefabChildren = new Dictionary<string, string[]>
         {
+            { "LevelStartWindow", new[] { "SocialPanel" } },
             { "SettingsWindow", new[]
                 {
                     "MenuSettingsGroup/SocialGroup", "MenuSettingsGroup/ButtonsGroup/LangSelector",
