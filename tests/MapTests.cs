@@ -72,6 +72,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterAWinTheArrowMovesOnToTheOpenedLevelAndStartsIt()
+        {
+            EnterMap(3);
+            Win(0, 3);
+            Zenject.SceneCompositionRoot.GlobalContainer.Resolve<IScenesController>().LoadScene(SceneId.Map, new MapParams(MapEntryMode.MoveToNextLevelAndStart));
+            Engine.RunFor(3);
+            MapView view = Object.FindObjectOfType<MapView>();
+            Assert.Equal("CheckpointCurrent", view.Levels[4].LevelController.Sprite.SpriteName);
+            Assert.Equal(view.Levels[4].LevelController.transform.localPosition, view.Arrow.transform.localPosition);
+            Assert.NotNull(Object.FindObjectOfType<LevelStartWindow>());
+        }
+
+        [Fact]
         public void DraggingPastTheTopSwitchesToAnOpenedSeasonAndShowsTheClosedSeasonMessageOtherwise()
         {
             MapView view = EnterMap(21, lastPlayedSeason: 0);
