@@ -1,4 +1,5 @@
-// The Map scene: what its scene file holds for MapInstaller, and the season backgrounds it loads.
+// The Map scene: what its scene file holds for MapInstaller; the prefabs the map loads (season
+// backgrounds, the daily bonus days, the friends panel states) and the rewards panel's groups.
 using System.Reflection;
 using Map;
 using UnityEngine;
@@ -99,7 +100,8 @@ namespace Host
         }
 
         /// <summary>
-        /// A season background's sprite, and the daily bonus window's day cells DayNode1..7.
+        /// A season background's sprite, a friends panel's states, and the daily bonus window's day
+        /// cells DayNode1..7.
         /// </summary>
         static void AddMapPrefabParts(string path, GameObject prefab)
         {

@@ -254,7 +254,7 @@ namespace Windows
 
         /// <summary>
         /// The map opens focused on a level only when this was the most recently opened normal
-        /// level; Next chooses between the next level and the current one.
+        /// level; the arrow moves on to the opened level, and Next also starts it.
         /// </summary>
         private void CloseWindow()
         {
