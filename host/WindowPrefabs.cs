@@ -173,10 +173,5 @@ namespace Host
             node.transform.SetParent(parent.transform);
             return typeof(T) == typeof(Transform) ? node.GetComponent<T>() : node.AddComponent<T>();
         }
-
-        static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-        }
     }
 }
