@@ -154,7 +154,7 @@ namespace Host
             Add<NotificationSenderView>(views);
             Add<SocialView>(views);
             Add<ServerView>(views);
-            Add<RequestView>(views);
+            Add<RequestView>(views).RequestPrefab.AddComponent<RequestObject>();
             Add<ActionsView>(views);
             Add<OfferWallView>(views);
             Add<Tree.TreeDecorDataView>(views);

@@ -70,7 +70,7 @@ public class CrossPromoAnalyticsController
         dict.Add("ad_project_id", _bannerInfo.ProjectId);
         dict.Add("ad_platform", _bannerInfo.ApplicationPlatform);
         dict.Add("banner_id", _bannerInfo.ID);
-        dict.Add("format_code", _bannerInfo.Format);
+        dict.Add("format_code", _bannerInfo.Format.Code);
 
         // User fields are added only when a social profile exists, so events from signed-out
         // players lack them.

@@ -30,6 +30,8 @@ public class FacebookMobileAdapter : BaseSocialAdapter {
     }
 
     public override void Init(SocialNetworkAppData data, float timeout) {
+        base.Init(data, timeout);
+        permissions = new List<string>((_scope ?? string.Empty).Split(new[] {','}, StringSplitOptions.RemoveEmptyEntries));
     }
 
     public override LoginResponse GetAuthData() {
@@ -39,9 +41,11 @@ public class FacebookMobileAdapter : BaseSocialAdapter {
     }
 
     public override void Login(Action<LoginResponse> callback) {
+        LoginOrCheckTonken(callback);
     }
 
     public override void LoginForce(Action<LoginResponse> callback) {
+        FacebookLogin(callback);
     }
 
     /// <summary>
@@ -84,6 +88,9 @@ public class FacebookMobileAdapter : BaseSocialAdapter {
     }
 
     public override void Logout(Action<BaseResponse> callback) {
+        FB.LogOut();
+        IsLogined = false;
+        _asyncProcessor.StartCoroutine(WaitAfterLogout(callback));
     }
 
     /// <summary>
@@ -585,6 +592,13 @@ public class FacebookSocialProfile : SocialProfile {
 
         birthday = json.ToString("birthday");
 
+        Uid = id;
+        Name = name;
+        FirstName = first_name;
+        LastName = last_name;
+        PictureUrl = picture.data.url;
+        Sex = gender == "female" ? 1 : gender == "male" ? 2 : 0;
+
         // Location name is split on commas: "Paris, France" gives city "Paris" and country
         // "France". A name with no comma sets neither, and a third part is ignored.
         string fullCityCountry = string.Empty;
@@ -594,8 +608,8 @@ public class FacebookSocialProfile : SocialProfile {
             if (string.IsNullOrEmpty(fullCityCountry) == false) {
                 var temp = fullCityCountry.Split(',');
                 if (temp.Length > 1) {
-                    city = temp[0].Trim();
-                    country = temp[1].Trim();
+                    City = city = temp[0].Trim();
+                    Country = country = temp[1].Trim();
                 }
             }
         }

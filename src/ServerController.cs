@@ -435,10 +435,9 @@ public class ServerController
     }
 
     /// <summary>
-    /// The reconnect flag defaults to false, so a session error returns null unless a caller passes
-    /// true; the retry inside does not pass the flag, so it falls back to false.
+    /// Same single-retry rule as SyncImpl.
     /// </summary>
-    public void AcceptPostImpl(AcceptRequestData data, Action<ServerDataModel.BaseServerResponse> callback, bool reconnect = false)
+    public void AcceptPostImpl(AcceptRequestData data, Action<ServerDataModel.BaseServerResponse> callback, bool reconnect = true)
     {
         AcceptServerMessage acceptMess = new AcceptServerMessage();
         PrepareBaseMessage(acceptMess, data);
@@ -469,7 +468,7 @@ public class ServerController
                         TryReconnect(data, success => {
                             if (success)
                             {
-                                AcceptPostImpl(data, callback);
+                                AcceptPostImpl(data, callback, false);
                             }
                             else
                             {

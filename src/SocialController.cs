@@ -426,7 +426,7 @@ public class SocialController : IInitializable, ISocialController
         if (this._userProfile != null)
         {
             data.FirstName = this._userProfile.FirstName;
-            data.FirstName = this._userProfile.LastName;
+            data.LastName = this._userProfile.LastName;
             data.sex = this._userProfile.Sex;
         }
         

@@ -48,10 +48,16 @@ public class VKMobileAdapter : BaseSocialAdapter
 	[PostInject]
 	public void Initialize()
 	{
+		VkApi.VkApiInstance.LoggedIn += VkApiInstance_LoggedIn;
+		VkApi.VkApiInstance.LoggedOut += VkApiInstance_LoggedOut;
+		VkApi.VkApiInstance.AccessDenied += VkApiInstance_AccessDenied;
 	}
 
 	public override void Dispose()
 	{
+		VkApi.VkApiInstance.LoggedIn -= VkApiInstance_LoggedIn;
+		VkApi.VkApiInstance.LoggedOut -= VkApiInstance_LoggedOut;
+		VkApi.VkApiInstance.AccessDenied -= VkApiInstance_AccessDenied;
 	}
 
 	public override LoginResponse GetAuthData()
@@ -994,14 +1000,14 @@ public class VKMobileAdapter : BaseSocialAdapter
 	}
 
 	/// <summary>
-	/// Saving VK login data also blanks the "fb" entry, so only one network's saved login is active
+	/// Saving VK login data also blanks the "FB" entry, so only one network's saved login is active
 	/// at a time.
 	/// </summary>
 	private void SaveLoginData(BaseAuthData data)
 	{
 		string serialized = data.GetJson().serialized;
 		PlayerPrefs.SetString("VK", Encrypt(serialized));
-		PlayerPrefs.SetString("fb", string.Empty);
+		PlayerPrefs.SetString("FB", string.Empty);
 	}
 
 	public override void ClearLoginData()

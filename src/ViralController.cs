@@ -146,9 +146,9 @@ public class ViralController : IInitializable
 		System.DateTime dt = System.DateTime.Now;
 		if (System.DateTime.TryParse(_data.LastLiveRequestTime, out dt))
 		{
-			// One request per calendar day: allowed once the stored date is in a later year or an
+			// One request per calendar day: allowed once the stored date is in an earlier year or an
 			// earlier day of the year.
-			if (dt.Year > System.DateTime.Now.Year) { return true; }
+			if (System.DateTime.Now.Year > dt.Year) { return true; }
 			if (System.DateTime.Now.DayOfYear > dt.DayOfYear) { return true; }
 		}
 		// An unparsable timestamp blocks requests.
