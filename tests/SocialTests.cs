@@ -11,13 +11,13 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Sign-in, sync, mail, friends' scores and wall posts through the booted game's SocialController, against the
-    /// stand-in servers run as a child process.
+    /// Sign-in, sync, mail, friends' scores and wall posts through the booted game's SocialController, signed in with
+    /// the VK stand-in (user 200001 unless a test says otherwise), against the stand-in servers as a child process.
     /// </summary>
     public class SocialTests : TestWorld, IDisposable
     {
         readonly string _state = Path.GetTempFileName();
-        readonly Process _server;
+        Process _server;
 
         static string Folder([CallerFilePath] string file = null)
         {
@@ -28,6 +28,24 @@ namespace Game.Tests
         {
             Resources.Folder = Path.Combine(Folder(), "..", "src", "Resources");
             File.Delete(_state);
+            StartServer();
+            VkApi.StubReset();
+            Facebook.Unity.FB.StubReset();
+            Boot();
+        }
+
+        void IDisposable.Dispose()
+        {
+            StopServer();
+            foreach (string host in StandInServer.Program.HostNames) WWW.HostMap.Remove(host);
+            File.Delete(_state);
+            VkApi.StubReset();
+            Dispose();
+        }
+
+        /// <summary>The servers on a free loopback port, every host name of the game mapped to it.</summary>
+        void StartServer()
+        {
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint) free.LocalEndpoint).Port;
@@ -39,19 +57,13 @@ namespace Game.Tests
             });
             Assert.StartsWith("Listening", _server.StandardOutput.ReadLine());
             foreach (string host in StandInServer.Program.HostNames) WWW.HostMap[host] = "127.0.0.1:" + port;
-            VkApi.StubReset();
-            Boot();
         }
 
-        void IDisposable.Dispose()
+        void StopServer()
         {
             _server.Kill();
             _server.WaitForExit();
             _server.Dispose();
-            foreach (string host in StandInServer.Program.HostNames) WWW.HostMap.Remove(host);
-            File.Delete(_state);
-            VkApi.StubReset();
-            Dispose();
         }
 
         /// <summary>Frames until the answer came, at most 20 seconds.</summary>
@@ -66,11 +78,31 @@ namespace Game.Tests
             return answer();
         }
 
-        static LoginResponse Login()
+        static SocialController Social
+        {
+            get { return SocialController.Instance; }
+        }
+
+        static LoginResponse Login(SocialNetworkType type = SocialNetworkType.VK)
         {
             LoginResponse result = null;
-            SocialController.Instance.Login(SocialNetworkType.VK, r => result = r);
+            Social.Login(type, r => result = r);
             return Wait(() => result);
+        }
+
+        static void Logout()
+        {
+            object loggedOut = null;
+            Social.Logout(() => loggedOut = true);
+            Assert.NotNull(Wait(() => loggedOut));
+        }
+
+        static object AcceptGift()
+        {
+            object accepted = null;
+            Social.OnMessageAccepted += (data, type, isRequest, success) => accepted = success;
+            Social.AcceptPost(new InviteData("", "") { UserIds = new[] { "200003" } }, PostMessageType.LivesGift, false);
+            return Wait(() => accepted);
         }
 
         [Fact]
@@ -80,14 +112,86 @@ namespace Game.Tests
             int coins = UserDataHolder.GetCoins();
             UserDataHolder.EndBattle(new LevelEndData { IsWin = true, Season = 0, LevelNumber = 0, Type = LevelType.Normal, Points = 6000, Stars = 2 });
 
-            LoginResponse login = Login();
-
-            Assert.Equal(10, login.Code);
-            Assert.Equal("200002", login.UserId);
+            Assert.Equal(10, Login().Code);
+            Assert.Equal("200002", Social.GetCurrentCashedSocialProfile().Uid);
+            // The server held 5200 points and 3 stars on level 1 and 3100 points on level 2.
             Assert.Equal(6000, UserDataHolder.GetScoreForLevel(0, 0));
             Assert.Equal(3, UserDataHolder.GetStarsForLevel(0, 0));
             Assert.Equal(3100, UserDataHolder.GetScoreForLevel(0, 1));
             Assert.Equal(coins + 300, UserDataHolder.GetCoins());
+
+            Logout();
+            Assert.Equal(10, Login().Code);
+            Assert.Equal(coins + 300, UserDataHolder.GetCoins());
+        }
+
+        [Fact]
+        public void FacebookSignInAndSignOutComplete()
+        {
+            Assert.Equal(10, Login(SocialNetworkType.FB).Code);
+            Assert.Equal("John Smith", Social.GetCurrentCashedSocialProfile().Name);
+            Assert.Equal(new[] { "100002" }, Social.GetAppFriends().ConvertAll(f => f.Uid));
+
+            Logout();
+            Assert.False(Social.IsLogined());
+            Assert.False(Social.WasLoginedBefore());
+        }
+
+        [Fact]
+        public void AcceptedLivesGiftRestoresALife()
+        {
+            Assert.Equal(10, Login().Code);
+            UserDataHolder.CheatSetLives(2);
+
+            Assert.Equal(true, AcceptGift());
+            Assert.Equal(3, UserDataHolder.GetLives());
+            Assert.Empty(Social.Responses[PostMessageType.LivesGift]);
+        }
+
+        [Fact]
+        public void SessionLostByTheServerIsSignedInAgainAndTheAcceptReplayed()
+        {
+            Assert.Equal(10, Login().Code);
+            // A restarted server knows no session and answers error 2.
+            StopServer();
+            StartServer();
+
+            Assert.Equal(true, AcceptGift());
+        }
+
+        [Fact]
+        public void FriendsBestScoresAreCached()
+        {
+            Assert.Equal(10, Login().Code);
+            FriendsBestScore scores = null;
+            Social.OnGetFriendsBestScore += s => scores = s;
+
+            Social.GetFriendsBestScore(0, 0);
+
+            Assert.Equal(new[] { 5200, 2400 }, Wait(() => scores).LevelInfo.ConvertAll(i => i.Score));
+            Assert.Equal(new[] { "200002", "200003" }, Social.GetFriendsBestScoreCache(0, 0).LevelInfo.ConvertAll(i => i.Uid));
+        }
+
+        [Fact]
+        public void WallPostReportsSuccess()
+        {
+            Assert.Equal(10, Login().Code);
+            object posted = null;
+            Social.OnPostFinished += (success, data) => posted = success;
+
+            Social.PostWallNoCallback(new PostWallData("I won!", "Level 1", "", "https://imageproxy.example/win.png"));
+
+            Assert.Equal(true, Wait(() => posted));
+        }
+
+        [Fact]
+        public void ServerTimeoutFailsTheSignIn()
+        {
+            UnityEngine.Object.FindObjectOfType<RequestView>().RequestPrefab.GetComponent<RequestObject>().timeOut = 0;
+
+            Assert.Equal(-11, Login().Code);
+            Assert.False(Social.IsLogined());
+            Assert.False(Social.WasLoginedBefore());
         }
     }
 }
