@@ -2,8 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Text.Json.Nodes;
 using com.playGenesis.VkUnityPlugin;
 using UnityEngine;
 using Xunit;
@@ -18,6 +20,7 @@ namespace Game.Tests
     {
         readonly string _state = Path.GetTempFileName();
         Process _server;
+        string _url;
 
         static string Folder([CallerFilePath] string file = null)
         {
@@ -57,6 +60,7 @@ namespace Game.Tests
             });
             Assert.StartsWith("Listening", _server.StandardOutput.ReadLine());
             foreach (string host in StandInServer.Program.HostNames) WWW.HostMap[host] = "127.0.0.1:" + port;
+            _url = "http://127.0.0.1:" + port + "/";
         }
 
         void StopServer()
@@ -119,6 +123,9 @@ namespace Game.Tests
             Assert.Equal(3, UserDataHolder.GetStarsForLevel(0, 0));
             Assert.Equal(3100, UserDataHolder.GetScoreForLevel(0, 1));
             Assert.Equal(coins + 300, UserDataHolder.GetCoins());
+            JsonNode player = JsonNode.Parse(new HttpClient().GetStringAsync(_url + "stub/state").Result)["players"]["200002"];
+            Assert.Equal("Maria Ivanova", player["first_name"] + " " + player["last_name"]);
+            Assert.Equal(6000, (int) player["levels_complete"]["0"]["levels"]["0"]["score"]);
 
             Logout();
             Assert.Equal(10, Login().Code);
@@ -126,13 +133,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FacebookSignInAndSignOutComplete()
+        public void FacebookSignInAndSignOutRequestedAsTheWindowsDoComplete()
         {
-            Assert.Equal(10, Login(SocialNetworkType.FB).Code);
+            LoginResponse login = null;
+            object loggedOut = null;
+            Social.OnLoginFinished += r => login = r;
+            Social.OnLogoutFinished += () => loggedOut = true;
+
+            EventPublisher.Publish(new global::Events.SocialLoginRequested(SocialNetworkType.FB));
+            Assert.Equal(10, Wait(() => login).Code);
             Assert.Equal("John Smith", Social.GetCurrentCashedSocialProfile().Name);
             Assert.Equal(new[] { "100002" }, Social.GetAppFriends().ConvertAll(f => f.Uid));
 
-            Logout();
+            EventPublisher.Publish(new global::Events.SocialLogoutRequested());
+            Assert.NotNull(Wait(() => loggedOut));
             Assert.False(Social.IsLogined());
             Assert.False(Social.WasLoginedBefore());
         }
@@ -192,6 +206,20 @@ namespace Game.Tests
             Assert.Equal(-11, Login().Code);
             Assert.False(Social.IsLogined());
             Assert.False(Social.WasLoginedBefore());
+        }
+    }
+
+    public class LivesRequestRuleTests : TestWorld
+    {
+        [Fact]
+        public void LivesRequestOfLastYearNoLongerBlocks()
+        {
+            var data = PlayerPrefsSaver.ReadViralData();
+            data.LastLiveRequestTime = DateTime.Now.AddYears(-1).ToString(ViralDataModel.FriendRequestData.TIME_PATTERN);
+            PlayerPrefsSaver.WriteViralData(data);
+            new ViralController().Initialize();
+
+            Assert.True(ViralController.IsCanSendLiveRequestNow());
         }
     }
 }
