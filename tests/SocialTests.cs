@@ -209,8 +209,20 @@ namespace Game.Tests
         }
     }
 
-    public class LivesRequestRuleTests : TestWorld
+    public class SocialRuleTests : TestWorld
     {
+        [Fact]
+        public void CrossPromoEventCarriesTheFormatCode()
+        {
+            EventTracker.StubSent.Clear();
+            var analytics = new CrossPromoAnalyticsController(System.Reflection.DispatchProxy.Create<IIntegrationController, PaymentTests.Recorder>());
+            analytics.Initialize(new JsonObject.JSON("{}"), new JsonObject.JSON("{\"ID\":7,\"Format\":{\"Code\":\"mobile-popup-portrait-960\"}}"));
+
+            analytics.SendShowEvent();
+
+            Assert.Equal("mobile-popup-portrait-960", new JsonObject.JSON(Assert.Single(EventTracker.StubSent)).ToString("format_code"));
+        }
+
         [Fact]
         public void LivesRequestOfLastYearNoLongerBlocks()
         {
