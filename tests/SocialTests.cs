@@ -163,6 +163,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AcceptedLivesRequestSendsTheFriendALife()
+        {
+            Assert.Equal(10, Login().Code);
+            object accepted = null;
+            Social.OnMessageAccepted += (data, type, isRequest, success) => accepted = success;
+
+            Social.AcceptPost(new InviteData("", "") { UserIds = new[] { "200002" } }, PostMessageType.Lives, true);
+
+            Assert.Equal(true, Wait(() => accepted));
+            Assert.Empty(Social.Requests[PostMessageType.Lives]);
+            JsonNode friend = JsonNode.Parse(new HttpClient().GetStringAsync(_url + "stub/state").Result)["players"]["200002"];
+            Assert.Equal("200001", (string) friend["responses"]["get_life"][0]["ppid"]);
+        }
+
+        [Fact]
         public void SessionLostByTheServerIsSignedInAgainAndTheAcceptReplayed()
         {
             Assert.Equal(10, Login().Code);

@@ -15,6 +15,7 @@ namespace StandInServer
 
         readonly State _state;
         readonly Users _users;
+        readonly HashSet<string> _heldRequests = new HashSet<string>();
 
         public SocialApis(State state, Users users)
         {
@@ -92,6 +93,13 @@ namespace StandInServer
                         if (me == null) return VkError(5, "User authorization failed: no access_token passed.");
                         string to = Get(q, "user_id");
                         if (_users.Find("vk", to) == null) return VkError(100, "One of the parameters specified was missing or invalid: user_id");
+                        // A request needs the user's confirmation: the first call is held and answered with error 17 and the
+                        // confirmation page; the same call made again (after the page) is sent.
+                        string held = me.Id + "|" + to + "|" + Get(q, "type") + "|" + Get(q, "text");
+                        if (_heldRequests.Add(held))
+                            return Reply.Json(new JsonObject { ["error"] = new JsonObject { ["error_code"] = 17, ["error_msg"] = "Validation required",
+                                ["redirect_uri"] = "https://oauth.vk.com/stub/confirm?user_id=" + to } }.ToJsonString());
+                        _heldRequests.Remove(held);
                         long id = _state.NextId();
                         J.Arr(J.Obj(_state.Root, "vk"), "app_requests").Add(new JsonObject
                         {
