@@ -25,6 +25,8 @@ public class LevelFieldData
     public TaskData Task = new TaskData();
     public bool[] Bags = new bool[9];
 
+    public FieldAppearanceType FieldAppearance;
+
     public int Columns;
     public int Rows;
 
