@@ -95,9 +95,8 @@ public class LevelLoadingController : IInitializable, ILevelLoadingController
         }
         
         isRemoteDataReceived = false;
-        // CheckLevels does nothing if less than a day has passed or there is no network. In that
-        // case the flag is never set and this loop keeps waiting every frame, so the server is
-        // never restored and the cache is never read.
+        // CheckLevels sets the flag when a download is stored or when no refresh is due; with no
+        // network a due refresh never starts and this loop keeps waiting.
         _remoteLevelLoadingController.CheckLevels();
         while (!isRemoteDataReceived)
         {
@@ -105,8 +104,7 @@ public class LevelLoadingController : IInitializable, ILevelLoadingController
         }
         _serverConnector.Server = server;
 
-        // The cache is read only after a fresh download has been stored, so the seasons always
-        // come from the last successful download.
+        // The cache holds the last successful download.
         if (PlayerPrefs.HasKey(RemoteLevelLoadingController.LOCAL_LEVELS_KEY)) {
             string str = PlayerPrefs.GetString(RemoteLevelLoadingController.LOCAL_LEVELS_KEY);
             json = new JsonObject.JSON(str);

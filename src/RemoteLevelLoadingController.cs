@@ -62,6 +62,11 @@ public class RemoteLevelLoadingController : IInitializable, IRemoteLevelLoadingC
         {
             RefreshLevels();
         }
+        else
+        {
+            // No refresh is due, so the cached pack stands and the waiting loader may read it.
+            LevelLoadingController.isRemoteDataReceived = true;
+        }
     }
 
     void RefreshLevels()
