@@ -1,10 +1,176 @@
-// The Game scene: what its scene file holds for GameInstaller.
+// The Game scene: what its scene file holds for GameInstaller, and the item prefabs
+// Items/<ItemType>Prefab with the item class and the Default*Component classes it looks up.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
 namespace Host
 {
     public static partial class Scenes
     {
         static void BuildGame()
         {
+            RegisterItemPrefabs();
+            var root = new GameObject("Game");
+            Transform views = root.transform;
+
+            var gameView = Add<GameView>(views);
+            gameView.BagsLine.Clear();
+            for (int j = 0; j < 9; j++)
+            {
+                for (int i = 0; i < 9; i++)
+                {
+                    var cell = new GameObject("Cell_" + i + "_" + j);
+                    cell.transform.SetParent(gameView.FieldParent);
+                    cell.transform.localPosition = new ItemCoords(i, j).GetLocalPosition();
+                    cell.transform.localScale = Vector3.zero;
+                    gameView.Cells.Add(cell);
+                }
+                var bag = new GameObject("Bag_" + j);
+                bag.transform.SetParent(gameView.BagsParent.transform);
+                gameView.BagsLine.Add(bag);
+            }
+
+            Add<ItemsFactoryView>(views).ItemsParent.SetParent(gameView.FieldParent);
+            Add<ItemsDestroyView>(views);
+            var explosions = Add<ExplosionsFactoryView>(views);
+            explosions.ItemTypes.AddRange(new[] { ItemType.Tile, ItemType.Bird, ItemType.Petard, ItemType.Box, ItemType.Ice, ItemType.Lock, ItemType.Cookie, ItemType.Sweet, ItemType.Diamond });
+            explosions.ExplosionPrefab.AddComponent<ItemExplosion>();
+
+            Add<LineExplosionFactory>(views);
+            Add<SquareExplosionFactory>(views);
+            Add<SuperLongFireballFactory>(views);
+            Add<MechanicsView>(views);
+            Add<BirdMechanicView>(views);
+            Add<DownItemMechanicView>(views);
+            Add<SnowMechanicView>(views);
+
+            var taskView = Add<TaskView>(views);
+            TaskNodes(taskView.TaskPanel, TaskShowPlace.Game);
+            Add<TaskItemFactory>(views);
+            Add<MovesView>(views);
+
+            var bonusesView = Add<BonusesView>(views);
+            foreach (BonusType type in new[] { BonusType.Single, BonusType.Line, BonusType.Mixer })
+            {
+                var node = new GameObject(type + "Bonus").transform;
+                node.SetParent(bonusesView.BonusesGroup.transform);
+                bonusesView.BonusesData.Add(new BonusesView.BonusData
+                {
+                    BonusType = type,
+                    SpriteName = "bonus_" + type,
+                    AvailableGroup = Child(node, "Available"),
+                    UnavailableGroup = Child(node, "Unavailable"),
+                    CountText = Add<TextMeshController>(node),
+                    UnavailableText = Add<TextMeshController>(node),
+                });
+            }
+
+            Add<MixFieldView>(views);
+            Add<HintView>(views);
+            Add<ScoreView>(views);
+            ScoreDigits digits = Add<ScoreDigitsFactory>(views).Prefab;
+            for (int i = 0; i < 6; i++)
+                ((List<tk2dSprite>)Field(digits, "_digits").GetValue(digits)).Add(Add<tk2dSprite>(digits.transform));
+            Add<MovesToScoreView>(views);
+            Add<TutorialsView>(views);
+            Add<PhrasesController>(views);
+            Add<ParticlesController>(views);
+
+            var installer = root.AddComponent<GameInstaller>();
+            Set(installer, "_livesController", Add<LivesController>(views));
+            Set(installer, "_coinsController", Add<CoinsController>(views));
+            Context(root, installer, false);
+        }
+
+        /// <summary>
+        /// Sets a private serialized field to an object of the scene, in place of its blank.
+        /// </summary>
+        static FieldInfo Field(object target, string field)
+        {
+            return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+        }
+
+        static void Set(object target, string field, Component value)
+        {
+            FieldInfo info = Field(target, field);
+            UnityEngine.Object.DestroyImmediate(((Component)info.GetValue(target)).gameObject);
+            info.SetValue(target, value);
+        }
+
+        static GameObject Child(Transform parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent);
+            return child;
+        }
+
+        /// <summary>
+        /// A task panel's three target nodes, as the level panel and the task windows hold them.
+        /// </summary>
+        static void TaskNodes(TaskPanel panel, TaskShowPlace place)
+        {
+            panel.ShowPlace = place;
+            for (int i = 0; i < 3; i++)
+                panel.Nodes.Add(Add<TaskPanelNode>(panel.transform));
+        }
+
+        /// <summary>
+        /// The Default*Component classes each item class looks up on its own object.
+        /// </summary>
+        static readonly Dictionary<ItemType, Type[]> ItemComponents = new Dictionary<ItemType, Type[]>
+        {
+            { ItemType.Tile, new[] { typeof(DefaultColorComponent), typeof(DefaultHintComponent), typeof(DefaultMoveComponent), typeof(DefaultSelectComponent), typeof(DefaultSuperComponent), typeof(DefaultTargetComponent) } },
+            { ItemType.Bird, new[] { typeof(DefaultColorComponent), typeof(DefaultHintComponent), typeof(DefaultMoveComponent), typeof(DefaultSelectComponent), typeof(DefaultTargetComponent) } },
+            { ItemType.Petard, new[] { typeof(DefaultColorComponent), typeof(DefaultHintComponent), typeof(DefaultMoveComponent), typeof(DefaultSelectComponent), typeof(DefaultTargetComponent) } },
+            { ItemType.Diamond, new[] { typeof(DefaultHintComponent), typeof(DefaultIdleComponent), typeof(DefaultMoveComponent), typeof(DefaultSelectComponent), typeof(DefaultTargetComponent) } },
+            { ItemType.Cookie, new[] { typeof(DefaultHintComponent), typeof(DefaultMoveComponent), typeof(DefaultSelectComponent), typeof(DefaultTargetComponent) } },
+            { ItemType.DownItem, new[] { typeof(DefaultHintComponent), typeof(DefaultMoveComponent), typeof(DefaultSelectComponent) } },
+            { ItemType.Spirit, new[] { typeof(DefaultColorComponent), typeof(DefaultMoveComponent) } },
+            { ItemType.ElfGirl, new[] { typeof(DefaultColorComponent), typeof(DefaultTargetComponent) } },
+            { ItemType.Yeti, new[] { typeof(DefaultIdleComponent), typeof(DefaultTargetComponent) } },
+        };
+
+        static readonly Type[] TargetOnly = { typeof(DefaultTargetComponent) };
+        static readonly ItemType[] Targeted = { ItemType.Lock, ItemType.Blizzard, ItemType.Garland, ItemType.Box, ItemType.Sweet, ItemType.Wreath, ItemType.Snow, ItemType.Elf };
+
+        /// <summary>
+        /// Items/<ItemType>Prefab: the item class named after the type, and its components.
+        /// </summary>
+        static void RegisterItemPrefabs()
+        {
+            Assembly game = typeof(BaseItem).Assembly;
+            for (ItemType type = 0; type < ItemType.count; type++)
+            {
+                Type item = game.GetType(type.ToString()) ?? game.GetType("Game." + type);
+                if (item == null)
+                    continue;
+                Type[] components;
+                if (!ItemComponents.TryGetValue(type, out components))
+                    components = Array.IndexOf(Targeted, type) >= 0 ? TargetOnly : new Type[0];
+                var all = new List<Type> { item };
+                all.AddRange(components);
+                UnityEngine.Resources.Prefabs["Items/" + type + "Prefab"] = all.ToArray();
+            }
+            UnityEngine.Resources.Prefabs["Items/StoneEaterControllerPrefab"] = new[] { typeof(StoneEaterController) };
+        }
+
+        /// <summary>
+        /// An item prefab's own type, and a super tile's graphics for each super type.
+        /// </summary>
+        static void AddItemPrefabValues(GameObject prefab)
+        {
+            var item = prefab.GetComponent<BaseItem>();
+            if (item == null)
+                return;
+            item.ItemType = (ItemType)Enum.Parse(typeof(ItemType), item.GetType().Name);
+            var super = prefab.GetComponent<DefaultSuperComponent>();
+            if (super == null)
+                return;
+            var data = (List<DefaultSuperComponent.AnimationData>)Field(super, "_animationsData").GetValue(super);
+            foreach (SuperType type in Enum.GetValues(typeof(SuperType)))
+                data.Add(new DefaultSuperComponent.AnimationData { SuperType = type, IsAnimator = type == SuperType.SuperLong });
         }
     }
 }

@@ -98,6 +98,7 @@ namespace Host
         /// </summary>
         static void AddPrefabChildren(string path, GameObject prefab)
         {
+            AddItemPrefabValues(prefab);
             WindowType windowType;
             if (WindowPrefabs.TryGetValue(path, out windowType))
             {

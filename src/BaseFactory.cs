@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Zenject;
 
 /// <summary>
 /// A pool of Prefab copies kept inactive under this object. GetInstance reuses a released copy
@@ -9,6 +10,8 @@ public class BaseFactory<T> : MonoBehaviour where T : Component
 {
     public T Prefab;
 
+    [Inject] private IInstantiator _instantiator;
+
     private readonly Stack<T> _free = new Stack<T>();
 
     /// <summary>
@@ -16,7 +19,9 @@ public class BaseFactory<T> : MonoBehaviour where T : Component
     /// </summary>
     public T CreateInstance()
     {
-        T instance = Instantiate(Prefab, transform);
+        // Made through the scene's container, so the copies get their [Inject] fields.
+        T instance = _instantiator.InstantiatePrefab(Prefab.gameObject).GetComponent<T>();
+        instance.transform.SetParent(transform);
         instance.gameObject.SetActive(false);
         _free.Push(instance);
         return instance;

@@ -162,7 +162,7 @@ public class GameController : IInitializable, System.IDisposable
     {
         foreach (GameObject bag in _view.BagsLine)
         {
-            bag.SetActive(true);
+            bag.transform.DOScale(1f, 0.2f).SetEase(Ease.OutCirc);
         }
 
         yield return new WaitForEndOfFrame();

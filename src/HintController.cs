@@ -36,8 +36,7 @@ public class HintController
         // HasProperty.
         coords.ForEach(c => items.Add(_fieldRepository.GetCell(c).Item));
 
-        // Passes false here, so the forTutor argument of this overload has no effect.
-        StartHint(items, delay, false);
+        StartHint(items, delay, forTutor);
     }
 
     public void StartHint(float delay = 4f, bool forTutor = false)
