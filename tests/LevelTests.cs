@@ -1,0 +1,105 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Levels of the stand-in server's seasons file, played in the Game scene as the host builds it,
+    /// with the host's touch commands.
+    /// </summary>
+    public class LevelTests : TestWorld, IClassFixture<LevelTests.Server>
+    {
+        /// <summary>
+        /// The stand-in servers on a free loopback port, with the game's host names sent to them.
+        /// </summary>
+        public class Server : IDisposable
+        {
+            readonly Process _process;
+            readonly string _state = Path.GetTempFileName();
+
+            public Server()
+            {
+                var free = new TcpListener(IPAddress.Loopback, 0);
+                free.Start();
+                int port = ((IPEndPoint)free.LocalEndpoint).Port;
+                free.Stop();
+                _process = Process.Start(new ProcessStartInfo("dotnet", "\"" + typeof(StandInServer.Program).Assembly.Location + "\" --port " + port + " --state \"" + _state + "\"")
+                {
+                    RedirectStandardOutput = true,
+                    UseShellExecute = false,
+                });
+                string hosts = _process.StandardOutput.ReadLine().Split("GAME_HOSTS=\"")[1].TrimEnd('"');
+                foreach (string pair in hosts.Split(';'))
+                    WWW.HostMap[pair.Split('=')[0]] = pair.Split('=')[1];
+            }
+
+            public void Dispose()
+            {
+                _process.Kill();
+                _process.WaitForExit();
+                File.Delete(_state);
+            }
+        }
+
+        readonly Host.Commands _commands = new Host.Commands(TextWriter.Null);
+
+        /// <summary>
+        /// Boots, lets the seasons download finish, then starts the level as the level start
+        /// window does.
+        /// </summary>
+        DiContainer Play(int level)
+        {
+            Boot();
+            _commands.Run("wait 1");
+            SceneCompositionRoot.GlobalContainer.Resolve<IScenesController>()
+                .LoadScene(SceneId.Game, new GameParams(0, level, LevelType.Normal, LevelStartCallType.FromMap));
+            Engine.RunFor(6);
+            return UnityEngine.Object.FindObjectOfType<GameInstaller>().GetComponent<SceneCompositionRoot>().Container;
+        }
+
+        void Run(string command, float seconds = 3)
+        {
+            _commands.Run(command);
+            Engine.RunFor(seconds);
+        }
+
+        static string Moves => UnityEngine.Object.FindObjectOfType<MovesView>().MovesText.Text;
+
+        static string Target => UnityEngine.Object.FindObjectOfType<TaskView>().TaskPanel.Nodes[0].GetComponentInChildren<TextMeshController>().Text;
+
+        static ItemColor ColorAt(DiContainer level, int col, int row) => level.Resolve<FieldRepository>().GetCell(col, row).Item.GetColorableProperty().Color;
+
+        [Fact]
+        public void LineOfThreeIsDestroyedRefilledAndSpendsAMove()
+        {
+            DiContainer level = Play(0);
+            Assert.Equal("20", Moves);
+
+            Run("swap 2 2 3 2");
+
+            Assert.Equal("19", Moves);
+            Assert.Equal("7", Target);
+            Assert.Equal("900", UnityEngine.Object.FindObjectOfType<ScoreView>().ScoreText.Text);
+            Assert.All(Enumerable.Range(0, 25), n => Assert.NotNull(level.Resolve<FieldRepository>().GetCell(n % 5, n / 5).Item));
+        }
+
+        [Fact]
+        public void SwapMatchingNothingIsUndoneAndSpendsNoMove()
+        {
+            DiContainer level = Play(0);
+
+            Run("swap 0 0 1 0");
+
+            Assert.Equal("20", Moves);
+            Assert.Equal(ItemColor.green, ColorAt(level, 0, 0));
+            Assert.Equal(ItemColor.red, ColorAt(level, 1, 0));
+        }
+    }
+}
