@@ -73,7 +73,7 @@ namespace Host
             ScoreDigits digits = Add<ScoreDigitsFactory>(views).Prefab;
             for (int i = 0; i < 6; i++)
                 ((List<tk2dSprite>)Field(digits, "_digits").GetValue(digits)).Add(Add<tk2dSprite>(digits.transform));
-            Add<MovesToScoreView>(views);
+            Add<MovesToScoreView>(views).WindRosePrefab.AddComponent<MovesToScoreWindrose>();
             Add<TutorialsView>(views);
             Add<PhrasesController>(views);
             Add<ParticlesController>(views);

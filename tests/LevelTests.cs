@@ -101,5 +101,49 @@ namespace Game.Tests
             Assert.Equal(ItemColor.green, ColorAt(level, 0, 0));
             Assert.Equal(ItemColor.red, ColorAt(level, 1, 0));
         }
+        static bool IsOpen<T>() where T : Windows.BaseWindow => UnityEngine.Object.FindObjectOfType<T>() != null;
+
+        [Fact]
+        public void CollectingEveryTargetWinsWithStarsAndSavesTheProgress()
+        {
+            Play(2);
+            Assert.Equal(4, UserDataHolder.GetLives());
+
+            Run("swap 2 2 3 2", 10);
+
+            Assert.Equal(2, UserDataHolder.GetStarsForLevel(0, 2));
+            Assert.Equal(3, UserDataHolder.GetOpenedLevel().OpenedLevel);
+            Assert.Equal(5, UserDataHolder.GetLives());
+        }
+
+        [Fact]
+        public void OutOfMovesOffersMovesAndEndingThereLoses()
+        {
+            Play(3);
+
+            Run("swap 2 2 3 2");
+            Assert.Equal("0", Moves);
+            Assert.True(IsOpen<Windows.BuyMovesWindow>());
+
+            Run("click BuyMovesWindow.EndGameButtonClick");
+            Assert.True(IsOpen<Windows.LevelDefeatWindow>());
+            Assert.False(UserDataHolder.IsLevelPassed(0, 3, LevelType.Normal));
+        }
+
+        [Fact]
+        public void LinesOfFourAndFiveMakeSupersAndTwoSupersSwappedFireTogether()
+        {
+            DiContainer level = Play(1);
+            FieldRepository field = level.Resolve<FieldRepository>();
+
+            Run("swap 2 0 2 1");
+            Assert.Equal(SuperType.LongVertical, field.GetCell(2, 1).Item.GetSuperableProperty().SuperType);
+            Run("swap 6 4 6 5");
+            Assert.Equal(SuperType.SuperLong, field.GetCell(6, 5).Item.GetSuperableProperty().SuperType);
+
+            Run("swap 0 5 1 5", 6);
+            Assert.Equal("17", Moves);
+            Assert.DoesNotContain(Enumerable.Range(0, 54), n => field.GetCell(n % 9, n / 9).Item.GetSuperableProperty().SuperType == SuperType.SuperLong);
+        }
     }
 }
