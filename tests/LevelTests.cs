@@ -145,5 +145,36 @@ namespace Game.Tests
             Assert.Equal("17", Moves);
             Assert.DoesNotContain(Enumerable.Range(0, 54), n => field.GetCell(n % 9, n / 9).Item.GetSuperableProperty().SuperType == SuperType.SuperLong);
         }
+        [Fact]
+        public void EachBoosterWorksAndSpendsAChargeAndWithNoneLeftOffersToBuy()
+        {
+            Play(4);
+            foreach (BonusType bonus in new[] { BonusType.Single, BonusType.Line, BonusType.Mixer })
+            {
+                int charges = UserDataHolder.GetBonus(bonus);
+                string score = UnityEngine.Object.FindObjectOfType<ScoreView>().ScoreText.Text;
+                Run("click BonusesView." + bonus + "BonusClick", 1);
+                Run("tap 2 2");
+                Assert.Equal(charges - 1, UserDataHolder.GetBonus(bonus));
+                Assert.True(bonus == BonusType.Mixer || score != UnityEngine.Object.FindObjectOfType<ScoreView>().ScoreText.Text);
+            }
+            Assert.Equal("20", Moves);
+
+            while (UserDataHolder.GetBonus(BonusType.Line) > 0)
+                UserDataHolder.UseBonus(BonusType.Line);
+            Run("click BonusesView.LineBonusClick", 1);
+            Assert.True(IsOpen<Windows.BuyBonusWindow>());
+        }
+
+        [Fact]
+        public void BoardWithNoMoveIsShuffled()
+        {
+            DiContainer level = Play(5);
+            ItemColor[] before = { ItemColor.red, ItemColor.green, ItemColor.blue, ItemColor.yellow };
+
+            Engine.RunFor(5);
+
+            Assert.NotEqual(before, Enumerable.Range(0, 4).Select(col => ColorAt(level, col, 0)));
+        }
     }
 }
