@@ -103,6 +103,7 @@ namespace Host
         static void AddPrefabChildren(string path, GameObject prefab)
         {
             BuildTreePrefab(path, prefab);
+            AddItemPrefabValues(prefab);
             WindowType windowType;
             if (WindowPrefabs.TryGetValue(path, out windowType))
             {
