@@ -211,6 +211,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheSceneTutorialShowsOnTheFirstEntryOnlyAndATapClosesIt()
+        {
+            OpenTree(new TreeDecorKind[0]);
+            GameObject hint = Object.FindObjectOfType<TreeTutor>().transform.Find("_tutor").gameObject;
+            Assert.True(hint.activeSelf);
+            hint.GetComponent<tk2dUIItem>().SimulateClick();
+            Assert.False(hint.activeSelf);
+
+            OpenTree();
+            Assert.False(Object.FindObjectOfType<TreeTutor>().transform.Find("_tutor").gameObject.activeSelf);
+        }
+
+        [Fact]
         public void ATimedQuestIsReplacedWhenItExpires()
         {
             OpenTree(new TreeDecorKind[0]);
