@@ -239,4 +239,69 @@ namespace Game.Tests
             Assert.True(Data.LoadTimed().StartTime > DateTime.UtcNow.AddMinutes(-1));
         }
     }
+
+    /// <summary>
+    /// The share button with the stand-in servers as a child process, signed in with the Facebook stand-in.
+    /// </summary>
+    public class TreeShareTests : TestWorld, IDisposable
+    {
+        readonly string _state = System.IO.Path.GetTempFileName();
+        readonly System.Diagnostics.Process _server;
+
+        public TreeShareTests()
+        {
+            System.IO.File.Delete(_state);
+            Facebook.Unity.FB.StubReset();
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            _server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet",
+                "\"" + typeof(StandInServer.Program).Assembly.Location + "\" --port " + port + " --state \"" + _state + "\"") { RedirectStandardOutput = true });
+            Assert.StartsWith("Listening", _server.StandardOutput.ReadLine());
+            foreach (string host in StandInServer.Program.HostNames)
+                WWW.HostMap[host] = "127.0.0.1:" + port;
+        }
+
+        void IDisposable.Dispose()
+        {
+            _server.Kill();
+            _server.WaitForExit();
+            foreach (string host in StandInServer.Program.HostNames)
+                WWW.HostMap.Remove(host);
+            System.IO.File.Delete(_state);
+            Facebook.Unity.FB.StubReset();
+            Dispose();
+        }
+
+        /// <summary>Frames until the condition holds, at most 20 seconds.</summary>
+        static void FramesUntil(Func<bool> condition)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(20))
+            {
+                System.Threading.Thread.Sleep(5);
+                Engine.Frame();
+            }
+        }
+
+        [Fact]
+        public void TheShareButtonUploadsTheTreePictureAndPostsItOnTheWall()
+        {
+            Boot();
+            LoginResponse login = null;
+            SocialController.Instance.Login(SocialNetworkType.FB, response => login = response);
+            FramesUntil(() => login != null);
+            SceneCompositionRoot.GlobalContainer.Resolve<IScenesController>().LoadScene(SceneId.Tree17, new TreeParams());
+            Engine.RunFor(2);
+            TreeView view = Object.FindObjectOfType<TreeView>();
+            view.ShareButton.GetComponent<tk2dUIItem>().SimulateClick();
+            FramesUntil(() => view.ShareSuccess.activeSelf || view.ShareFail.activeSelf);
+
+            Assert.True(view.ShareSuccess.activeSelf);
+            // The picture is posted at the address the image server gave for the upload.
+            string post = Facebook.Unity.FB.StubCalls.Single(call => call.StartsWith("FeedShare"));
+            Assert.Contains("/stub/image/tree", post);
+        }
+    }
 }
