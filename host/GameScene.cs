@@ -157,14 +157,42 @@ namespace Host
         }
 
         /// <summary>
+        /// A new entry, with its key, in a serialized list of an item's private data class.
+        /// </summary>
+        static object AddEntry(Component target, string list, string key, object value)
+        {
+            var entries = (System.Collections.IList)Field(target, list).GetValue(target);
+            object entry = Activator.CreateInstance(entries.GetType().GetGenericArguments()[0]);
+            entry.GetType().GetField(key).SetValue(entry, value);
+            entries.Add(entry);
+            return entry;
+        }
+
+        /// <summary>
         /// An item prefab's own type, and a super tile's graphics for each super type.
         /// </summary>
         static void AddItemPrefabValues(GameObject prefab)
         {
+            var stoneEater = prefab.GetComponent<StoneEaterController>();
+            if (stoneEater != null)
+            {
+                // The cloud's target node lies deeper than the blanks reach.
+                var cloud = (StoneEaterCloud)Field(stoneEater, "_cloud").GetValue(stoneEater);
+                Field(cloud, "_taskNode").SetValue(cloud, Add<TaskPanelNode>(cloud.transform));
+            }
             var item = prefab.GetComponent<BaseItem>();
             if (item == null)
                 return;
             item.ItemType = (ItemType)Enum.Parse(typeof(ItemType), item.GetType().Name);
+            if (item is Spirit)
+                foreach (ItemColor color in Enum.GetValues(typeof(ItemColor)))
+                    AddEntry(item, "_animationsData", "Color", color);
+            if (item is Treasure)
+                foreach (TreasureGenerator.TreasureType type in Enum.GetValues(typeof(TreasureGenerator.TreasureType)))
+                {
+                    object image = AddEntry(item, "_imagesData", "TreasureType", type);
+                    image.GetType().GetField("SpriteName").SetValue(image, "Treasure_" + (int)type);
+                }
             var super = prefab.GetComponent<DefaultSuperComponent>();
             if (super == null)
                 return;

@@ -154,6 +154,7 @@ namespace Host
             },
             { "OpenBagWindow", prefab =>
                     prefab.GetComponent<OpenBagWindow>().TextWithStar.gameObject.AddComponent<GUILocalizedText>().Element = LangElement.OpenBagWindow_Text_1 },
+            { "SnowWindow", prefab => prefab.GetComponent<SnowWindow>().ClearFieldType = ClearFieldType.Snow },
             { "LevelWinWindow", prefab => AddStars(prefab.GetComponent<LevelStarTopWindow>()) },
             { "LevelStartWindow", prefab => AddStars(prefab.GetComponent<LevelStarTopWindow>()) },
         };
