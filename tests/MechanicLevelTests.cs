@@ -1,20 +1,25 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 using Zenject;
 
 namespace Game.Tests
 {
+    /// <summary>
+    /// Season 2 of the stand-in server's seasons file, a level per mechanic, played in the Game
+    /// scene as the host builds it: the mechanic's effect on the board after a move.
+    /// </summary>
     public class MechanicLevelTests : TestWorld, IClassFixture<LevelTests.Server>
     {
         readonly Host.Commands _commands = new Host.Commands(TextWriter.Null);
-        readonly ITestOutputHelper _out;
-        public MechanicLevelTests(ITestOutputHelper output) { _out = output; }
+        FieldRepository _field;
 
-        FieldRepository Play(int level)
+        /// <summary>
+        /// As LevelTests.Play, on season 2; the seed is set before the level too, as its boards
+        /// are drawn at random around the mechanic's pieces.
+        /// </summary>
+        void Play(int level, string move)
         {
             Boot();
             _commands.Run("wait 1");
@@ -23,49 +28,151 @@ namespace Game.Tests
                 .LoadScene(SceneId.Game, new GameParams(1, level, LevelType.Normal, LevelStartCallType.FromMap));
             Engine.RunFor(6);
             UnityEngine.Random.InitState(1);
-            return UnityEngine.Object.FindObjectOfType<GameInstaller>().GetComponent<SceneCompositionRoot>().Container.Resolve<FieldRepository>();
+            _field = UnityEngine.Object.FindObjectOfType<GameInstaller>().GetComponent<SceneCompositionRoot>().Container.Resolve<FieldRepository>();
+            _commands.Run(move);
+            Engine.RunFor(3);
         }
 
-        void Run(string command, float seconds = 3)
+        ItemType? At(int col, int row) => _field.GetCell(col, row).Item?.ItemType;
+
+        bool Under(ItemType blocker, int col, int row) => _field.GetCell(col, row).Blockers.ContainsKey(blocker);
+
+        static LevelTarget Target(string key) => UnityEngine.Object.FindObjectOfType<TaskView>().TaskPanel.Nodes.First(n => n.Data?.Key == key).Data;
+
+        static bool IsOpen<T>() where T : Windows.BaseWindow => UnityEngine.Object.FindObjectOfType<T>() != null;
+
+        [Fact]
+        public void BirdsClimbAndABirdOnTopOpensTheBirdWindow()
         {
-            _commands.Run(command);
-            Engine.RunFor(seconds);
+            Play(0, "swap 5 1 5 2");
+            Assert.Equal(ItemType.Bird, At(4, 4));
+            _commands.Run("swap 2 5 3 5");
+            Engine.RunFor(3);
+            Assert.Equal(ItemType.Bird, At(0, 0));
+            Assert.False(IsOpen<Windows.BirdWindow>());
+
+            _commands.Run("swap 4 2 5 2");
+            Engine.RunFor(3);
+            Assert.True(IsOpen<Windows.BirdWindow>());
         }
 
-        static string Name(BaseItem item)
+        [Fact]
+        public void HitElfClimbsToTheTopAndIsCollectedAndItsGeneratorMakesAnother()
         {
-            if (item == null) return "-";
-            var c = item.GetComponent<DefaultColorComponent>();
-            return item.ItemType + (c != null ? ":" + item.GetColorableProperty().Color : "");
+            Play(3, "swap 3 1 3 2");
+            Assert.NotEqual(ItemType.Elf, At(4, 1));
+            Assert.Equal(2, Target("elf").Quantity);
+            Assert.Equal(ItemType.Elf, At(4, 5));
         }
 
-        string Board(FieldRepository field)
+        [Fact]
+        public void YetisMoveAndTheLairLetsOneOut()
         {
-            var s = new System.Text.StringBuilder();
-            for (int j = 0; j < 6; j++)
-            {
-                for (int i = 0; i < 6; i++)
-                {
-                    Cell cell = field.GetCell(i, j);
-                    string x = Name(cell.Item) + string.Concat(cell.Blockers.Values.Select(b => "|B" + b.ItemType)) + string.Concat(cell.Substrate.Values.Select(b => "|S" + b.ItemType)) + (cell.Generator != null ? "|G" : "");
-                    s.Append(x.PadRight(26));
-                }
-                s.AppendLine();
-            }
-            return s.ToString();
+            Play(5, "swap 5 1 5 2");
+            Assert.False(Under(ItemType.Yeti, 1, 2));
+            Assert.Equal(3, _field.GetAllBlockers<BaseItem>(ItemType.Yeti).Count);
         }
 
-        [Theory]
-        [InlineData(0)] [InlineData(1)] [InlineData(2)] [InlineData(3)] [InlineData(4)] [InlineData(5)] [InlineData(6)] [InlineData(7)] [InlineData(8)] [InlineData(9)]
-        [InlineData(10)] [InlineData(11)] [InlineData(12)] [InlineData(13)] [InlineData(14)] [InlineData(15)] [InlineData(16)] [InlineData(17)] [InlineData(18)] [InlineData(19)]
-        public void Explore(int level)
+        [Fact]
+        public void SnowSpreadsAfterATurnThatClearedNone()
         {
-            var log = new System.Text.StringBuilder();
-            Application.LogCallback cb = (m, st, t) => { if (t != LogType.Log && t != LogType.Warning) log.AppendLine(t + ": " + m + "\n" + st); };
-            Application.logMessageReceived += cb;
-            var field = Play(level);
-            File.WriteAllText("/tmp/w9/level" + level + ".txt", Board(field) + log);
-            Application.logMessageReceived -= cb;
+            Play(6, "swap 5 0 5 1");
+            Assert.Equal(4, _field.GetAllBlockers<Snow>(ItemType.Snow).Count);
+        }
+
+        [Fact]
+        public void BlizzardHeadMovesOnAQuietTurn()
+        {
+            Play(7, "swap 0 3 0 4");
+            Assert.True(Under(ItemType.Blizzard, 1, 2));
+            Assert.Equal(4, _field.GetAllBlockers<BaseItem>(ItemType.Blizzard).Count);
+        }
+
+        [Fact]
+        public void BlizzardHitBreaksItsTail()
+        {
+            Play(7, "swap 5 0 5 1");
+            Assert.False(Under(ItemType.Blizzard, 3, 1));
+            Assert.Equal(2, _field.GetAllBlockers<BaseItem>(ItemType.Blizzard).Count);
+        }
+
+        [Fact]
+        public void DownItemOnTheBottomFallsIntoItsBag()
+        {
+            Play(8, "swap 2 2 2 3");
+            Assert.NotEqual(ItemType.DownItem, At(1, 5));
+            Assert.Equal(2, Target("bag").Quantity);
+        }
+
+        [Fact]
+        public void PetardsCountDownAndOneAtZeroOpensThePetardWindow()
+        {
+            Play(9, "swap 0 4 1 4");
+            Assert.Equal(5, ((Petard)_field.GetCell(4, 2).Item).Timer);
+            Assert.True(IsOpen<Windows.PetardWindow>());
+        }
+
+        [Fact]
+        public void SpiritEatsANeighbourAndWithNoMovesLeftIsCollected()
+        {
+            Play(10, "swap 5 0 5 1");
+            Assert.Equal(2, Target("spirit").Quantity);
+            Assert.DoesNotContain(_field.GetAllMainItems<Spirit>(ItemType.Spirit), spirit => spirit.Color == ItemColor.blue);
+        }
+
+        [Fact]
+        public void StoneEaterShowsItsFirstTargetAndEatsIt()
+        {
+            Play(11, "wait 5");
+            _commands.Run("swap 5 4 5 5");
+            Engine.RunFor(5);
+            Assert.False(Target("red").IsUnknownMode);
+            Assert.Equal(7, Target("red").Quantity);
+            Assert.True(Target("blue").IsUnknownMode);
+        }
+
+        [Fact]
+        public void TreasureIsCollectedWhenItsIceIsGone()
+        {
+            Play(12, "swap 0 3 0 4");
+            Assert.Equal(0, Target("treasure").Quantity);
+        }
+
+        [Fact]
+        public void WallsFillWithTheirColoursAndHide()
+        {
+            Play(13, "wait 0");
+            Assert.Equal(3, _field.GetAllBlockers<Wall>(ItemType.Wall).Count);
+            _commands.Run("swap 3 1 3 2");
+            Engine.RunFor(3);
+            Assert.Empty(_field.GetAllBlockers<Wall>(ItemType.Wall));
+        }
+
+        [Fact]
+        public void SpinnerTurnsItsSquareClockwise()
+        {
+            Play(14, "swap 5 0 5 1");
+            ItemColor Color(int col, int row) => _field.GetCell(col, row).Item.GetColorableProperty().Color;
+            Assert.Equal(new[] { ItemColor.yellow, ItemColor.purple, ItemColor.orange, ItemColor.blue }, new[] { Color(2, 2), Color(3, 2), Color(3, 3), Color(2, 3) });
+        }
+
+        [Fact]
+        public void OnlyTheLitGarlandGroupIsActivatedByAHit()
+        {
+            Play(15, "swap 2 3 2 4");
+            Game.GarlandState State(int col, int row) => ((Game.Garland)_field.GetCell(col, row).Item).State;
+            Assert.Equal(Game.GarlandState.Activated, State(4, 2));
+            Assert.Equal(Game.GarlandState.Active, State(1, 2));
+            Assert.Equal(Game.GarlandState.Inactive, State(4, 4));
+        }
+
+        [Fact]
+        public void DropsSpawnByTheirPeriodAndCount()
+        {
+            Play(18, "swap 3 2 3 3");
+            Assert.Equal(1, Target("cookie").Quantity);
+            Assert.Single(_field.GetAllMainItems<BaseItem>(ItemType.Cookie));
+            Assert.Equal(2, _field.GetAllMainItems<BaseItem>(ItemType.Diamond).Count);
         }
     }
 }
