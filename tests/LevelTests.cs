@@ -116,6 +116,7 @@ namespace Game.Tests
             Assert.Equal(2, UserDataHolder.GetStarsForLevel(0, 2));
             Assert.Equal(3, UserDataHolder.GetOpenedLevel().OpenedLevel);
             Assert.Equal(5, UserDataHolder.GetLives());
+            Assert.True(IsOpen<Windows.LevelWinWindow>());
         }
 
         [Fact]
