@@ -74,7 +74,7 @@ namespace Host
             for (int i = 0; i < 6; i++)
                 ((List<tk2dSprite>)Field(digits, "_digits").GetValue(digits)).Add(Add<tk2dSprite>(digits.transform));
             Add<MovesToScoreView>(views).WindRosePrefab.AddComponent<MovesToScoreWindrose>();
-            Add<TutorialsView>(views);
+            FirstLevelTutorial(Add<TutorialsView>(views));
             Add<PhrasesController>(views);
             Add<ParticlesController>(views);
 
@@ -104,6 +104,23 @@ namespace Host
             var child = new GameObject(name);
             child.transform.SetParent(parent);
             return child;
+        }
+
+        /// <summary>
+        /// The first level's tutorial prefab (its Number is the key plus one): one step that hints
+        /// the swap making the level's first line of three and shows its message.
+        /// </summary>
+        static void FirstLevelTutorial(TutorialsView view)
+        {
+            GameObject prefab = Child(view.transform, "Tutorial_1");
+            var step = Add<TutorialStep>(prefab.transform);
+            step.langElement = LangElement.Tutorial_Lvl___1_Match3;
+            step.HintCoords.AddRange(new[] { new ItemCoords(2, 2), new ItemCoords(3, 2) });
+            Localized(Add<TextMeshController>(step.transform), step.langElement);
+            step.gameObject.SetActive(false);
+            prefab.AddComponent<Tutorial>().StepLocs.Add(new TutorialStepLocalization { Step = step });
+            prefab.SetActive(false);
+            view.TutorialsData.Add(new TutorialsView.TutorialData { LevelType = LevelType.Normal, Number = 1, Prefab = prefab });
         }
 
         /// <summary>
