@@ -8,9 +8,10 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The map as the host builds it, entered as the game does: the menu's Play with a scored player.
+    /// The map as the host builds it, entered as the game does: the menu's Play with a scored player,
+    /// the seasons from the stand-in server.
     /// </summary>
-    public class MapTests : TestWorld
+    public class MapTests : TestWorld, IClassFixture<LevelTests.Server>
     {
         static readonly Host.Commands Host = new Host.Commands(TextWriter.Null);
 
@@ -33,7 +34,7 @@ namespace Game.Tests
             UserDataHolder.LastPlayedSeason = lastPlayedSeason;
             UserDataHolder.LastPlayedLevel = lastPlayedSeason < 0 ? -1 : 19;
             Host.Run("click MenuView.PlayButtonClick");
-            Engine.RunFor(2);
+            Host.Run("wait 2");
             return Object.FindObjectOfType<MapView>();
         }
 
@@ -69,18 +70,25 @@ namespace Game.Tests
             Host.Run("click LevelStartWindow.StartButtonClick");
             Engine.RunFor(2);
             Assert.Equal("Game", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.Equal(4, UserDataHolder.GetLives());
         }
 
         [Fact]
         public void AfterAWinTheArrowMovesOnToTheOpenedLevelAndStartsIt()
         {
-            EnterMap(3);
-            Win(0, 3);
-            Zenject.SceneCompositionRoot.GlobalContainer.Resolve<IScenesController>().LoadScene(SceneId.Map, new MapParams(MapEntryMode.MoveToNextLevelAndStart));
+            EnterMap(2);
+            Host.Run("press Level2 MouseClick");
+            Engine.RunFor(1);
+            Host.Run("click LevelStartWindow.StartButtonClick");
+            Engine.RunFor(8);
+            // The seasons file's third level is won by its first line of three.
+            Host.Run("swap 2 2 3 2");
+            Engine.RunFor(10);
+            Host.Run("click LevelWinWindow.NextButtonClick");
             Engine.RunFor(3);
             MapView view = Object.FindObjectOfType<MapView>();
-            Assert.Equal("CheckpointCurrent", view.Levels[4].LevelController.Sprite.SpriteName);
-            Assert.Equal(view.Levels[4].LevelController.transform.localPosition, view.Arrow.transform.localPosition);
+            Assert.Equal("CheckpointCurrent", view.Levels[3].LevelController.Sprite.SpriteName);
+            Assert.Equal(view.Levels[3].LevelController.transform.localPosition, view.Arrow.transform.localPosition);
             Assert.NotNull(Object.FindObjectOfType<LevelStartWindow>());
         }
 
