@@ -81,6 +81,8 @@ namespace Host
             var installer = root.AddComponent<GameInstaller>();
             Set(installer, "_livesController", Add<LivesController>(views));
             Set(installer, "_coinsController", Add<CoinsController>(views));
+            Add<tk2dUIManager>(views);
+            OwnTextMeshes();
             Context(root, installer, false);
         }
 

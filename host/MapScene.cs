@@ -78,14 +78,22 @@ namespace Host
             Localized((TextMeshController)Get(new GameObject("LivesPanel").AddComponent<LivesController>(), "Full"), LangElement.FullLives);
             new GameObject("CoinsPanel").AddComponent<CoinsController>();
             new GameObject("BackgroundLoading").AddComponent<BackgroundLoadingView>();
-            // The scene's texts show on their own TextMesh, as the editor wires them.
+            new GameObject("UIManager").AddComponent<tk2dUIManager>();
+            OwnTextMeshes();
+            Context(root, root.AddComponent<MapInstaller>(), false);
+        }
+
+        /// <summary>
+        /// The scene's texts show on their own TextMesh, as the editor wires them.
+        /// </summary>
+        static void OwnTextMeshes()
+        {
             foreach (TextMeshController text in Object.FindObjectsOfType<TextMeshController>(true))
             {
                 if (text.TextMesh != null && text.TextMesh.gameObject != text.gameObject)
                     Object.Destroy(text.TextMesh.gameObject);
                 text.TextMesh = text.GetComponent<TextMesh>();
             }
-            Context(root, root.AddComponent<MapInstaller>(), false);
         }
 
         /// <summary>
@@ -138,7 +146,8 @@ namespace Host
         }
 
         /// <summary>
-        /// A friends panel's group for each of its states, and the window that holds it.
+        /// A friends panel's group for each of its states, the window that holds it, and its
+        /// scroll strip's content.
         /// </summary>
         static void AddFriendsPanelStates(FriendsPanel panel, WindowType parentWindow)
         {
@@ -150,6 +159,8 @@ namespace Host
                 AddEntry(states, "State", state, "Group", group);
             }
             Set(panel, "ParentWindow", parentWindow);
+            var scroll = (FriendsScrollPanel)Get(panel, "FriendsScrollPane");
+            Set(scroll, "_contentTransform", (object)Child(scroll.transform, "Content").transform);
         }
 
         /// <summary>
