@@ -1,4 +1,4 @@
-// Stand-in for the data Unity's scenes and prefabs put into serialized fields: a component added by a scene builder or a prefab gets "blanks" for its null serialized fields (a child object per GameObject/Component field, a blank asset, an empty array or list, a new [Serializable] instance, "" for strings).
+// Stand-in for the data Unity's scenes and prefabs put into serialized fields: a component added by a scene builder or a prefab gets "blanks" for its null serialized fields (a child object per GameObject/Component field, a blank asset, an empty array or list, a new [Serializable] instance, "" for strings); a [HideInInspector] component field gets the object's own component of that type.
 using System;
 using System.Reflection;
 
@@ -36,7 +36,13 @@ namespace UnityEngine
                 try
                 {
                     object v = f.GetValue(target);
-                    if (v == null)
+                    if (v == null && owner != null && typeof(Component).IsAssignableFrom(f.FieldType) && f.IsDefined(typeof(HideInInspector), false))
+                    {
+                        // No one can link a field the inspector hides: the scene holds what the script set on its own object.
+                        Component own = owner.GetComponent(f.FieldType);
+                        if (own != null) f.SetValue(target, own);
+                    }
+                    else if (v == null)
                     {
                         object blank = Make(f.FieldType, f.Name, owner, depth, plainDepth);
                         if (blank != null) f.SetValue(target, blank);
