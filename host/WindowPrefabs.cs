@@ -105,8 +105,8 @@ namespace Host
             },
             { "InviteWindow", prefab =>
                 {
-                    Set(prefab.GetComponent<InviteWindow>(), "_friendsCountOnPage", 2);
-                    for (int i = 0; i < 2; i++)
+                    Set(prefab.GetComponent<InviteWindow>(), "_friendsCountOnPage", 1);
+                    for (int i = 0; i < 1; i++)
                         prefab.GetComponent<InviteWindow>().Friends.Add(Child<VKNodeItem>(prefab, "Friend" + i));
                 }
             },

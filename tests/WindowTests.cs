@@ -13,23 +13,26 @@ namespace Game.Tests
     /// </summary>
     public class WindowTests : TestWorld
     {
-        readonly Host.Commands _host = new Host.Commands(TextWriter.Null);
+        static readonly Host.Commands _host = new Host.Commands(TextWriter.Null);
 
-        static IWindowsController Windows
+        internal static IWindowsController Windows
         {
             get { return SceneCompositionRoot.GlobalContainer.Resolve<IWindowsController>(); }
         }
 
-        static void Open(WindowType type, BaseWindowParams @params = null)
+        internal static void Open(WindowType type, BaseWindowParams @params = null)
         {
             Windows.OpenWindow(type, @params);
             Engine.RunFor(1);
         }
 
-        void Click(string target)
+        /// <summary>
+        /// Presses the button, then runs a second of frames and the requests it started.
+        /// </summary>
+        internal static void Click(string target)
         {
             _host.Run("click " + target);
-            Engine.RunFor(1);
+            _host.Run("wait 1");
         }
 
         [Fact]
@@ -185,6 +188,77 @@ namespace Game.Tests
             Click("OpenBagWindow.OnNextButtonClick");
             Assert.True(called);
             Assert.True(UserDataHolder.CheckBag(0, 0));
+        }
+    }
+
+    /// <summary>
+    /// The windows that need the social networks, against the stand-in servers.
+    /// </summary>
+    public class SocialWindowTests : TestWorld, IClassFixture<LevelTests.Server>
+    {
+        static void Click(string target) => WindowTests.Click(target);
+
+        static string Shown => Object.FindObjectOfType<VKNodeItem>().ID;
+
+        static bool IsOpened(WindowType type) => WindowTests.Windows.IsWindowOpened(type);
+
+        /// <summary>
+        /// Frames until the answers came and the condition holds, at most 20 seconds.
+        /// </summary>
+        static void Until(System.Func<bool> done)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && watch.Elapsed.TotalSeconds < 20)
+            {
+                System.Threading.Thread.Sleep(5);
+                Engine.Frame();
+            }
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void AskingForLivesSignsInFirstOkFailingVkSucceedingThenAsksTheFriends()
+        {
+            Boot();
+            EventPublisher.Publish(new global::Events.LivesButtonClicked());
+            Engine.RunFor(1);
+            Click("BuyLivesWindow.AskButtonClick");
+            Click("AuthorizationWindow.OkButtonClick");
+            Assert.Contains("FailGroup", Host.Commands.Dump());
+            Click("AuthorizationWindow.VkButtonClick");
+            Until(() => !IsOpened(WindowType.Authorization));
+            Assert.True(SocialController.Instance.IsLogined());
+
+            Click("BuyLivesWindow.AskButtonClick");
+            Click("SelectFriendsWindow.ButtonClick");
+            Until(() => !IsOpened(WindowType.SelectFriends));
+            Assert.NotEmpty(SocialController.Instance.AlreadyRequestedLives);
+        }
+
+        [Fact]
+        public void QuestInviteSignsInWithFacebookAndPagesSearchesAndInvitesThenSettingsSignOut()
+        {
+            Boot();
+            WindowTests.Open(WindowType.Quest);
+            Click("QuestWindow.InviteFriendsButtonClick");
+            Click("AuthorizationWindow.FbButtonClick");
+            Until(() => !IsOpened(WindowType.Authorization));
+            Click("QuestWindow.InviteFriendsButtonClick");
+            string first = Shown;
+            Click("InviteWindow.RightButtonClick");
+            Assert.NotEqual(first, Shown);
+            Object.FindObjectOfType<InviteWindow>().GetComponentInChildren<UnityEngine.UI.InputField>().text = "liv";
+            Assert.Equal("100004", Shown);
+            object invited = null;
+            SocialController.Instance.OnInviteFinished += (success, data) => invited = success;
+            Click("VKNodeItem.ButtonClick");
+            Until(() => invited != null);
+            Assert.Equal(true, invited);
+
+            Click("InviteWindow.CloseButtonClick");
+            Click("MenuView.SettingsButtonClick");
+            Click("SettingsWindow.LogoutButtonClick");
+            Until(() => !SocialController.Instance.IsLogined());
         }
     }
 }
