@@ -260,5 +260,23 @@ namespace Game.Tests
             Click("SettingsWindow.LogoutButtonClick");
             Until(() => !SocialController.Instance.IsLogined());
         }
+
+        [Fact]
+        public void MailAcceptsTheLivesRequestAndTheLivesGift()
+        {
+            Boot();
+            SocialController.Instance.Login(SocialNetworkType.VK, null);
+            Until(() => SocialController.Instance.Responses.ContainsKey(PostMessageType.LivesGift));
+            UserDataHolder.CheatSetLives(2);
+            WindowTests.Open(WindowType.Mail);
+            Assert.Equal(2, Object.FindObjectsOfType<MailWindowPanel>().Length);
+
+            Click("MailWindowPanel.ButtonClick");
+            Until(() => Object.FindObjectsOfType<MailWindowPanel>().Length == 1);
+            Click("MailWindowPanel.ButtonClick");
+            Until(() => Object.FindObjectsOfType<MailWindowPanel>().Length == 0);
+            Assert.Equal(3, UserDataHolder.GetLives());
+            Assert.Empty(SocialController.Instance.Requests[PostMessageType.Lives]);
+        }
     }
 }
