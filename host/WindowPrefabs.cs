@@ -132,7 +132,7 @@ namespace Host
                     var slots = Enumerable.Range(0, 2).Select(i => Child<PostCardSlot>(prefab, "Slot" + i)).ToList();
                     foreach (PostCardSlot slot in slots)
                         foreach (string picture in new[] { "_mainPicture", "_framePicture" })
-                            Set(slot, picture, Child<tk2dSprite>(slot.gameObject, picture));
+                            Set(slot, picture, (object) Child<tk2dSprite>(slot.gameObject, picture));
                     Set(window, "_slots", slots);
                 }
             },

@@ -261,12 +261,17 @@ namespace Game.Tests
             Until(() => !SocialController.Instance.IsLogined());
         }
 
+        static void SignIn(SocialNetworkType network = SocialNetworkType.VK)
+        {
+            Boot();
+            SocialController.Instance.Login(network, null);
+            Until(() => SocialController.Instance.Responses.ContainsKey(PostMessageType.LivesGift));
+        }
+
         [Fact]
         public void MailAcceptsTheLivesRequestAndTheLivesGift()
         {
-            Boot();
-            SocialController.Instance.Login(SocialNetworkType.VK, null);
-            Until(() => SocialController.Instance.Responses.ContainsKey(PostMessageType.LivesGift));
+            SignIn();
             UserDataHolder.CheatSetLives(2);
             WindowTests.Open(WindowType.Mail);
             Assert.Equal(2, Object.FindObjectsOfType<MailWindowPanel>().Length);
@@ -277,6 +282,19 @@ namespace Game.Tests
             Until(() => Object.FindObjectsOfType<MailWindowPanel>().Length == 0);
             Assert.Equal(3, UserDataHolder.GetLives());
             Assert.Empty(SocialController.Instance.Requests[PostMessageType.Lives]);
+        }
+
+        [Fact]
+        public void PostcardOfTheSecondPageIsPostedAndPaidFor()
+        {
+            // With VK, whose link the window sets, the adapter posts nothing: Facebook's post is the one that returns.
+            SignIn(SocialNetworkType.FB);
+            UserDataHolder.Cheat();
+            int coins = UserDataHolder.GetCoins();
+            WindowTests.Open(WindowType.Postcards);
+            Click("PostcardsWindow.OnNextButtonPressed");
+            Click("PostCardSlot.OnMainButtonPressed");
+            Until(() => UserDataHolder.GetCoins() == coins - 30);
         }
     }
 }
