@@ -192,9 +192,9 @@ namespace Game.Tests
     }
 
     /// <summary>
-    /// The windows that need the social networks, against the stand-in servers.
+    /// Windows that need the stand-in servers: the social networks' and the Game scene's, whose levels they send.
     /// </summary>
-    public class SocialWindowTests : TestWorld, IClassFixture<LevelTests.Server>
+    public class ServerWindowTests : TestWorld, IClassFixture<LevelTests.Server>
     {
         static void Click(string target) => WindowTests.Click(target);
 
@@ -295,6 +295,99 @@ namespace Game.Tests
             Click("PostcardsWindow.OnNextButtonPressed");
             Click("PostCardSlot.OnMainButtonPressed");
             Until(() => UserDataHolder.GetCoins() == coins - 30);
+        }
+
+        /// <summary>
+        /// Boots and lets the seasons download finish.
+        /// </summary>
+        static void Start()
+        {
+            Boot();
+            _commands.Run("wait 1");
+        }
+
+        /// <summary>
+        /// Starts the level of season 0 as the level start window does, with one seed for its refills.
+        /// </summary>
+        static void Play(int level)
+        {
+            SceneCompositionRoot.GlobalContainer.Resolve<IScenesController>()
+                .LoadScene(SceneId.Game, new GameParams(0, level, LevelType.Normal, LevelStartCallType.FromMap));
+            Engine.RunFor(6);
+            UnityEngine.Random.InitState(1);
+        }
+
+        static readonly Host.Commands _commands = new Host.Commands(TextWriter.Null);
+
+        static void Run(string command, float seconds)
+        {
+            _commands.Run(command);
+            Engine.RunFor(seconds);
+        }
+
+        static string Moves => Object.FindObjectOfType<MovesView>().MovesText.Text;
+
+        static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+        [Fact]
+        public void FiveMovesAreBoughtForSeventyCoins()
+        {
+            Start();
+            Play(3);
+            UserDataHolder.Cheat();
+            int coins = UserDataHolder.GetCoins();
+            Run("swap 2 2 3 2", 3);
+            Click("BuyMovesWindow.BuyLivesButtonClick");
+            Assert.Equal("5", Moves);
+            Assert.Equal(coins - 70, UserDataHolder.GetCoins());
+        }
+
+        [Fact]
+        public void PaywallLevelLostRestartedAndLeftForTheMapThenTheSeasonOpensFreeOnceAndForCoinsAfter()
+        {
+            Start();
+            UserDataHolder.Cheat();
+            int coins = UserDataHolder.GetCoins();
+            WindowTests.Open(WindowType.Paywall, new PaywallWindowParams(0, PaywallWindowCallReason.FromMap));
+            Run("click PaywallWindow.PlayButtonClick", 6);
+            Assert.Equal("25", Moves);
+            Click("GameView.ExitButtonClick");
+            Click("LevelExitWindow.ExitButtonClick");
+            Assert.True(UserDataHolder.IsFirstPaywallLostBy());
+            Run("click LevelDefeatWindow.RestartButtonClick", 6);
+            Assert.False(IsOpened(WindowType.LevelDefeat));
+            Assert.Equal("Game", Scene);
+
+            Click("GameView.ExitButtonClick");
+            Click("LevelExitWindow.ExitButtonClick");
+            Run("click LevelDefeatWindow.CloseWindowButtonClick", 3);
+            Assert.Equal("Map", Scene);
+            EventPublisher.Publish(new global::Events.MapEvents.LevelClicked(0, 20));
+            Engine.RunFor(1);
+            Click("PaywallWindow.GetForFreeButtonClick");
+            Assert.True(UserDataHolder.IsSeasonOpened(0));
+            EventPublisher.Publish(new global::Events.MapEvents.LevelClicked(1, 20));
+            Engine.RunFor(1);
+            Click("PaywallWindow.BuyButtonClick");
+            Assert.True(UserDataHolder.IsSeasonOpened(1));
+            Assert.Equal(coins - 150, UserDataHolder.GetCoins());
+        }
+
+        [Fact]
+        public void WonLevelRestartsThenNextOpensTheChampionWhoseShareLeadsToTheMap()
+        {
+            SignIn(SocialNetworkType.FB);
+            SocialController.Instance.GetFriendsBestScore(0, 2);
+            Until(() => SocialController.Instance.GetFriendsBestScoreCache(0, 2) != null);
+            Play(2);
+            Run("swap 2 2 3 2", 10);
+            Run("click LevelWinWindow.RestartButtonClick", 6);
+            Assert.Equal("5", Moves);
+            Run("swap 2 2 3 2", 10);
+            Click("LevelWinWindow.NextButtonClick");
+            Assert.True(IsOpened(WindowType.Champion));
+            Click("ChampionWindow.ShareButtonClick");
+            Until(() => Scene == "Map");
         }
     }
 }
