@@ -105,8 +105,8 @@ namespace Host
             },
             { "InviteWindow", prefab =>
                 {
-                    Set(prefab.GetComponent<InviteWindow>(), "_friendsCountOnPage", 2);
-                    for (int i = 0; i < 2; i++)
+                    Set(prefab.GetComponent<InviteWindow>(), "_friendsCountOnPage", 1);
+                    for (int i = 0; i < 1; i++)
                         prefab.GetComponent<InviteWindow>().Friends.Add(Child<VKNodeItem>(prefab, "Friend" + i));
                 }
             },
@@ -132,7 +132,7 @@ namespace Host
                     var slots = Enumerable.Range(0, 2).Select(i => Child<PostCardSlot>(prefab, "Slot" + i)).ToList();
                     foreach (PostCardSlot slot in slots)
                         foreach (string picture in new[] { "_mainPicture", "_framePicture" })
-                            Set(slot, picture, Child<tk2dSprite>(slot.gameObject, picture));
+                            Set(slot, picture, (object) Child<tk2dSprite>(slot.gameObject, picture));
                     Set(window, "_slots", slots);
                 }
             },

@@ -13,23 +13,26 @@ namespace Game.Tests
     /// </summary>
     public class WindowTests : TestWorld
     {
-        readonly Host.Commands _host = new Host.Commands(TextWriter.Null);
+        static readonly Host.Commands _host = new Host.Commands(TextWriter.Null);
 
-        static IWindowsController Windows
+        internal static IWindowsController Windows
         {
             get { return SceneCompositionRoot.GlobalContainer.Resolve<IWindowsController>(); }
         }
 
-        static void Open(WindowType type, BaseWindowParams @params = null)
+        internal static void Open(WindowType type, BaseWindowParams @params = null)
         {
             Windows.OpenWindow(type, @params);
             Engine.RunFor(1);
         }
 
-        void Click(string target)
+        /// <summary>
+        /// Presses the button, then runs a second of frames and the requests it started.
+        /// </summary>
+        internal static void Click(string target)
         {
             _host.Run("click " + target);
-            Engine.RunFor(1);
+            _host.Run("wait 1");
         }
 
         [Fact]
@@ -185,6 +188,206 @@ namespace Game.Tests
             Click("OpenBagWindow.OnNextButtonClick");
             Assert.True(called);
             Assert.True(UserDataHolder.CheckBag(0, 0));
+        }
+    }
+
+    /// <summary>
+    /// Windows that need the stand-in servers: the social networks' and the Game scene's, whose levels they send.
+    /// </summary>
+    public class ServerWindowTests : TestWorld, IClassFixture<LevelTests.Server>
+    {
+        static void Click(string target) => WindowTests.Click(target);
+
+        static string Shown => Object.FindObjectOfType<VKNodeItem>().ID;
+
+        static bool IsOpened(WindowType type) => WindowTests.Windows.IsWindowOpened(type);
+
+        /// <summary>
+        /// Frames until the answers came and the condition holds, at most 20 seconds.
+        /// </summary>
+        static void Until(System.Func<bool> done)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && watch.Elapsed.TotalSeconds < 20)
+            {
+                System.Threading.Thread.Sleep(5);
+                Engine.Frame();
+            }
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void AskingForLivesSignsInFirstOkFailingVkSucceedingThenAsksTheFriends()
+        {
+            Boot();
+            EventPublisher.Publish(new global::Events.LivesButtonClicked());
+            Engine.RunFor(1);
+            Click("BuyLivesWindow.AskButtonClick");
+            Click("AuthorizationWindow.OkButtonClick");
+            Assert.Contains("FailGroup", Host.Commands.Dump());
+            Click("AuthorizationWindow.VkButtonClick");
+            Until(() => !IsOpened(WindowType.Authorization));
+            Assert.True(SocialController.Instance.IsLogined());
+
+            Click("BuyLivesWindow.AskButtonClick");
+            Click("SelectFriendsWindow.ButtonClick");
+            Until(() => !IsOpened(WindowType.SelectFriends));
+            Assert.NotEmpty(SocialController.Instance.AlreadyRequestedLives);
+        }
+
+        [Fact]
+        public void QuestInviteSignsInWithFacebookAndPagesSearchesAndInvitesThenSettingsSignOut()
+        {
+            Boot();
+            WindowTests.Open(WindowType.Quest);
+            Click("QuestWindow.InviteFriendsButtonClick");
+            Click("AuthorizationWindow.FbButtonClick");
+            Until(() => !IsOpened(WindowType.Authorization));
+            Click("QuestWindow.InviteFriendsButtonClick");
+            string first = Shown;
+            Click("InviteWindow.RightButtonClick");
+            Assert.NotEqual(first, Shown);
+            Object.FindObjectOfType<InviteWindow>().GetComponentInChildren<UnityEngine.UI.InputField>().text = "liv";
+            Assert.Equal("100004", Shown);
+            object invited = null;
+            SocialController.Instance.OnInviteFinished += (success, data) => invited = success;
+            Click("VKNodeItem.ButtonClick");
+            Until(() => invited != null);
+            Assert.Equal(true, invited);
+
+            Click("InviteWindow.CloseButtonClick");
+            Click("MenuView.SettingsButtonClick");
+            Click("SettingsWindow.LogoutButtonClick");
+            Until(() => !SocialController.Instance.IsLogined());
+        }
+
+        static void SignIn(SocialNetworkType network = SocialNetworkType.VK)
+        {
+            Boot();
+            SocialController.Instance.Login(network, null);
+            Until(() => SocialController.Instance.Responses.ContainsKey(PostMessageType.LivesGift));
+        }
+
+        [Fact]
+        public void MailAcceptsTheLivesRequestAndTheLivesGift()
+        {
+            SignIn();
+            UserDataHolder.CheatSetLives(2);
+            WindowTests.Open(WindowType.Mail);
+            Assert.Equal(2, Object.FindObjectsOfType<MailWindowPanel>().Length);
+
+            Click("MailWindowPanel.ButtonClick");
+            Until(() => Object.FindObjectsOfType<MailWindowPanel>().Length == 1);
+            Click("MailWindowPanel.ButtonClick");
+            Until(() => Object.FindObjectsOfType<MailWindowPanel>().Length == 0);
+            Assert.Equal(3, UserDataHolder.GetLives());
+            Assert.Empty(SocialController.Instance.Requests[PostMessageType.Lives]);
+        }
+
+        [Fact]
+        public void PostcardOfTheSecondPageIsPostedAndPaidFor()
+        {
+            // With VK, whose link the window sets, the adapter posts nothing: Facebook's post is the one that returns.
+            SignIn(SocialNetworkType.FB);
+            UserDataHolder.Cheat();
+            int coins = UserDataHolder.GetCoins();
+            WindowTests.Open(WindowType.Postcards);
+            Click("PostcardsWindow.OnNextButtonPressed");
+            Click("PostCardSlot.OnMainButtonPressed");
+            Until(() => UserDataHolder.GetCoins() == coins - 30);
+        }
+
+        /// <summary>
+        /// Boots and lets the seasons download finish.
+        /// </summary>
+        static void Start()
+        {
+            Boot();
+            _commands.Run("wait 1");
+        }
+
+        /// <summary>
+        /// Starts the level of season 0 as the level start window does, with one seed for its refills.
+        /// </summary>
+        static void Play(int level)
+        {
+            SceneCompositionRoot.GlobalContainer.Resolve<IScenesController>()
+                .LoadScene(SceneId.Game, new GameParams(0, level, LevelType.Normal, LevelStartCallType.FromMap));
+            Engine.RunFor(6);
+            UnityEngine.Random.InitState(1);
+        }
+
+        static readonly Host.Commands _commands = new Host.Commands(TextWriter.Null);
+
+        static void Run(string command, float seconds)
+        {
+            _commands.Run(command);
+            Engine.RunFor(seconds);
+        }
+
+        static string Moves => Object.FindObjectOfType<MovesView>().MovesText.Text;
+
+        static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+        [Fact]
+        public void FiveMovesAreBoughtForSeventyCoins()
+        {
+            Start();
+            Play(3);
+            UserDataHolder.Cheat();
+            int coins = UserDataHolder.GetCoins();
+            Run("swap 2 2 3 2", 3);
+            Click("BuyMovesWindow.BuyLivesButtonClick");
+            Assert.Equal("5", Moves);
+            Assert.Equal(coins - 70, UserDataHolder.GetCoins());
+        }
+
+        [Fact]
+        public void PaywallLevelLostRestartedAndLeftForTheMapThenTheSeasonOpensFreeOnceAndForCoinsAfter()
+        {
+            Start();
+            UserDataHolder.Cheat();
+            int coins = UserDataHolder.GetCoins();
+            WindowTests.Open(WindowType.Paywall, new PaywallWindowParams(0, PaywallWindowCallReason.FromMap));
+            Run("click PaywallWindow.PlayButtonClick", 6);
+            Assert.Equal("25", Moves);
+            Click("GameView.ExitButtonClick");
+            Click("LevelExitWindow.ExitButtonClick");
+            Assert.True(UserDataHolder.IsFirstPaywallLostBy());
+            Run("click LevelDefeatWindow.RestartButtonClick", 6);
+            Assert.False(IsOpened(WindowType.LevelDefeat));
+            Assert.Equal("Game", Scene);
+
+            Click("GameView.ExitButtonClick");
+            Click("LevelExitWindow.ExitButtonClick");
+            Run("click LevelDefeatWindow.CloseWindowButtonClick", 3);
+            Assert.Equal("Map", Scene);
+            EventPublisher.Publish(new global::Events.MapEvents.LevelClicked(0, 20));
+            Engine.RunFor(1);
+            Click("PaywallWindow.GetForFreeButtonClick");
+            Assert.True(UserDataHolder.IsSeasonOpened(0));
+            EventPublisher.Publish(new global::Events.MapEvents.LevelClicked(1, 20));
+            Engine.RunFor(1);
+            Click("PaywallWindow.BuyButtonClick");
+            Assert.True(UserDataHolder.IsSeasonOpened(1));
+            Assert.Equal(coins - 150, UserDataHolder.GetCoins());
+        }
+
+        [Fact]
+        public void WonLevelRestartsThenNextOpensTheChampionWhoseShareLeadsToTheMap()
+        {
+            SignIn(SocialNetworkType.FB);
+            SocialController.Instance.GetFriendsBestScore(0, 2);
+            Until(() => SocialController.Instance.GetFriendsBestScoreCache(0, 2) != null);
+            Play(2);
+            Run("swap 2 2 3 2", 10);
+            Run("click LevelWinWindow.RestartButtonClick", 6);
+            Assert.Equal("5", Moves);
+            Run("swap 2 2 3 2", 10);
+            Click("LevelWinWindow.NextButtonClick");
+            Assert.True(IsOpened(WindowType.Champion));
+            Click("ChampionWindow.ShareButtonClick");
+            Until(() => Scene == "Map");
         }
     }
 }
