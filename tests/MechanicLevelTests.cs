@@ -66,6 +66,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ElfGirlsInALineOfTheirColourAreHitTheTopOneCollectedTheOtherClimbs()
+        {
+            Play(4, "swap 3 2 2 2");
+            Assert.Equal(1, Target("elf_girl").Quantity);
+            Assert.Equal(ItemType.ElfGirl, At(2, 0));
+        }
+
+        [Fact]
         public void YetisMoveAndTheLairLetsOneOut()
         {
             Play(5, "swap 5 1 5 2");
