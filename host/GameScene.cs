@@ -82,7 +82,6 @@ namespace Host
             Set(installer, "_livesController", Add<LivesController>(views));
             Set(installer, "_coinsController", Add<CoinsController>(views));
             Add<tk2dUIManager>(views);
-            OwnTextMeshes();
             Context(root, installer, false);
         }
 
@@ -203,13 +202,6 @@ namespace Host
             if (item == null)
                 return;
             item.ItemType = (ItemType)Enum.Parse(typeof(ItemType), item.GetType().Name);
-            // Its texts (a petard's timer) show on their own TextMesh, as the editor wires them.
-            foreach (TextMeshController text in prefab.GetComponentsInChildren<TextMeshController>(true))
-            {
-                if (text.TextMesh != null && text.TextMesh.gameObject != text.gameObject)
-                    UnityEngine.Object.DestroyImmediate(text.TextMesh.gameObject);
-                text.TextMesh = text.GetComponent<TextMesh>();
-            }
             if (item is Spirit)
                 foreach (ItemColor color in Enum.GetValues(typeof(ItemColor)))
                     AddEntry(item, "_animationsData", "Color", color);

@@ -79,21 +79,7 @@ namespace Host
             new GameObject("CoinsPanel").AddComponent<CoinsController>();
             new GameObject("BackgroundLoading").AddComponent<BackgroundLoadingView>();
             new GameObject("UIManager").AddComponent<tk2dUIManager>();
-            OwnTextMeshes();
             Context(root, root.AddComponent<MapInstaller>(), false);
-        }
-
-        /// <summary>
-        /// The scene's texts show on their own TextMesh, as the editor wires them.
-        /// </summary>
-        static void OwnTextMeshes()
-        {
-            foreach (TextMeshController text in Object.FindObjectsOfType<TextMeshController>(true))
-            {
-                if (text.TextMesh != null && text.TextMesh.gameObject != text.gameObject)
-                    Object.Destroy(text.TextMesh.gameObject);
-                text.TextMesh = text.GetComponent<TextMesh>();
-            }
         }
 
         /// <summary>
