@@ -144,9 +144,13 @@ namespace Game.Tests
             Run("swap 6 4 6 5");
             Assert.Equal(SuperType.SuperLong, field.GetCell(6, 5).Item.GetSuperableProperty().SuperType);
 
+            // Together they clear the whole board, so every cell is refilled; the refills' own
+            // cascades are random and may make new supers, so those are not looked at.
+            int refilled = 0;
+            level.Resolve<IItemsGenerator>().OnItemGenerated += item => refilled++;
             Run("swap 0 5 1 5", 6);
             Assert.Equal("17", Moves);
-            Assert.DoesNotContain(Enumerable.Range(0, 54), n => field.GetCell(n % 9, n / 9).Item.GetSuperableProperty().SuperType == SuperType.SuperLong);
+            Assert.InRange(refilled, 54, int.MaxValue);
         }
         [Fact]
         public void EachBoosterWorksAndSpendsAChargeAndWithNoneLeftOffersToBuy()

@@ -17,7 +17,9 @@ namespace Game.Tests
 
         /// <summary>
         /// As LevelTests.Play, on season 2; the seed is set before the level too, as its boards
-        /// are drawn at random around the mechanic's pieces.
+        /// are drawn at random around the mechanic's pieces. Refills go to the columns in an order
+        /// shuffled by fresh Guids, which no seed fixes, so a move is one whose checked outcome does
+        /// not hang on them (a line in one column is refilled in seed order).
         /// </summary>
         void Play(int level, string move)
         {
@@ -84,7 +86,7 @@ namespace Game.Tests
         [Fact]
         public void SnowSpreadsAfterATurnThatClearedNone()
         {
-            Play(6, "swap 5 0 5 1");
+            Play(6, "swap 4 0 5 0");
             Assert.Equal(4, _field.GetAllBlockers<Snow>(ItemType.Snow).Count);
         }
 
