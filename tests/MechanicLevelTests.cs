@@ -53,8 +53,15 @@ namespace Game.Tests
             Assert.Equal(ItemType.Bird, At(0, 0));
             Assert.False(IsOpen<Windows.BirdWindow>());
 
-            _commands.Run("swap 4 2 5 2");
-            Engine.RunFor(3);
+            // The refill columns are shuffled unseeded, so the next turn is the first of these swaps
+            // in the lower rows that makes a line.
+            string moves = UnityEngine.Object.FindObjectOfType<MovesView>().MovesText.Text;
+            for (int n = 0; n < 20 && UnityEngine.Object.FindObjectOfType<MovesView>().MovesText.Text == moves; n++)
+            {
+                int col = (4 + n) % 5, row = 2 + n / 5;
+                _commands.Run("swap " + col + " " + row + " " + (col + 1) + " " + row);
+                Engine.RunFor(3);
+            }
             Assert.True(IsOpen<Windows.BirdWindow>());
         }
 
