@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using JsonObject;
@@ -154,26 +152,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The stand-in servers as a child process on a free loopback port, answering for crosspromo.example.
-        /// </summary>
-        static Process StartServer(string statePath)
-        {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint) free.LocalEndpoint).Port;
-            free.Stop();
-            var start = new ProcessStartInfo("dotnet", "\"" + typeof(StandInServer.Program).Assembly.Location + "\" --port " + port + " --state \"" + statePath + "\"")
-            {
-                RedirectStandardOutput = true,
-                UseShellExecute = false,
-            };
-            Process server = Process.Start(start);
-            Assert.StartsWith("Listening", server.StandardOutput.ReadLine());
-            WWW.HostMap["crosspromo.example"] = "127.0.0.1:" + port;
-            return server;
-        }
-
-        /// <summary>
         /// Frames until the preload's delay is over and no request is left in flight.
         /// </summary>
         static void RunUntilLoaded()
@@ -210,7 +188,7 @@ namespace Game.Tests
         {
             string state = Path.GetTempFileName();
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "crosspromo-" + Guid.NewGuid().ToString("N"));
-            Process server = StartServer(state);
+            Process server = StartServers(state);
             try
             {
                 UserDataHolder.LoadOptions();
@@ -234,10 +212,7 @@ namespace Game.Tests
             }
             finally
             {
-                server.Kill();
-                server.WaitForExit();
-                server.Dispose();
-                WWW.HostMap.Remove("crosspromo.example");
+                StopServers(server);
                 File.Delete(state);
                 Directory.Delete(Application.persistentDataPath, true);
                 Application.persistentDataPath = null;

@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -26,24 +24,12 @@ namespace Game.Tests
 
             public Server()
             {
-                var free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                int port = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
-                _process = Process.Start(new ProcessStartInfo("dotnet", "\"" + typeof(StandInServer.Program).Assembly.Location + "\" --port " + port + " --state \"" + _state + "\"")
-                {
-                    RedirectStandardOutput = true,
-                    UseShellExecute = false,
-                });
-                string hosts = _process.StandardOutput.ReadLine().Split("GAME_HOSTS=\"")[1].TrimEnd('"');
-                foreach (string pair in hosts.Split(';'))
-                    WWW.HostMap[pair.Split('=')[0]] = pair.Split('=')[1];
+                _process = StartServers(_state);
             }
 
             public void Dispose()
             {
-                _process.Kill();
-                _process.WaitForExit();
+                StopServers(_process);
                 File.Delete(_state);
             }
         }

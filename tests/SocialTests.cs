@@ -1,9 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Text.Json.Nodes;
 using com.playGenesis.VkUnityPlugin;
@@ -39,46 +37,22 @@ namespace Game.Tests
 
         void IDisposable.Dispose()
         {
-            StopServer();
-            foreach (string host in StandInServer.Program.HostNames) WWW.HostMap.Remove(host);
+            StopServers(_server);
             File.Delete(_state);
             VkApi.StubReset();
             Dispose();
         }
 
-        /// <summary>The servers on a free loopback port, every host name of the game mapped to it.</summary>
         void StartServer()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint) free.LocalEndpoint).Port;
-            free.Stop();
-            _server = Process.Start(new ProcessStartInfo("dotnet", "\"" + typeof(StandInServer.Program).Assembly.Location + "\" --port " + port + " --state \"" + _state + "\"")
-            {
-                RedirectStandardOutput = true,
-                UseShellExecute = false,
-            });
-            Assert.StartsWith("Listening", _server.StandardOutput.ReadLine());
-            foreach (string host in StandInServer.Program.HostNames) WWW.HostMap[host] = "127.0.0.1:" + port;
-            _url = "http://127.0.0.1:" + port + "/";
-        }
-
-        void StopServer()
-        {
-            _server.Kill();
-            _server.WaitForExit();
-            _server.Dispose();
+            _server = StartServers(_state);
+            _url = "http://" + WWW.HostMap["game-prod.example"] + "/";
         }
 
         /// <summary>Frames until the answer came, at most 20 seconds.</summary>
         static T Wait<T>(Func<T> answer) where T : class
         {
-            var watch = Stopwatch.StartNew();
-            while (answer() == null && watch.Elapsed < TimeSpan.FromSeconds(20))
-            {
-                System.Threading.Thread.Sleep(5);
-                Engine.Frame();
-            }
+            FramesUntil(() => answer() != null);
             return answer();
         }
 
@@ -182,7 +156,7 @@ namespace Game.Tests
         {
             Assert.Equal(10, Login().Code);
             // A restarted server knows no session and answers error 2.
-            StopServer();
+            StopServers(_server);
             StartServer();
 
             Assert.Equal(true, AcceptGift());

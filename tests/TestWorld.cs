@@ -1,5 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -45,6 +48,45 @@ namespace Game.Tests
             Host.Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.LoadScene(Host.Scenes.Preloader);
             Engine.RunFor(2);
+        }
+
+        /// <summary>
+        /// The stand-in servers as a child process on a free loopback port, every host name of the
+        /// game sent to it.
+        /// </summary>
+        protected static Process StartServers(string statePath)
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint) free.LocalEndpoint).Port;
+            free.Stop();
+            Process server = Process.Start(new ProcessStartInfo("dotnet", "\"" + typeof(StandInServer.Program).Assembly.Location + "\" --port " + port + " --state \"" + statePath + "\"")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            });
+            Assert.StartsWith("Listening", server.StandardOutput.ReadLine());
+            foreach (string host in StandInServer.Program.HostNames) WWW.HostMap[host] = "127.0.0.1:" + port;
+            return server;
+        }
+
+        /// <summary>Frames until the condition holds, at most 20 seconds.</summary>
+        protected static void FramesUntil(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(20))
+            {
+                System.Threading.Thread.Sleep(5);
+                Engine.Frame();
+            }
+        }
+
+        protected static void StopServers(Process server)
+        {
+            server.Kill();
+            server.WaitForExit();
+            server.Dispose();
+            foreach (string host in StandInServer.Program.HostNames) WWW.HostMap.Remove(host);
         }
 
         /// <summary>

@@ -252,37 +252,15 @@ namespace Game.Tests
         {
             System.IO.File.Delete(_state);
             Facebook.Unity.FB.StubReset();
-            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            _server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("dotnet",
-                "\"" + typeof(StandInServer.Program).Assembly.Location + "\" --port " + port + " --state \"" + _state + "\"") { RedirectStandardOutput = true });
-            Assert.StartsWith("Listening", _server.StandardOutput.ReadLine());
-            foreach (string host in StandInServer.Program.HostNames)
-                WWW.HostMap[host] = "127.0.0.1:" + port;
+            _server = StartServers(_state);
         }
 
         void IDisposable.Dispose()
         {
-            _server.Kill();
-            _server.WaitForExit();
-            foreach (string host in StandInServer.Program.HostNames)
-                WWW.HostMap.Remove(host);
+            StopServers(_server);
             System.IO.File.Delete(_state);
             Facebook.Unity.FB.StubReset();
             Dispose();
-        }
-
-        /// <summary>Frames until the condition holds, at most 20 seconds.</summary>
-        static void FramesUntil(Func<bool> condition)
-        {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(20))
-            {
-                System.Threading.Thread.Sleep(5);
-                Engine.Frame();
-            }
         }
 
         [Fact]

@@ -207,12 +207,7 @@ namespace Game.Tests
         /// </summary>
         static void Until(System.Func<bool> done)
         {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!done() && watch.Elapsed.TotalSeconds < 20)
-            {
-                System.Threading.Thread.Sleep(5);
-                Engine.Frame();
-            }
+            FramesUntil(done);
             Assert.True(done());
         }
 
