@@ -95,8 +95,8 @@ public class LevelLoadingController : IInitializable, ILevelLoadingController
         }
         
         isRemoteDataReceived = false;
-        // CheckLevels sets the flag when a download is stored or when no refresh is due; with no
-        // network a due refresh never starts and this loop keeps waiting.
+        // CheckLevels sets the flag when no refresh is due, when a due refresh cannot start, and
+        // when the refresh ends, stored or failed; the cache then holds the last good download.
         _remoteLevelLoadingController.CheckLevels();
         while (!isRemoteDataReceived)
         {

@@ -86,14 +86,23 @@ public class RemoteLevelLoadingController : IInitializable, IRemoteLevelLoadingC
                 WriteLog("[RemoteLevelLoader] not ready");
             }
         }
+        else
+        {
+            // With no connection the refresh cannot start, so the cached pack stands.
+            LevelLoadingController.isRemoteDataReceived = true;
+        }
     }
 
     void OnRemoteHashRecieved(string remoteHash)
     {
         WriteLog("[RemoteLevelLoader] hash: " + remoteHash);
-        // An empty hash means the request failed. Nothing more happens then, and _isReady stays
-        // false, so later refreshes log "not ready".
-        if (!string.IsNullOrEmpty(remoteHash))
+        // An empty hash means the request failed. The waiting loader then reads the cached pack,
+        // and _isReady stays false, so later refreshes log "not ready".
+        if (string.IsNullOrEmpty(remoteHash))
+        {
+            LevelLoadingController.isRemoteDataReceived = true;
+        }
+        else
         {
             bool needUpgrade = false;
             string localHash = string.Empty;
@@ -195,10 +204,10 @@ public class RemoteLevelLoadingController : IInitializable, IRemoteLevelLoadingC
                 // the cached text.
                 PlayerPrefs.SetString(LOCAL_LEVELS_HASH, hash);
                 PlayerPrefs.SetString(LOCAL_LEVELS_KEY, www.text);
-                // This is what releases the wait loop in LevelLoadingController.LoadLevels.
-                LevelLoadingController.isRemoteDataReceived = true;
             }
         }
+        // This releases the wait loop in LevelLoadingController.LoadLevels, stored or failed.
+        LevelLoadingController.isRemoteDataReceived = true;
         _isReady = true;
         WriteLog("[RemoteLevelLoader] End load levels");
     }
