@@ -70,6 +70,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithTheServersStoppedAfterOneStartTheNextPlaysTheFirstLevelFromTheCachedPack()
+        {
+            string state = Path.GetTempFileName();
+            Process server = StartServers(state);
+            Boot();
+            FramesUntil(() => PlayerPrefs.HasKey(RemoteLevelLoadingController.LOCAL_LEVELS_KEY));
+            StopServers(server);
+            File.Delete(state);
+
+            Assert.Contains("MovesText [MeshRenderer] [TextMesh \"20\"]", RunHost("wait 2", "click MenuView.PlayButtonClick", "wait 2", "dump", "quit"));
+        }
+
+        [Fact]
         public void PauseAndResumeReachTheApplicationController()
         {
             Boot();
