@@ -105,8 +105,8 @@ public class VKMobileAdapter : BaseSocialAdapter
 	}
 
 	/// <summary>
-	/// Only a post with no link uploads a picture and posts. A post that has a link produces no
-	/// request and never invokes the callback.
+	/// A post with no link uploads a picture and posts; a post that has a link goes out with its
+	/// link and no picture.
 	/// </summary>
 	public override void PostWall(PostWallData post, Action<BaseResponse> callback)
 	{
@@ -130,6 +130,10 @@ public class VKMobileAdapter : BaseSocialAdapter
 					break;
 				}
 			});
+		}
+		else
+		{
+			PerformWallPost(message, link, null, callback);
 		}
 	}
 
