@@ -280,16 +280,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PostcardOfTheSecondPageIsPostedAndPaidFor()
+        public void PostcardOfTheSecondPageIsPostedToTheVkWallWithItsLinkAndPaidFor()
         {
-            // With VK, whose link the window sets, the adapter posts nothing: Facebook's post is the one that returns.
-            SignIn(SocialNetworkType.FB);
+            SignIn();
             UserDataHolder.Cheat();
             int coins = UserDataHolder.GetCoins();
             WindowTests.Open(WindowType.Postcards);
             Click("PostcardsWindow.OnNextButtonPressed");
             Click("PostCardSlot.OnMainButtonPressed");
             Until(() => UserDataHolder.GetCoins() == coins - 30);
+            string state = new System.Net.Http.HttpClient().GetStringAsync("http://" + WWW.HostMap["api.vk.com"] + "/stub/state").Result;
+            Assert.Contains("https://social.example/vk-app", System.Text.Json.Nodes.JsonNode.Parse(state)["vk"]["wall"].ToJsonString());
         }
 
         /// <summary>
