@@ -160,7 +160,9 @@ namespace Windows
 		private void Handle(bool next = true)
 		{
 			_windowsController.CloseWindow(WindowType.LevelWin);
-			OpenChampionOrMap(next);
+			if(!TryOpenRateWindow(next)) {
+				OpenChampionOrMap(next);
+			}
 		}
 
 		private void OpenChampionOrMap(bool next)
