@@ -385,5 +385,19 @@ namespace Game.Tests
             Click("ChampionWindow.ShareButtonClick");
             Until(() => Scene == "Map");
         }
+
+        [Fact]
+        public void FirstWinOfLevelNineteenOpensTheRateWindowWhoseCloseGoesOnToTheMap()
+        {
+            Start();
+            Play(19);
+            Object.FindObjectOfType<GameInstaller>().GetComponent<SceneCompositionRoot>().Container.Resolve<ITaskController>().WinGame();
+            Engine.RunFor(3);
+            Click("LevelWinWindow.NextButtonClick");
+            Assert.True(IsOpened(WindowType.RateApp));
+            Assert.Equal("Game", Scene);
+            Click("RateAppWindow.CloseButtonClick");
+            Until(() => Scene == "Map");
+        }
     }
 }
