@@ -52,20 +52,27 @@ namespace Host
             Add<MovesView>(views);
 
             var bonusesView = Add<BonusesView>(views);
+            var names = new[] { "Snowball", "Lightning", "Wind" };
             foreach (BonusType type in new[] { BonusType.Single, BonusType.Line, BonusType.Mixer })
             {
                 var node = new GameObject(type + "Bonus").transform;
                 node.SetParent(bonusesView.BonusesGroup.transform);
+                GameObject available = Child(node, "Available"), unavailable = Child(node, "Unavailable");
                 bonusesView.BonusesData.Add(new BonusesView.BonusData
                 {
                     BonusType = type,
                     SpriteName = "bonus_" + type,
-                    AvailableGroup = Child(node, "Available"),
-                    UnavailableGroup = Child(node, "Unavailable"),
-                    CountText = Add<TextMeshController>(node),
-                    UnavailableText = Add<TextMeshController>(node),
+                    DescriptionElement = (LangElement)Enum.Parse(typeof(LangElement), "Bonus_Description_" + names[(int)type]),
+                    AvailableGroup = available,
+                    UnavailableGroup = unavailable,
+                    CountText = Add<TextMeshController>(available.transform),
+                    UnavailableText = Add<TextMeshController>(unavailable.transform),
                 });
             }
+            // The selected bonus's picture and text show in place of the buttons.
+            bonusesView.DescriptionSprite.transform.SetParent(bonusesView.DescriptionGroup.transform);
+            bonusesView.DescriptionText.transform.SetParent(bonusesView.DescriptionGroup.transform);
+            bonusesView.DescriptionGroup.SetActive(false);
 
             Add<MixFieldView>(views);
             Add<HintView>(views);
@@ -74,7 +81,18 @@ namespace Host
             for (int i = 0; i < 6; i++)
                 ((List<tk2dSprite>)Field(digits, "_digits").GetValue(digits)).Add(Add<tk2dSprite>(digits.transform));
             Add<MovesToScoreView>(views).WindRosePrefab.AddComponent<MovesToScoreWindrose>();
-            FirstLevelTutorial(Add<TutorialsView>(views));
+            var tutorials = Add<TutorialsView>(views);
+            LevelTutorial(tutorials, 1, (TutorialStepType.MakeCombination, LangElement.Tutorial_Lvl___1_Match3, new[] { 2, 2, 3, 2 }));
+            LevelTutorial(tutorials, 2,
+                (TutorialStepType.MakeCombination, LangElement.Tutorial_Lvl___2_Match4_Text_1, new[] { 2, 0, 2, 1 }),
+                (TutorialStepType.MakeCombination, LangElement.Tutorial_Lvl___2_Match4_Text_2, new[] { 2, 1, 2, 2 }));
+            LevelTutorial(tutorials, 3,
+                (TutorialStepType.ClickSingleBonusIcon, LangElement.Tutorial_Lvl___3_BonusSingle_1, new int[0]),
+                (TutorialStepType.UseBonus, LangElement.Tutorial_Lvl___3_BonusSingle_2, new[] { 4, 3 }),
+                (TutorialStepType.ClickLineBonusIcon, LangElement.Tutorial_Lvl___3_BonusLine_1, new int[0]),
+                (TutorialStepType.UseBonus, LangElement.Tutorial_Lvl___3_BonusLine_2, new[] { 4, 2 }),
+                (TutorialStepType.ClickMixerBonusIcon, LangElement.Tutorial_Lvl___3_BonusMix_1, new int[0]),
+                (TutorialStepType.ClickNextButton, LangElement.Tutorial_Lvl___3_BonusMix_2, new int[0]));
             Add<PhrasesController>(views);
             Add<ParticlesController>(views);
 
@@ -108,20 +126,29 @@ namespace Host
         }
 
         /// <summary>
-        /// The first level's tutorial prefab (its Number is the key plus one): one step that hints
-        /// the swap making the level's first line of three and shows its message.
+        /// A level's tutorial prefab (its Number is the key plus one): a step each with its type, its
+        /// message and the cells it hints (column, row pairs); a ClickNextButton step holds the next
+        /// button.
         /// </summary>
-        static void FirstLevelTutorial(TutorialsView view)
+        static void LevelTutorial(TutorialsView view, int number, params (TutorialStepType type, LangElement text, int[] cells)[] steps)
         {
-            GameObject prefab = Child(view.transform, "Tutorial_1");
-            var step = Add<TutorialStep>(prefab.transform);
-            step.langElement = LangElement.Tutorial_Lvl___1_Match3;
-            step.HintCoords.AddRange(new[] { new ItemCoords(2, 2), new ItemCoords(3, 2) });
-            Localized(Add<TextMeshController>(step.transform), step.langElement);
-            step.gameObject.SetActive(false);
-            prefab.AddComponent<Tutorial>().StepLocs.Add(new TutorialStepLocalization { Step = step });
+            GameObject prefab = Child(view.transform, "Tutorial_" + number);
+            var tutorial = prefab.AddComponent<Tutorial>();
+            foreach (var data in steps)
+            {
+                var step = Add<TutorialStep>(prefab.transform);
+                Field(step, "_stepType").SetValue(step, data.type);
+                step.langElement = data.text;
+                for (int i = 0; i < data.cells.Length; i += 2)
+                    step.HintCoords.Add(new ItemCoords(data.cells[i], data.cells[i + 1]));
+                Localized(Add<TextMeshController>(step.transform), step.langElement);
+                if (data.type == TutorialStepType.ClickNextButton)
+                    Add<TutorialNextButton>(step.transform);
+                step.gameObject.SetActive(false);
+                tutorial.StepLocs.Add(new TutorialStepLocalization { Step = step });
+            }
             prefab.SetActive(false);
-            view.TutorialsData.Add(new TutorialsView.TutorialData { LevelType = LevelType.Normal, Number = 1, Prefab = prefab });
+            view.TutorialsData.Add(new TutorialsView.TutorialData { LevelType = LevelType.Normal, Number = number, Prefab = prefab });
         }
 
         /// <summary>
@@ -187,7 +214,7 @@ namespace Host
         }
 
         /// <summary>
-        /// An item prefab's own type, and a super tile's graphics for each super type.
+        /// An item prefab's own type, and a super tile's graphics and effect object for each super type.
         /// </summary>
         static void AddItemPrefabValues(GameObject prefab)
         {
@@ -216,7 +243,12 @@ namespace Host
                 return;
             var data = (List<DefaultSuperComponent.AnimationData>)Field(super, "_animationsData").GetValue(super);
             foreach (SuperType type in Enum.GetValues(typeof(SuperType)))
-                data.Add(new DefaultSuperComponent.AnimationData { SuperType = type, IsAnimator = type == SuperType.SuperLong });
+            {
+                GameObject effect = type == SuperType.Simple ? null : Child(prefab.transform, type + "Effect");
+                if (effect != null)
+                    effect.SetActive(false);
+                data.Add(new DefaultSuperComponent.AnimationData { SuperType = type, EffectObject = effect, IsAnimator = type == SuperType.SuperLong });
+            }
         }
     }
 }
