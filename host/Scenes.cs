@@ -159,7 +159,10 @@ namespace Host
             root.AddComponent<ApplicationView>();
             Transform views = root.transform;
             Add<AsyncProcessor>(views);
-            Add<AnalyticsView>(views);
+            // The version code is the newest [BundleVersion] of the saved data.
+            var analyticsView = Add<AnalyticsView>(views);
+            analyticsView.BundleVersion = "1.0";
+            analyticsView.BundleVersionCode = "37";
             Add<DeviceIdBridge>(views);
             Add<LanguageView>(views);
             Add<NotificationSenderView>(views);

@@ -56,6 +56,31 @@ namespace Host
                         window.Analytics.Add(new BuyBonusWindow.AnalyticsData { BonusPackageType = package, TransactionItem = TransactionItem.BonusPackage1 + (int) package });
                 }
             },
+            { "InfoWindow", prefab =>
+                {
+                    var window = prefab.GetComponent<InfoWindow>();
+                    window.TimeToClose = 3;
+                    foreach (var info in new[] { (InfoWindowType.Mixer, LangElement.Info_MixWindow_Text), (InfoWindowType.TutorialEnd, LangElement.Info_TutorEndWindow_Text) })
+                    {
+                        Transform group = Child<Transform>(prefab, info.Item1 + "Group");
+                        Localized(Child<TextMeshController>(group.gameObject, "Text"), info.Item2);
+                        window.Info.Add(new InfoWindow.InfoData { InfoType = info.Item1, Group = group.gameObject });
+                    }
+                }
+            },
+            { "SettingsWindow", prefab =>
+                {
+                    // Each switch lies in its layout's group; its button flips it and sends the click to the window.
+                    var window = prefab.GetComponent<SettingsWindow>();
+                    foreach (var slider in new[] { (window.SoundSliderForMenu, "SoundSliderClick", window.MenuSettingsGroup), (window.MusicSliderForMenu, "MusicSliderClick", window.MenuSettingsGroup),
+                        (window.SoundSliderForMap, "SoundSliderClick", window.MapSettingsGroup), (window.MusicSliderForMap, "MusicSliderClick", window.MapSettingsGroup) })
+                    {
+                        slider.Item1.transform.SetParent(slider.Item3.transform);
+                        slider.Item1.Button.sendMessageTarget = prefab;
+                        slider.Item1.Button.SendMessageOnClickMethodName = slider.Item2;
+                    }
+                }
+            },
             { "OfferWindow", prefab =>
                 {
                     Child<TextMeshController>(prefab, "For");

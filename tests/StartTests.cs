@@ -55,7 +55,7 @@ namespace Game.Tests
 
             string second = RunHost("wait 2", "click MenuView.SettingsButtonClick", "wait 1", "dump", "quit");
             Assert.Contains("TextMesh \"Выкл\"", second);
-            Assert.Equal(4, Count(second, "bgSliderOff"));
+            Assert.Equal(2, Count(second, "bgSliderOff"));
         }
 
         [Fact]
