@@ -1,5 +1,5 @@
 // The stand-in servers on 127.0.0.1: the game server (POST "/" dispatching on "method"), VK's web API (/method/...),
-// Facebook's Graph API (/v2.6/...), the image proxy (/PostImage.ashx), avatars (/stub/avatar/<id>.png) and the cross-promo
+// Facebook's Graph API (/v2.6/...), OK's REST API (/fb.do), the image proxy (/PostImage.ashx), avatars (/stub/avatar/<id>.png) and the cross-promo
 // banners (GET /v1, pictures /stub/promo/<name>.png).
 // Requests are told apart by their path, so one port serves every host name that GAME_HOSTS maps to it.
 using System;
@@ -18,7 +18,7 @@ namespace StandInServer
         public static readonly string[] HostNames =
         {
             "game-prod.example", "game-test-a.example", "game-test-b.example",
-            "api.vk.com", "graph.facebook.com", "imageproxy.example", "crosspromo.example",
+            "api.vk.com", "graph.facebook.com", "api.ok.ru", "imageproxy.example", "crosspromo.example",
         };
 
         static bool s_log;
@@ -139,6 +139,8 @@ namespace StandInServer
                 else if (path.StartsWith("/v2.", StringComparison.Ordinal) || path.StartsWith("/v1.", StringComparison.Ordinal))
                     reply = social.Facebook(req.HttpMethod, path.Substring(path.IndexOf('/', 1) < 0 ? path.Length : path.IndexOf('/', 1)),
                         Query.Merge(query, req.ContentType, body));
+                else if (path == "/fb.do")
+                    reply = social.Ok(Query.Merge(query, req.ContentType, body));
                 else if (path.Equals("/PostImage.ashx", StringComparison.OrdinalIgnoreCase) && req.HttpMethod == "POST")
                     reply = social.StoreImage(body, req.UserHostName);
                 else if (path.Equals("/PostImage.ashx", StringComparison.OrdinalIgnoreCase))

@@ -1,5 +1,5 @@
 // The social networks' web APIs that the adapters call: VK (https://api.vk.com/method/NAME?...), Facebook Graph
-// (https://graph.facebook.com/v2.6/...), the image proxy that moves a picture to VK's upload server, and avatars.
+// (https://graph.facebook.com/v2.6/...), OK (https://api.ok.ru/fb.do?method=NAME&...), the image proxy that moves a picture to VK's upload server, and avatars.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -360,6 +360,88 @@ namespace StandInServer
             if (!string.IsNullOrEmpty(u.Birthday)) o["birthday"] = u.Birthday;
             if (installed.HasValue) o["installed"] = installed.Value;
             return o;
+        }
+
+        // ================= OK =================
+
+        /// <summary>
+        /// OK's REST API: users.getCurrentUser, users.getInfo (uids), friends.get (an array of all friends' ids),
+        /// friends.getAppUsers ({"uids"} of the friends who use the app), mediatopic.post (an attachment, answered with
+        /// the topic id), friends.appInvite and friends.appSuggest (uids, text). A refused call gets HTTP 200 with
+        /// {"error_code","error_msg","error_data"}, as OK answers. The signature (sig) is not checked.
+        /// </summary>
+        public Reply Ok(Dictionary<string, string> q)
+        {
+            lock (_state.Lock)
+            {
+                User me = _users.ByToken("ok", Get(q, "access_token"));
+                if (me == null) return OkError(102, "PARAM_SESSION_EXPIRED : Session expired");
+                string method = Get(q, "method");
+                List<string> uids = Split(Get(q, "uids") ?? "").ToList();
+                switch (method)
+                {
+                    case "users.getCurrentUser":
+                        return Reply.Json(OkPerson(me, Get(q, "fields")).ToJsonString());
+                    case "users.getInfo":
+                    {
+                        var array = new JsonArray();
+                        foreach (string id in uids)
+                        {
+                            User u = _users.Find("ok", id);
+                            if (u != null) array.Add(OkPerson(u, Get(q, "fields")));
+                        }
+                        return Reply.Json(array.ToJsonString());
+                    }
+                    case "friends.get":
+                        return Reply.Json(J.ToArray(Friends(me, "ok", null).Select(u => u.Id)).ToJsonString());
+                    case "friends.getAppUsers":
+                        return Reply.Json(new JsonObject { ["uids"] = J.ToArray(Friends(me, "ok", Installed).Select(u => u.Id)) }.ToJsonString());
+                    case "mediatopic.post":
+                    {
+                        if (Get(q, "attachment") == null) return OkError(100, "PARAM : Missing required parameter attachment");
+                        string id = _state.NextId().ToString();
+                        J.Arr(J.Obj(_state.Root, "ok"), "topics").Add(new JsonObject
+                        {
+                            ["id"] = id, ["owner"] = me.Id, ["type"] = Get(q, "type"), ["attachment"] = Get(q, "attachment"), ["time"] = GameServer.Now(),
+                        });
+                        _state.Save();
+                        return Reply.Json(J.Quote(id));
+                    }
+                    case "friends.appInvite":
+                    case "friends.appSuggest":
+                    {
+                        if (uids.Count == 0 || uids.Any(id => !me.Friends.Contains(id))) return OkError(100, "PARAM : uids must be friends of the user");
+                        J.Arr(J.Obj(_state.Root, "ok"), "app_requests").Add(new JsonObject
+                        {
+                            ["method"] = method, ["from"] = me.Id, ["to"] = J.ToArray(uids), ["text"] = Get(q, "text"), ["time"] = GameServer.Now(),
+                        });
+                        _state.Save();
+                        return Reply.Json("true");
+                    }
+                    default:
+                        return OkError(3, "METHOD : Method " + method + " not found");
+                }
+            }
+        }
+
+        /// <summary>The user with the fields asked for (uid always), gender "female"/"male", location {city, countryName}.</summary>
+        JsonObject OkPerson(User u, string fields)
+        {
+            var o = new JsonObject { ["uid"] = u.Id };
+            var wanted = new HashSet<string>(Split(fields ?? ""));
+            if (wanted.Contains("first_name")) o["first_name"] = u.FirstName;
+            if (wanted.Contains("last_name")) o["last_name"] = u.LastName;
+            if (wanted.Contains("name")) o["name"] = (u.FirstName + " " + u.LastName).Trim();
+            if (wanted.Contains("gender") && u.Sex != 0) o["gender"] = u.Sex == 1 ? "female" : "male";
+            if (wanted.Contains("pic128x128")) o["pic128x128"] = "https://api.ok.ru/stub/avatar/" + u.Id + ".png";
+            if (wanted.Contains("location") && !string.IsNullOrEmpty(u.City))
+                o["location"] = new JsonObject { ["city"] = u.City, ["countryName"] = u.Country };
+            return o;
+        }
+
+        static Reply OkError(int code, string message)
+        {
+            return Reply.Json(new JsonObject { ["error_code"] = code, ["error_msg"] = message, ["error_data"] = null }.ToJsonString());
         }
 
         // ================= shared =================

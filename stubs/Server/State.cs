@@ -63,7 +63,7 @@ namespace StandInServer
     /// <summary>One user of a social network, from users.json.</summary>
     public class User
     {
-        public string Network;   // "vk" or "fb"
+        public string Network;   // "vk", "fb" or "ok"
         public string Id;
         public string FirstName;
         public string LastName;
@@ -82,7 +82,7 @@ namespace StandInServer
     /// <summary>
     /// users.json: {"users":[{"network":"vk","id":"200001","first_name":..,"last_name":..,"sex":2,"token":..,
     /// "city":..,"country":..,"birthday":..,"installed":true,"friends":[ids],"groups":[ids],"seed":{..}}]}.
-    /// Friendship is made mutual. A token "vk-test-token-ID" / "fb-test-token-ID" (the SDK stand-ins' form) is accepted
+    /// Friendship is made mutual. A token "vk-test-token-ID" / "fb-test-token-ID" / "ok-test-token-ID" (the stand-ins' form) is accepted
     /// for every listed user besides the user's own "token".
     /// </summary>
     public class Users

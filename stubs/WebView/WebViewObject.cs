@@ -6,28 +6,37 @@ using UnityEngine;
 
 /// <summary>
 /// A loaded page "finishes" one frame later: the callback gets the redirect URL with a fragment,
-/// "#success=1&amp;access_token=..&amp;user_id=..&amp;expires_in=86400" when the stub user approves, or
-/// "#error=access_denied&amp;cancel=1" when not, and the web view's GameObject is destroyed.
+/// "#success=1&amp;access_token=..&amp;user_id=..&amp;expires_in=86400" with the test user of the network it serves
+/// when the stub user approves, or "#error=access_denied&amp;cancel=1" when not, and the web view's GameObject is
+/// destroyed.
 /// Members whose names start with Stub exist only in this stand-in.
 /// </summary>
 public class WebViewObject : MonoBehaviour
 {
     /// <summary>Stub only: whether the user approves the dialogs (default true).</summary>
     public static bool StubApprove = true;
-    /// <summary>Stub only: the token and user id an approved dialog hands back.</summary>
-    public static string StubAccessToken = "vk-test-token-200001";
-    public static string StubUserId = "200001";
+    /// <summary>
+    /// Stub only: the user id an approved dialog hands back, by the name of the network that SetRequestType gave
+    /// (VK 200001, OK 300001); the token is "&lt;network in lower case&gt;-test-token-&lt;id&gt;", the form the stand-in servers accept.
+    /// </summary>
+    public static readonly Dictionary<string, string> StubUserIds = new Dictionary<string, string>();
     /// <summary>Stub only: when set, gives the callback text for (loaded URL, redirect URL) instead of the rule above.</summary>
     public static Func<string, string, string> StubAnswer;
     /// <summary>Stub only: every URL loaded, in order.</summary>
     public static readonly List<string> StubLoadedUrls = new List<string>();
 
+    static WebViewObject()
+    {
+        StubReset();
+    }
+
     /// <summary>Stub only: restores the defaults above.</summary>
     public static void StubReset()
     {
         StubApprove = true;
-        StubAccessToken = "vk-test-token-200001";
-        StubUserId = "200001";
+        StubUserIds.Clear();
+        StubUserIds["VK"] = "200001";
+        StubUserIds["OK"] = "300001";
         StubAnswer = null;
         StubLoadedUrls.Clear();
         ExitButtonLabel = null;
@@ -86,7 +95,7 @@ public class WebViewObject : MonoBehaviour
         if (callback != null) callback();
     }
 
-    private static string DefaultAnswer(string url, string redirectUrl)
+    private string DefaultAnswer(string url, string redirectUrl)
     {
         var target = redirectUrl;
         if (string.IsNullOrEmpty(target)) target = QueryValue(url, "redirect_uri");
@@ -94,7 +103,10 @@ public class WebViewObject : MonoBehaviour
         var hash = target.IndexOf('#');
         if (hash >= 0) target = target.Substring(0, hash);
         if (!StubApprove) return target + "#error=access_denied&cancel=1";
-        return target + "#success=1&access_token=" + StubAccessToken + "&user_id=" + StubUserId + "&expires_in=86400";
+        string network = _networkType == null ? string.Empty : _networkType.ToString();
+        string id;
+        StubUserIds.TryGetValue(network, out id);
+        return target + "#success=1&access_token=" + network.ToLowerInvariant() + "-test-token-" + id + "&user_id=" + id + "&expires_in=86400";
     }
 
     private static string QueryValue(string url, string name)
