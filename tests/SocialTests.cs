@@ -126,6 +126,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OkSignInGetsProfileAndFriendsAndSyncsProgressSignOutClearsIt()
+        {
+            UserDataHolder.EndBattle(new LevelEndData { IsWin = true, Season = 0, LevelNumber = 0, Type = LevelType.Normal, Points = 3000, Stars = 2 });
+
+            Assert.Equal(10, Login(SocialNetworkType.OK).Code);
+            Assert.Equal("Svetlana Volkova", Social.GetCurrentCashedSocialProfile().Name);
+            Assert.Equal(new[] { "300002" }, Social.GetAppFriends().ConvertAll(f => f.Uid));
+            Assert.Equal(new[] { "300003" }, Social.GetInvitableFriends().ConvertAll(f => f.Uid));
+            // The server held 2500 points on level 2; it gets the 3000 won here on level 1.
+            Assert.Equal(2500, UserDataHolder.GetScoreForLevel(0, 1));
+            JsonNode player = JsonNode.Parse(new HttpClient().GetStringAsync(_url + "stub/state").Result)["players"]["300001"];
+            Assert.Equal("ok", (string) player["type"]);
+            Assert.Equal(3000, (int) player["levels_complete"]["0"]["levels"]["0"]["score"]);
+
+            Logout();
+            Assert.False(Social.IsLogined());
+            Assert.Empty(Social.GetAppFriends());
+            Assert.False(PlayerPrefs.HasKey(OKMobileAdapter.OK_KEY));
+        }
+
+        [Fact]
+        public void OkWallPostReportsSuccess()
+        {
+            Assert.Equal(10, Login(SocialNetworkType.OK).Code);
+            object posted = null;
+            Social.OnPostFinished += (success, data) => posted = success;
+
+            Social.PostWallNoCallback(new PostWallData("I won!", "Level 1", Constants.APP_LINK_OK, ""));
+
+            Assert.Equal(true, Wait(() => posted));
+        }
+
+        [Fact]
         public void AcceptedLivesGiftRestoresALife()
         {
             Assert.Equal(10, Login().Code);

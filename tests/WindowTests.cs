@@ -212,13 +212,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AskingForLivesSignsInFirstOkFailingVkSucceedingThenAsksTheFriends()
+        public void AskingForLivesSignsInFirstOkCancelledVkSucceedingThenAsksTheFriends()
         {
             Boot();
             EventPublisher.Publish(new global::Events.LivesButtonClicked());
             Engine.RunFor(1);
             Click("BuyLivesWindow.AskButtonClick");
+            WebViewObject.StubApprove = false;
             Click("AuthorizationWindow.OkButtonClick");
+            WebViewObject.StubApprove = true;
             Assert.Contains("FailGroup", Host.Commands.Dump());
             Click("AuthorizationWindow.VkButtonClick");
             Until(() => !IsOpened(WindowType.Authorization));
