@@ -46,7 +46,7 @@ namespace Game.Tests
                 "click SettingsWindow.SoundSliderClick", "click SettingsWindow.MusicSliderClick",
                 "click SettingsWindow.LanguageButtonClick", "wait 1",
                 "click LanguageWindow.RussianButtonClick", "wait 2", "dump", "quit");
-            string[] dumps = first.Split("scene ").Skip(1).ToArray();
+            string[] dumps = first.Split("\nscene ").Skip(1).ToArray();
             Assert.StartsWith("Menu", dumps[0]);
             Assert.Contains("Menu [MenuView]", dumps[0]);
             Assert.Contains("TextMesh \"On\"", dumps[1]);
@@ -90,7 +90,7 @@ namespace Game.Tests
         {
             string[] dumps = RunHost("wait 2", "click MenuView.QuitButtonClick", "wait 1",
                 "click MenuView.SettingsButtonClick", "wait 1", "dump",
-                "click ExitWindow.CloseButtonClick", "wait 1", "dump", "quit").Split("scene ").Skip(1).ToArray();
+                "click ExitWindow.CloseButtonClick", "wait 1", "dump", "quit").Split("\nscene ").Skip(1).ToArray();
             Assert.Contains("ExitGameWindow(Clone) [ExitWindow]", dumps[0]);
             Assert.DoesNotContain("SettingsWindow(Clone)", dumps[0]);
             Assert.DoesNotContain("ExitGameWindow(Clone)", dumps[1]);

@@ -1,4 +1,5 @@
-// Stands in for the Adjust SDK: the launch call is recorded in memory and nothing else happens.
+// Stands in for the Adjust SDK: the launch call is recorded in memory and printed; nothing else happens.
+using System;
 using System.Collections.Generic;
 
 public static class Adjust
@@ -10,6 +11,7 @@ public static class Adjust
         com.adjust.sdk.AdjustUtil.LogLevel logLevel, bool eventBuffering)
     {
         StubCalls.Add("appDidLaunch " + appToken + " " + environment + " " + logLevel + " " + eventBuffering);
+        Console.Out.WriteLine("[Adjust] " + StubCalls[StubCalls.Count - 1]);
     }
 }
 

@@ -1,4 +1,5 @@
-// Stands in for the AppMetrica plugin (namespace AppMetricaPlugin): reports are recorded in memory and nothing else happens.
+// Stands in for the AppMetrica plugin (namespace AppMetricaPlugin): reports are recorded in memory and printed, a line each; nothing else happens.
+using System;
 using System.Collections.Generic;
 
 namespace AppMetricaPlugin
@@ -17,12 +18,18 @@ namespace AppMetricaPlugin
 
         public void ReportEvent(string message)
         {
-            StubReports.Add("event: " + message);
+            Report("event: " + message);
         }
 
         public void ReportError(string condition, string stackTrace)
         {
-            StubReports.Add("error " + condition + ": " + stackTrace);
+            Report("error " + condition + ": " + stackTrace);
+        }
+
+        static void Report(string report)
+        {
+            StubReports.Add(report);
+            Console.Out.WriteLine("[AppMetrica] " + report.Replace('\n', ' '));
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stands in for the mobile event tracker library (EventTracker, MobileEventTracker.Configuration): events are recorded in memory and nothing else happens.
+// Stands in for the mobile event tracker library (EventTracker, MobileEventTracker.Configuration): events are recorded in memory and printed, a line each; nothing else happens.
+using System;
 using System.Collections.Generic;
 
 public class EventTracker
@@ -18,6 +19,7 @@ public class EventTracker
     public void Send(string json)
     {
         StubSent.Add(json);
+        Console.Out.WriteLine("[EventTracker] " + json);
     }
 }
 

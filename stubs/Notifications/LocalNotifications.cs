@@ -1,4 +1,5 @@
-// Stands in for the platform's local notification plugin: scheduled notifications are recorded in memory and nothing is shown.
+// Stands in for the platform's local notification plugin: scheduled notifications are recorded in memory and a line is printed for each one scheduled or cancelled; nothing is shown.
+using System;
 using System.Collections.Generic;
 
 namespace LocalNotifications
@@ -38,11 +39,13 @@ namespace LocalNotifications
                 Message = message
             };
             StubScheduled.Add(notification);
+            Console.Out.WriteLine("[Notification] #" + notification.Id + " in " + delaySeconds + " s: " + title + ": " + message);
             return notification.Id;
         }
 
         public static void CancelAll()
         {
+            Console.Out.WriteLine("[Notification] all cancelled");
             StubScheduled.Clear();
         }
     }

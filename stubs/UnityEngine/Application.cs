@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application and its enums: platform (LinuxPlayer), language, reachability, paths, identity, OpenURL and Quit (recorded for the host and tests), and the log callbacks that Debug feeds.
+// Stand-in for UnityEngine.Application and its enums: platform (LinuxPlayer), language, reachability, paths, identity, OpenURL (printed) and Quit (recorded for the host and tests), and the log callbacks that Debug feeds.
 using System;
 using System.IO;
 
@@ -84,7 +84,7 @@ namespace UnityEngine
         /// <summary>Stub-only: true once Quit was called.</summary>
         public static bool HasQuit { get; private set; }
 
-        public static void OpenURL(string url) { LastOpenedUrl = url; }
+        public static void OpenURL(string url) { LastOpenedUrl = url; Console.Out.WriteLine("[OpenURL] " + url); }
 
         public static void Quit() { Quit(0); }
         public static void Quit(int exitCode)
