@@ -292,6 +292,18 @@ namespace Game.Tests
             Until(() => UserDataHolder.GetCoins() == coins - 30);
         }
 
+        [Fact]
+        public void CrossPromoPlayOpensTheBannersAddressOnADeviceWithoutThePromotedApp()
+        {
+            Boot();
+            UserDataHolder.CheatOpenLevel(1, 6, false);
+            var promo = SceneCompositionRoot.GlobalContainer.Resolve<CrossPromoController>();
+            FramesUntil(() => promo.ShowCachedBanner(null, CrossPromoCallReason.BeforeLives));
+            Engine.RunFor(1);
+            Click("CrossPromoWindow.PlayButtonClicked");
+            Assert.Equal("http://example.com/other-game", Application.LastOpenedUrl);
+        }
+
         /// <summary>
         /// Boots and lets the seasons download finish.
         /// </summary>
