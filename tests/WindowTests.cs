@@ -295,6 +295,18 @@ namespace Game.Tests
             Assert.Contains("https://social.example/vk-app", System.Text.Json.Nodes.JsonNode.Parse(state)["vk"]["wall"].ToJsonString());
         }
 
+        [Fact]
+        public void CrossPromoPlayOpensTheBannersAddressOnADeviceWithoutThePromotedApp()
+        {
+            Boot();
+            UserDataHolder.CheatOpenLevel(1, 6, false);
+            var promo = SceneCompositionRoot.GlobalContainer.Resolve<CrossPromoController>();
+            FramesUntil(() => promo.ShowCachedBanner(null, CrossPromoCallReason.BeforeLives));
+            Engine.RunFor(1);
+            Click("CrossPromoWindow.PlayButtonClicked");
+            Assert.Equal("http://example.com/other-game", Application.LastOpenedUrl);
+        }
+
         /// <summary>
         /// Boots and lets the seasons download finish.
         /// </summary>
