@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's animation types (Animation, AnimationState, AnimationClip, Animator, AnimationCurve, Keyframe, WrapMode, PlayMode): they keep what was played and set; a playing Animation state's time advances each frame (by a frame callback) and stops or wraps at the clip's length. Nothing is animated.
+// Stand-in for UnityEngine's animation types (Animation, AnimationState, AnimationClip, AnimationEvent, Animator, AnimationCurve, Keyframe, WrapMode, PlayMode): they keep what was played and set; a playing Animation state's time advances each frame (by a frame callback) and stops or wraps at the clip's length; an Animator plays the clip that its controller leads a bool to and calls the clip's events on its object. Nothing is animated.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +17,21 @@ namespace UnityEngine
         public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; } = true;
+
+        readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
+        public AnimationEvent[] events
+        {
+            get { return m_events.ToArray(); }
+            set { m_events.Clear(); if (value != null) m_events.AddRange(value); }
+        }
+        public void AddEvent(AnimationEvent evt) { m_events.Add(evt); }
+    }
+
+    /// <summary>A call, by its function name, that a clip makes on the animated object at a time of the clip.</summary>
+    public sealed class AnimationEvent
+    {
+        public float time { get; set; }
+        public string functionName { get; set; }
     }
 
     public partial class AnimationState
@@ -183,13 +198,24 @@ namespace UnityEngine
     public partial class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        /// <summary>Stub-only: the controller's transitions, as the clip that a bool parameter leads to while it
+        /// is true (the host gives them, as the controller asset holds them).</summary>
+        public Dictionary<string, AnimationClip> ClipsWhileTrue { get; } = new Dictionary<string, AnimationClip>();
     }
 
-    /// <summary>Keeps its parameters and the last state played or crossfaded to.</summary>
+    /// <summary>Keeps its parameters and the last state played or crossfaded to. A bool set true plays the clip
+    /// that the controller leads it to (set false, the clip is left): while the animator is enabled and active its
+    /// time advances each frame, the clip's events are sent to the object as their time passes, and it stops at
+    /// its length.</summary>
     public partial class Animator : Behaviour
     {
+        static readonly List<Animator> s_playing = new List<Animator>();
+        static readonly Action s_tick = Tick;
+
         readonly Dictionary<string, object> m_params = new Dictionary<string, object>();
         readonly HashSet<string> m_triggers = new HashSet<string>();
+        AnimationClip m_clip;
+        float m_time;
 
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -197,7 +223,25 @@ namespace UnityEngine
         /// <summary>Stub-only: the state last given to Play or CrossFade.</summary>
         public string CurrentState { get; private set; }
 
-        public void SetBool(string name, bool value) { m_params[name] = value; }
+        public void SetBool(string name, bool value)
+        {
+            bool was = GetBool(name);
+            m_params[name] = value;
+            AnimationClip clip;
+            if (was == value || runtimeAnimatorController == null || !runtimeAnimatorController.ClipsWhileTrue.TryGetValue(name, out clip))
+                return;
+            if (!value)
+            {
+                if (m_clip == clip) m_clip = null;
+                return;
+            }
+            m_clip = clip;
+            m_time = 0f;
+            CurrentState = clip.name;
+            if (!s_playing.Contains(this)) s_playing.Add(this);
+            Engine.RemoveFrameCallback(s_tick);
+            Engine.AddFrameCallback(s_tick);
+        }
         public bool GetBool(string name) { object v; return m_params.TryGetValue(name, out v) && v is bool b && b; }
         public void SetFloat(string name, float value) { m_params[name] = value; }
         public float GetFloat(string name) { object v; return m_params.TryGetValue(name, out v) && v is float f ? f : 0f; }
@@ -216,6 +260,22 @@ namespace UnityEngine
         public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { CurrentState = stateName; }
         public void Rebind() { }
         public void Update(float deltaTime) { }
+
+        static void Tick()
+        {
+            foreach (Animator a in s_playing.ToArray())
+            {
+                if (!IsAlive(a) || a.m_clip == null) { s_playing.Remove(a); continue; }
+                if (!a.enabled || !a.gameObject.activeInHierarchy) continue;
+                AnimationClip clip = a.m_clip;
+                float from = a.m_time;
+                a.m_time = Mathf.Min(from + Time.deltaTime * a.speed, clip.length);
+                foreach (AnimationEvent e in clip.events)
+                    if ((e.time > from || from == 0f && e.time == 0f) && e.time <= a.m_time)
+                        a.SendMessage(e.functionName);
+                if (a.m_time >= clip.length && a.m_clip == clip) a.m_clip = null;
+            }
+        }
     }
 
     [Serializable]

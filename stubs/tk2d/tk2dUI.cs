@@ -58,10 +58,16 @@ public class tk2dUIItem : MonoBehaviour
         Raise(OnDown, OnDownUIItem, SendMessageOnDownMethodName);
     }
 
-    /// <summary>Stub-only: the end of a press (OnRelease).</summary>
-    public void SimulateRelease()
+    /// <summary>Stub-only: the end of a press (OnRelease); let go over the item, the press is a click first
+    /// (OnUp, OnClick).</summary>
+    public void SimulateRelease(bool overItem = false)
     {
         if (!m_pressed) return;
+        if (overItem)
+        {
+            Raise(OnUp, OnUpUIItem, SendMessageOnUpMethodName);
+            Raise(OnClick, OnClickUIItem, SendMessageOnClickMethodName);
+        }
         m_pressed = false;
         Raise(OnRelease, OnReleaseUIItem, SendMessageOnReleaseMethodName);
     }
