@@ -79,7 +79,22 @@ namespace Host
             new GameObject("CoinsPanel").AddComponent<CoinsController>();
             new GameObject("BackgroundLoading").AddComponent<BackgroundLoadingView>();
             new GameObject("UIManager").AddComponent<tk2dUIManager>();
+
+            // The hint that points at the tree button, its arrow beside the button.
+            Tree.TreeTutor tutor = Tutor(view.TreeTutor, Tree.TutorType.Map);
+            Set(tutor, "_arrowTF", TreeField<GameObject>(tutor, "_arrow").transform);
+            Set(tutor, "_buttonTF", view.TreeButton.transform);
             Context(root, root.AddComponent<MapInstaller>(), false);
+        }
+
+        /// <summary>
+        /// The offers in turn, the ones ActionsController opens: the novice, half price and double
+        /// offers and the invite; a level click offers one after every third game.
+        /// </summary>
+        static void FillActions(ActionsView view)
+        {
+            view.Windows.AddRange(new[] { ActionWindowType.NoviceOffer, ActionWindowType.HalfPriceOffer, ActionWindowType.DoubleOffer, ActionWindowType.Invite });
+            view.GamesCountBetweenOffers = 3;
         }
 
         /// <summary>
@@ -132,8 +147,10 @@ namespace Host
         }
 
         /// <summary>
-        /// A friends panel's group for each of its states, the window that holds it, and its
-        /// scroll strip's content.
+        /// A friends panel's group for each of its states, the window that holds it, the sign-in
+        /// groups under the Auth group (the language groups under the never-signed-in one), and
+        /// under the Friends group its scroll strip: four slots on screen and one to scroll in,
+        /// the player's and the friends' slots drawn apart.
         /// </summary>
         static void AddFriendsPanelStates(FriendsPanel panel, WindowType parentWindow)
         {
@@ -145,8 +162,33 @@ namespace Host
                 AddEntry(states, "State", state, "Group", group);
             }
             Set(panel, "ParentWindow", parentWindow);
+            var auth = panel.transform.Find("AuthGroup");
+            var neverSignedIn = ((GameObject)Get(panel, "WasntLoggedBeforeGroup")).transform;
+            foreach (Transform group in new[] { neverSignedIn, ((GameObject)Get(panel, "WasLoggedBeforeGroup")).transform })
+                group.SetParent(auth);
+            foreach (string language in new[] { "RuGroup", "EnGroup" })
+                ((GameObject)Get(panel, language)).transform.SetParent(neverSignedIn);
+
             var scroll = (FriendsScrollPanel)Get(panel, "FriendsScrollPane");
-            Set(scroll, "_contentTransform", (object)Child(scroll.transform, "Content").transform);
+            scroll.transform.SetParent(panel.transform.Find("FriendsGroup"));
+            var content = Child(scroll.transform, "Content").transform;
+            Set(scroll, "_contentTransform", (object)content);
+            Set(scroll, "_distanceBetweenSlots", 120);
+            Set(scroll, "_slotsOnScreen", 4f);
+            var slots = (System.Collections.Generic.List<TopPerson>)Get(scroll, "Slots");
+            for (int i = 0; i < 5; i++)
+            {
+                var slot = Child<TopPerson>(content.gameObject, "Slot" + i);
+                slot.transform.localPosition = new Vector3(i * 120, 0, 0);
+                var graphics = (System.Collections.IList)Get(slot, "_graphicsData");
+                foreach (string person in new[] { "Player", "Friend" })
+                {
+                    AddEntry(graphics, "IsPlayer", person == "Player", "FrameSpriteName", "TopFrame_" + person);
+                    Set(graphics[graphics.Count - 1], "PositionBackSpriteName", "TopPlace_" + person);
+                    Set(graphics[graphics.Count - 1], "PositionTextColor", Color.white);
+                }
+                slots.Add(slot);
+            }
         }
 
         /// <summary>

@@ -57,6 +57,19 @@ namespace Host
             Action builder;
             if (Builders.TryGetValue(name, out builder))
                 builder();
+            foreach (BaseAsyncIndication indication in UnityEngine.Object.FindObjectsOfType<BaseAsyncIndication>())
+                HideIndication(indication);
+        }
+
+        /// <summary>
+        /// An async indication's Progress, Success and Fail start hidden, as the scenes and prefabs
+        /// hold them.
+        /// </summary>
+        static void HideIndication(BaseAsyncIndication indication)
+        {
+            foreach (GameObject state in new[] { indication.Progress, indication.Success, indication.Fail })
+                if (state != null)
+                    state.SetActive(false);
         }
 
         /// <summary>
@@ -103,6 +116,8 @@ namespace Host
         static void AddPrefabChildren(string path, GameObject prefab)
         {
             BuildTreePrefab(path, prefab);
+            foreach (BaseAsyncIndication indication in prefab.GetComponentsInChildren<BaseAsyncIndication>(true))
+                HideIndication(indication);
             AddItemPrefabValues(prefab);
             WindowType windowType;
             if (WindowPrefabs.TryGetValue(path, out windowType))
@@ -166,7 +181,7 @@ namespace Host
             Add<SocialView>(views);
             Add<ServerView>(views);
             Add<RequestView>(views).RequestPrefab.AddComponent<RequestObject>();
-            Add<ActionsView>(views);
+            FillActions(Add<ActionsView>(views));
             Add<OfferWallView>(views);
             FillTreeDecorCatalogue(Add<Tree.TreeDecorDataView>(views));
             Add<RewardsView>(views);

@@ -101,6 +101,8 @@ namespace Host
                         new MailWindowPanel.PanelExchangeGraphicsData { Type = PostMessageExchangeType.Request, ButtonTextElement = LangElement.Mail_Send },
                         new MailWindowPanel.PanelExchangeGraphicsData { Type = PostMessageExchangeType.Response, ButtonTextElement = LangElement.Mail_Accept },
                     });
+                    // The senders: a friend's avatar and name each.
+                    Set(prefab.GetComponent<MailWindowPanel>(), "_friends", Enumerable.Range(0, 3).Select(i => Child<FriendElement>(prefab, "Friend" + i)).ToList());
                 }
             },
             { "InviteWindow", prefab =>
@@ -150,6 +152,9 @@ namespace Host
                 {
                     Set(prefab.GetComponent<OfferWallWindow>(), "_bigOffers", Enumerable.Range(0, 2).Select(i => Child<OfferWallBanner>(prefab, "Big" + i)).ToList());
                     Set(prefab.GetComponent<OfferWallWindow>(), "_smallOffers", Enumerable.Range(0, 4).Select(i => Child<OfferWallBanner>(prefab, "Small" + i)).ToList());
+                    // Each banner's picture.
+                    foreach (OfferWallBanner banner in prefab.GetComponentsInChildren<OfferWallBanner>(true))
+                        Set(banner, "_sprite", (object) Child<tk2dSprite>(banner.gameObject, "Sprite"));
                 }
             },
             { "OpenBagWindow", prefab =>
@@ -157,6 +162,15 @@ namespace Host
             { "SnowWindow", prefab => prefab.GetComponent<SnowWindow>().ClearFieldType = ClearFieldType.Snow },
             { "LevelWinWindow", prefab => AddStars(prefab.GetComponent<LevelStarTopWindow>()) },
             { "LevelStartWindow", prefab => AddStars(prefab.GetComponent<LevelStarTopWindow>()) },
+            { "ChampionWindow", prefab =>
+                {
+                    // The player and two friends (or the level's silver and gold scores).
+                    var top = prefab.GetComponent<ChampionWindow>().TopController;
+                    var persons = Enumerable.Range(0, 3).Select(i => Child<TopPerson>(top.gameObject, "Person" + i)).ToList();
+                    persons.ForEach(person => Set(person, "_mode", TopPersonMode.FromChampionWindow));
+                    Set(top, "_persons", persons);
+                }
+            },
         };
 
         static void AddStars(LevelStarTopWindow window)
