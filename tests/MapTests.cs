@@ -38,6 +38,17 @@ namespace Game.Tests
             return Object.FindObjectOfType<MapView>();
         }
 
+        /// <summary>
+        /// Leaves for the menu and plays into the map again.
+        /// </summary>
+        static void EnterAgain()
+        {
+            Host.Run("click MapView.ExitButtonClick");
+            Engine.RunFor(2);
+            Host.Run("click MenuView.PlayButtonClick");
+            Engine.RunFor(2);
+        }
+
         static string Text(TextMeshController text)
         {
             return text.GetComponent<TextMesh>().text;
@@ -140,12 +151,38 @@ namespace Game.Tests
             Assert.Equal(coins + Constants.EVERYDAY_GIFTS[0].Count, UserDataHolder.GetCoins());
 
             UserDataHolder.IsNeedOpenActionWindowAtStart = true;
-            Host.Run("click MapView.ExitButtonClick");
-            Engine.RunFor(2);
-            Host.Run("click MenuView.PlayButtonClick");
-            Engine.RunFor(2);
+            EnterAgain();
             Assert.Equal("Map", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Null(Object.FindObjectOfType<DailyBonusWindow>());
+        }
+
+        [Fact]
+        public void WithTheMapHintTappedTheFirstEntryOfTheDayOpensTheBagThenTheDailyBonusAndLaterEntriesTheOffersInTurn()
+        {
+            // Season 0 won opens the tree and its hint; season 1's 20 stars are its first bag's.
+            MapView view = EnterMap(21);
+            for (int level = 0; level < 10; level++)
+                Win(1, level);
+            tk2dUIItem hint = view.TreeTutor.GetComponentInChildren<tk2dUIItem>();
+            Assert.True(hint.gameObject.activeSelf);
+            Assert.Null(Object.FindObjectOfType<OpenBagWindow>());
+            hint.SimulateClick();
+
+            EnterAgain();
+            Host.Run("click OpenBagWindow.OnNextButtonClick");
+            Engine.RunFor(1);
+            Host.Run("click DailyBonusWindow.GetButtonClick");
+            Engine.RunFor(1);
+            Assert.True(UserDataHolder.CheckBag(1, 0));
+            Assert.Equal(-1, UserDataHolder.GetEverdayGiftData());
+
+            EnterAgain();
+            Host.Run("click OfferWindow.CloseButtonClick");
+            Engine.RunFor(1);
+            // The game's next start.
+            UserDataHolder.IsNeedOpenActionWindowAtStart = true;
+            EnterAgain();
+            Assert.True(Object.FindObjectOfType<OfferWindow>().transform.Find("HalfPriceGroup").gameObject.activeSelf);
         }
 
         [Fact]

@@ -161,7 +161,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheGiftStageFollowsTheSavedDecorAndOpeningItGrantsItsRewardsOnce()
+        public void TheGiftStageFollowsTheSavedDecorAndOpeningItGrantsItsRewardsOnceAtTheEndOfItsAnimation()
         {
             // Two garlands (4 each) and a tinsel (2): 10 points, stage 2: 100 coins and a bonus of each kind.
             OpenTree(new[] { TreeDecorKind.garland_01, TreeDecorKind.garland_02, TreeDecorKind.tinsel_01 },
@@ -173,10 +173,7 @@ namespace Game.Tests
             for (int open = 0; open < 2; open++)
             {
                 View.OpenGift();
-                Engine.RunFor(1);
-                // The end of the opening animation.
-                Object.FindObjectOfType<TreeGiftAnimator>().SendMessage("ReportAnimationEnded");
-                Engine.RunFor(3);
+                Engine.RunFor(4);
             }
             Assert.Equal(coins + 100, UserDataHolder.GetCoins());
             Assert.Equal(lines + 1, UserDataHolder.GetBonus(BonusType.Line));

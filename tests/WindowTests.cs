@@ -280,6 +280,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASignedInPlayersLevelStartShowsTheFriendsScoresInItsStrip()
+        {
+            SignIn();
+            SceneCompositionRoot.GlobalContainer.Resolve<IScenesController>().LoadScene(SceneId.Map, new MapParams());
+            Engine.RunFor(2);
+            _commands.Run("press Level0 MouseClick");
+            // Maria's best on the first level, from the stand-in server's friends' scores.
+            Until(() => Host.Commands.Dump().Contains("TextMesh \"5200\""));
+        }
+
+        [Fact]
         public void PostcardOfTheSecondPageIsPostedAndPaidFor()
         {
             // With VK, whose link the window sets, the adapter posts nothing: Facebook's post is the one that returns.
