@@ -282,6 +282,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASignedInPlayersLevelStartShowsTheFriendsScoresInItsStrip()
+        {
+            SignIn();
+            SceneCompositionRoot.GlobalContainer.Resolve<IScenesController>().LoadScene(SceneId.Map, new MapParams());
+            Engine.RunFor(2);
+            _commands.Run("press Level0 MouseClick");
+            // Maria's best on the first level, from the stand-in server's friends' scores.
+            Until(() => Host.Commands.Dump().Contains("TextMesh \"5200\""));
+        }
+
+        [Fact]
         public void PostcardOfTheSecondPageIsPostedToTheVkWallWithItsLinkAndPaidFor()
         {
             SignIn();
