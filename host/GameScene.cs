@@ -52,7 +52,6 @@ namespace Host
             Add<MovesView>(views);
 
             var bonusesView = Add<BonusesView>(views);
-            var names = new[] { "Snowball", "Lightning", "Wind" };
             foreach (BonusType type in new[] { BonusType.Single, BonusType.Line, BonusType.Mixer })
             {
                 var node = new GameObject(type + "Bonus").transform;
@@ -62,7 +61,7 @@ namespace Host
                 {
                     BonusType = type,
                     SpriteName = "bonus_" + type,
-                    DescriptionElement = (LangElement)Enum.Parse(typeof(LangElement), "Bonus_Description_" + names[(int)type]),
+                    DescriptionElement = (LangElement)Enum.Parse(typeof(LangElement), "Bonus_Description_" + BonusNames[(int)type]),
                     AvailableGroup = available,
                     UnavailableGroup = unavailable,
                     CountText = Add<TextMeshController>(available.transform),

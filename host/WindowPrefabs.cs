@@ -12,6 +12,9 @@ namespace Host
 {
     public static partial class Scenes
     {
+        /// <summary>The boosters' names in the texts, rewards and sprites, by BonusType.</summary>
+        static readonly string[] BonusNames = { "Snowball", "Lightning", "Wind" };
+
         static readonly Dictionary<string, Action<GameObject>> WindowPrefabData = new Dictionary<string, Action<GameObject>>
         {
             { "AuthorizationWindow", prefab =>
@@ -42,14 +45,13 @@ namespace Host
             { "BuyBonusWindow", prefab =>
                 {
                     var window = prefab.GetComponent<BuyBonusWindow>();
-                    var names = new[] { "Snowball", "Lightning", "Wind" };
                     foreach (BonusType type in new[] { BonusType.Single, BonusType.Line, BonusType.Mixer })
                         window.BonusesData.Add(new BuyBonusWindow.BonusData
                         {
-                            BonusType = type, RewardType = (RewardType) Enum.Parse(typeof(RewardType), "Bonus" + names[(int) type]),
-                            BonusNameId = (LangElement) Enum.Parse(typeof(LangElement), "Bonus_Name_" + names[(int) type]),
-                            BonusDescriptionId = (LangElement) Enum.Parse(typeof(LangElement), "Bonus_Description_" + names[(int) type]),
-                            spriteName = "Bonus" + names[(int) type],
+                            BonusType = type, RewardType = (RewardType) Enum.Parse(typeof(RewardType), "Bonus" + BonusNames[(int) type]),
+                            BonusNameId = (LangElement) Enum.Parse(typeof(LangElement), "Bonus_Name_" + BonusNames[(int) type]),
+                            BonusDescriptionId = (LangElement) Enum.Parse(typeof(LangElement), "Bonus_Description_" + BonusNames[(int) type]),
+                            spriteName = "Bonus" + BonusNames[(int) type],
                             FirstPackageType = (BonusPackageType) (2 * (int) type), SecondPackageType = (BonusPackageType) (2 * (int) type + 1),
                         });
                     foreach (BonusPackageType package in Enum.GetValues(typeof(BonusPackageType)))
