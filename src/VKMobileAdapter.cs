@@ -469,7 +469,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		dictionary.Add("v", "5.37");
 		dictionary.Add("access_token", _accessToken);
 		Dictionary<string, string> args = dictionary;
-		string url = PrepareRequest("friends.get", args);
+		string url = PrepareRequest(options != null && options.InApp ? "friends.getAppUsers" : "friends.get", args);
 		PerformGetFriends(url, callback);
 	}
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using JsonObject;
 using UnityEngine;
 using Windows;
@@ -290,6 +291,27 @@ namespace Game.Tests
             _commands.Run("press Level0 MouseClick");
             // Maria's best on the first level, from the stand-in server's friends' scores.
             Until(() => Host.Commands.Dump().Contains("TextMesh \"5200\""));
+        }
+
+        [Fact]
+        public void AVkPlayersInviteWindowListsTheFriendsWithoutTheGameAndInvitesThroughVk()
+        {
+            SignIn();
+            Assert.Equal(new[] { "200002", "200003" }, SocialController.Instance.GetAppFriends().Select(f => f.Uid).OrderBy(id => id));
+            Assert.Equal(new[] { "200004", "200005" }, SocialController.Instance.GetInvitableFriends().Select(f => f.Uid).OrderBy(id => id));
+            SceneCompositionRoot.GlobalContainer.Resolve<IScenesController>().LoadScene(SceneId.Map, new MapParams());
+            Engine.RunFor(2);
+            _commands.Run("press Level0 MouseClick");
+            Engine.RunFor(1);
+            Click("FriendsPanel.InviteButtonClick");
+            string first = Shown;
+            Click("InviteWindow.RightButtonClick");
+            Assert.Equal(new[] { "200004", "200005" }, new[] { first, Shown }.OrderBy(id => id));
+            object invited = null;
+            SocialController.Instance.OnInviteFinished += (success, data) => invited = success;
+            Click("VKNodeItem.ButtonClick");
+            Until(() => invited != null);
+            Assert.Equal(true, invited);
         }
 
         [Fact]
