@@ -142,7 +142,13 @@ namespace Host
                     step.HintCoords.Add(new ItemCoords(data.cells[i], data.cells[i + 1]));
                 Localized(Add<TextMeshController>(step.transform), step.langElement);
                 if (data.type == TutorialStepType.ClickNextButton)
-                    Add<TutorialNextButton>(step.transform);
+                {
+                    // The next button, 400 below the field's first cell.
+                    var next = Add<TutorialNextButton>(step.transform);
+                    next.transform.localPosition = new Vector3(0f, -400f, -10f);
+                    next.gameObject.AddComponent<BoxCollider>().size = new Vector3(200f, 80f, 1f);
+                    TreeUIItem(next.gameObject.AddComponent<tk2dUIItem>(), next.gameObject, null, "OnClick");
+                }
                 step.gameObject.SetActive(false);
                 tutorial.StepLocs.Add(new TutorialStepLocalization { Step = step });
             }

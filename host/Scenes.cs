@@ -178,6 +178,9 @@ namespace Host
             var analyticsView = Add<AnalyticsView>(views);
             analyticsView.BundleVersion = "1.0";
             analyticsView.BundleVersionCode = "37";
+            // Stand-in app ids and Adjust tokens, in place of the real ones that the scene holds.
+            analyticsView.AndroidAppId = analyticsView.IOSAppId = "stand-in-app-id";
+            analyticsView.AdjustAndroidToken = analyticsView.AdjsutIosToken = "stand-in-adjust-token";
             Add<DeviceIdBridge>(views);
             Add<LanguageView>(views);
             Add<NotificationSenderView>(views);

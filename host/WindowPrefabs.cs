@@ -179,9 +179,16 @@ namespace Host
                 {
                     Set(prefab.GetComponent<OfferWallWindow>(), "_bigOffers", Enumerable.Range(0, 2).Select(i => Child<OfferWallBanner>(prefab, "Big" + i)).ToList());
                     Set(prefab.GetComponent<OfferWallWindow>(), "_smallOffers", Enumerable.Range(0, 4).Select(i => Child<OfferWallBanner>(prefab, "Small" + i)).ToList());
-                    // Each banner's picture.
+                    // Each banner's picture, and its button sending the click to it: the banners in a column at x 0,
+                    // Big0 at y 150, each next one 150 lower.
+                    float y = 300f;
                     foreach (OfferWallBanner banner in prefab.GetComponentsInChildren<OfferWallBanner>(true))
+                    {
                         Set(banner, "_sprite", (object) Child<tk2dSprite>(banner.gameObject, "Sprite"));
+                        banner.transform.localPosition = new Vector3(0f, y -= 150f, -1f);
+                        banner.gameObject.AddComponent<BoxCollider>().size = new Vector3(500f, 140f, 1f);
+                        TreeUIItem(banner.gameObject.AddComponent<tk2dUIItem>(), banner.gameObject, null, "OnDownloadButtonClick");
+                    }
                 }
             },
             { "OpenBagWindow", prefab =>

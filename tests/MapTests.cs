@@ -207,5 +207,17 @@ namespace Game.Tests
             Engine.RunFor(3);
             Assert.False(panel.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void TheOfferWallShowsTheServersBannersAndATapOnOneOpensItsAddress()
+        {
+            EnterMap(1);
+            Host.Run("click MapView.OfferWallButtonClick");
+            Engine.RunFor(1);
+            // The stand-in server's offer wall has a big and a small banner.
+            Assert.Equal(new[] { "Big0", "Small0" }, Object.FindObjectsOfType<OfferWallBanner>().Select(banner => banner.name).OrderBy(name => name));
+            Host.Run("drag 0 -150 0 -150");
+            Assert.Equal("http://example.com/fourth-game", Application.LastOpenedUrl);
+        }
     }
 }

@@ -54,8 +54,18 @@ namespace Game.Tests
             View.ClickTree();
             View.StoreButtonClick();
             Engine.RunFor(1);
+            PassTheTutors();
             Vector3 slot = Object.FindObjectsOfType<TreeWindowStoreButton>().OrderBy(b => b.transform.position.x).First().transform.position;
             Host.Commands.Drag(slot, new Vector2(x, y));
+        }
+
+        /// <summary>
+        /// A tap on each tutor's hint that shows over the screen, as a player passes them.
+        /// </summary>
+        static void PassTheTutors()
+        {
+            foreach (TreeTutor tutor in Object.FindObjectsOfType<TreeTutor>())
+                tutor.GetComponentInChildren<tk2dUIItem>()?.SimulateClick();
         }
 
         [Fact]
@@ -101,6 +111,7 @@ namespace Game.Tests
             OpenTree(new[] { TreeDecorKind.toy_25 }, new Tree17TreeItemData(TreeDecorKind.toy_25, new Vector2(0, 0)));
             View.ClickTree();
             Engine.RunFor(1);
+            PassTheTutors();
             Host.Commands.Drag(new Vector2(0, 0), new Vector2(0, -500));
             Engine.RunFor(1);
             Assert.Empty(Toys);

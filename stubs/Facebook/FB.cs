@@ -1,4 +1,4 @@
-// Stands in for the Facebook SDK for Unity (Facebook.Unity): sign-in, feed share and app requests, answered locally.
+// Stands in for the Facebook SDK for Unity (Facebook.Unity): sign-in, feed share and app requests, answered locally; a share or request prints its line.
 using System;
 using System.Collections.Generic;
 
@@ -132,6 +132,7 @@ namespace Facebook.Unity
             Uri picture, string mediaSource, FacebookDelegate<IShareResult> callback)
         {
             StubCalls.Add("FeedShare " + toId + " " + link + " " + linkName + " " + linkCaption + " " + linkDescription + " " + picture + " " + mediaSource);
+            Console.Out.WriteLine("[FB] " + StubCalls[StubCalls.Count - 1]);
             ShareResult result;
             if (StubDialogsSucceed)
             {
@@ -150,6 +151,7 @@ namespace Facebook.Unity
         {
             var recipients = to == null ? new List<string>() : new List<string>(to);
             StubCalls.Add("AppRequest " + message + " " + string.Join(",", recipients) + " " + data + " " + title);
+            Console.Out.WriteLine("[FB] " + StubCalls[StubCalls.Count - 1]);
             AppRequestResult result;
             if (StubDialogsSucceed)
             {
