@@ -74,11 +74,6 @@ using Zenject;
 				return false;
 			}
 
-			if (callReason == ActionWindowCallReason.LevelClick)
-			{
-				_gamesCount = 0;
-			}
-
 			bool isAvailable;
 			switch (actionType)
 			{
@@ -91,6 +86,11 @@ using Zenject;
 				default:
 					isAvailable = IsWindowAvailable(actionType);
 					break;
+			}
+
+			if (callReason == ActionWindowCallReason.LevelClick && (isAvailable || !tryOpenNextIfUnavailable))
+			{
+				_gamesCount = 0;
 			}
 
 			if (!isAvailable)
