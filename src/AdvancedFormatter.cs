@@ -47,8 +47,8 @@ public class AdvancedFormatter : TextWithSpriteFormatter_Centered
         if (align)
         {
             // Start of the row: half the total length before Center, where total is the sum of
-            // bounds without offsets.
-            Vector3 leftPoint = Center.position - (horizontal ? Vector3.right : Vector3.up) * _length / 2f;
+            // bounds plus the offsets between them.
+            Vector3 leftPoint = Center.position - (horizontal ? Vector3.right : Vector3.up) * (_length + offset * (usedObjects.Count - 1)) / 2f;
 
             float shift = 0f;
             Vector3 pos;
