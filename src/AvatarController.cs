@@ -85,13 +85,14 @@ public class AvatarController : IInitializable
             }
             else
             {
-                if (string.IsNullOrEmpty(img.error) && img.texture != null)
+                Texture2D downloaded = string.IsNullOrEmpty(img.error) ? img.texture : null;
+                if (downloaded != null)
                 {
                     // Only written to disk when the caller asks, so later loads without write
                     // still fetch from the network.
                     if (write)
                     {
-                        byte[] bytes = img.texture.EncodeToPNG();
+                        byte[] bytes = downloaded.EncodeToPNG();
 
                         using (FileStream SourceStream = File.Open(filename, FileMode.Create))
                         {
@@ -99,7 +100,7 @@ public class AvatarController : IInitializable
                         }
                     }
 
-                    FireOnAvatarLoadedEvent(img.texture, id);
+                    FireOnAvatarLoadedEvent(downloaded, id);
                 }
                 else
                 {
