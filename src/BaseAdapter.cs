@@ -257,8 +257,8 @@ public abstract class BaseSocialAdapter
         if (data.Form != null)
         {
             // Only the URL without its query is logged, so the token in the query string stays out
-            // of the log; the form body is logged in full.
-            var byteAsStr = System.Text.Encoding.UTF8.GetString(data.Form.data);
+            // of the log; only the size of the form body is logged.
+            var byteAsStr = data.Form.data.Length + " bytes";
             Debug.Log(StripQuery(data.Url) + " " + byteAsStr);
             httpRequest = new WWW(data.Url, data.Form);
         }
