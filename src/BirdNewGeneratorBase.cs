@@ -185,10 +185,13 @@ public class BirdNewGeneratorBase : BaseGeneratorBase
 				var targetGenerationWeightsSum = GetSumOfWeights(targetGenerationsData);
 				nonTargetGenerationsData.ForEach(data => data.Weight = nonTargetCategoryWeight);
 				var nonTargetGenerationWeightsSum = GetSumOfWeights(nonTargetGenerationsData);
-				foreach (var generationData in nonTargetGenerationsData)
+				if (targetGenerationWeightsSum + nonTargetGenerationWeightsSum > 0)
 				{
-					generationData.Chance = (float) generationData.Weight /
-					                        (targetGenerationWeightsSum + nonTargetGenerationWeightsSum);
+					foreach (var generationData in nonTargetGenerationsData)
+					{
+						generationData.Chance = (float) generationData.Weight /
+						                        (targetGenerationWeightsSum + nonTargetGenerationWeightsSum);
+					}
 				}
 
 				CreateOwl(generator, GetRandomizedColor(_generationData));
@@ -243,8 +246,12 @@ public class BirdNewGeneratorBase : BaseGeneratorBase
 		var item = _itemsPool.GetItem(ItemType.Bird, birdData, generator.Coords, ItemInitializationType.AtRuntime);
 		_field.AddAsItem(item, generator.Coords);
 
-		// Throws if the drawn color has no entry, which is possible with the blue fallback.
-		_generationData.FirstOrDefault(d => d.Color == color).Amount--;
+		// The drawn color may have no entry, which is possible with the blue fallback.
+		var drawnData = _generationData.FirstOrDefault(d => d.Color == color);
+		if (drawnData != null)
+		{
+			drawnData.Amount--;
+		}
 	}
 
 	private int GetOwlsCountOnField()
