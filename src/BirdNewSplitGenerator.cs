@@ -193,7 +193,8 @@ public class BirdNewSplitGenerator : BaseGenerator
         {
           // Target colours keep their serialized Chance; only non-target chances are replaced
           // before drawing from the whole list.
-          data.Chance = ((float)data.Weight) / (targetCategoryWeightsSum + nonTargetCategoryWeightsSum);
+          int weightsSum = targetCategoryWeightsSum + nonTargetCategoryWeightsSum;
+          data.Chance = weightsSum != 0 ? ((float)data.Weight) / weightsSum : 1f / nonTargetGenerationsData.Count;
         }
 
         ItemColor color = GetRandomizedColor(_generationData);
@@ -251,7 +252,8 @@ public class BirdNewSplitGenerator : BaseGenerator
     // Every spawned colour comes from _generationData, so this lookup finds an entry unless the
     // fallback colour is not in the list.
     var item = _generationData.FirstOrDefault(d => d.Color == color);
-    item.Amount--;
+    if (item != null)
+      item.Amount--;
 
     return resultItem;
   }
