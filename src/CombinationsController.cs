@@ -357,7 +357,7 @@ public class CombinationsController : ICombinationsController
         List<BaseItem> items = GetSquare(firstItem);
         List<BaseItem> secondSquareItems = GetSquare(secondItem);
         
-        secondSquareItems.RemoveAll((c) => items.Contains(c));
+        secondSquareItems.RemoveAll((c) => c == firstItem || items.Contains(c));
         items.AddRange(secondSquareItems);
         combination.Center = firstItem;
         combination.Items = items;
@@ -406,6 +406,7 @@ public class CombinationsController : ICombinationsController
         foreach(var hItems in horizontalCombinations)
         {
             if (usedCombinations.Contains(hItems)) continue;
+            toRemoveLists.Clear();
 
             bool isCrossCombination = false;
             BaseItem center = null;
