@@ -145,9 +145,9 @@ public class DebugWindow : MonoBehaviour
         GUILayout.BeginArea(new Rect(_buttonSize, _buttonSize*2, (Screen.width - _buttonSize*2), (Screen.height - _buttonSize*2)), string.Empty);
         debugScrollPosition = GUILayout.BeginScrollView(debugScrollPosition);
 
-        // Indices come from log but are applied to allLogs; the count check in SelectLogsAndWrite
+        // Indices come from allLogs and are applied to allLogs; the count check in SelectLogsAndWrite
         // skips any that allLogs doesn't have. Only the newest 501 are shown.
-        int end = log.Count - 1;
+        int end = allLogs.Count - 1;
         int start = (Mathf.Max(end - 500, 0));
         // The color is saved and restored because WriteToConsole changes GUI.color.
         Color backColor = GUI.color;
