@@ -55,7 +55,11 @@ public class DeviceIdBridge : MonoBehaviour
 
     public void Dispose()
     {
-        _javaObject.Dispose();
+        if (_javaObject != null)
+        {
+            _javaObject.Dispose();
+            _javaObject = null;
+        }
     }
 
     /// <summary>
