@@ -228,6 +228,7 @@ public class FieldRepository : IInitializable
 		GetCell(item.Coords).Blockers.Remove(item.ItemType);
 		GetCell(to).Blockers.Add(item.ItemType, item);
 
+		UpdateItemsVisibility(GetCell(item.Coords), false);
 		UpdateItemsVisibility(Cells[to.I, to.J], false);
 	}
 
