@@ -183,7 +183,7 @@ public class FriendsList : MonoBehaviour {
                     }
 
                     pos.x = offsetX;
-                    pos.y = 0;
+                    pos.y -= ElementOffset;
                     itemIndex = 0;
                 }
 
