@@ -37,6 +37,8 @@ public class FriendsScrollPanel : MonoBehaviour {
     private int _count;
     private Camera _camera;
     private List<TopPersonData> _data;
+    private List<TopPerson> _initialSlots;
+    private List<Vector3> _initialSlotPositions;
 
     
 	public void Initialize (List<TopPersonData> data) {
@@ -44,6 +46,26 @@ public class FriendsScrollPanel : MonoBehaviour {
         _camera = tk2dUIManager.Instance.GetUICameraForControl(gameObject);
         _count = data.Count;
         _contentTransform.localPosition = _defaultContentPosition;
+        _summaryOffset = 0;
+
+        if (_initialSlots == null)
+        {
+            _initialSlots = new List<TopPerson>(Slots);
+            _initialSlotPositions = new List<Vector3>();
+            for (int i = 0; i < Slots.Count; i++)
+            {
+                _initialSlotPositions.Add(Slots[i].transform.localPosition);
+            }
+        }
+        else
+        {
+            Slots.Clear();
+            Slots.AddRange(_initialSlots);
+            for (int i = 0; i < Slots.Count; i++)
+            {
+                Slots[i].transform.localPosition = _initialSlotPositions[i];
+            }
+        }
 
         for (int i = 0; i < Slots.Count; i++)
         {
