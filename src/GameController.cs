@@ -194,13 +194,13 @@ public class GameController : IInitializable, System.IDisposable
         }
         else
         {
-            // Otherwise columns fan outward from the pair 2 and 7, while each pass's row range
-            // shrinks by one at both ends.
-            int hStart = 0, hEnd = 9, findex = 2, sindex = 7;
+            // Otherwise columns fan outward from the pair 4 and 5, each pass covering every row;
+            // there is no column 9, so the last pass covers column 0 alone.
+            int hStart = 0, hEnd = 9, findex = 4, sindex = 5;
 
-            // Loop exits once the count reaches 81. Example: the first pass covers columns 2 and 7
-            // across rows 0..8, which is 18 cells; the next covers columns 1 and 8 across rows
-            // 1..7, which is 14.
+            // Loop exits once the count reaches 81. Example: the first pass covers columns 4 and 5
+            // across rows 0..8, which is 18 cells; the last covers column 0 across rows 0..8,
+            // which is 9.
             while (index < 81)
             {
                 for (int v = hStart; v < hEnd; v++)
@@ -211,7 +211,7 @@ public class GameController : IInitializable, System.IDisposable
                     yield return new WaitForEndOfFrame();
                 }
 
-                for (int v = hStart; v < hEnd; v++)
+                for (int v = hStart; sindex < 9 && v < hEnd; v++)
                 {
                     AnimateAppearance(sindex, v);
 
@@ -221,9 +221,6 @@ public class GameController : IInitializable, System.IDisposable
 
                 findex--;
                 sindex++;
-
-                hStart++;
-                hEnd--;
             }
         }
     }
