@@ -384,6 +384,7 @@ public class ItemsDestroyController : IItemsDestroyController, IInitializable, I
         {
             group.ItemChangedSuperType = item;
             _alreadyDamageItems.Add(item);
+            _itemsForNearDamage.Remove(item);
             TryToAddBackItem(item, group);
         }
         else
