@@ -1,6 +1,7 @@
 using JsonObject;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 namespace LevelLoading
 {
@@ -78,7 +79,7 @@ namespace LevelLoading
 
         /// <summary>
         /// Expects "x,y", for example "1.5,2" gives (1.5, 2). Any other shape gives (0, 0). Parsing
-        /// follows the current culture.
+        /// uses the invariant culture.
         /// </summary>
         Vector2 ParseVector(string input)
         {
@@ -89,8 +90,8 @@ namespace LevelLoading
                 float x = 0;
                 float y = 0;
                 
-                float.TryParse(rows[0], out x);
-                float.TryParse(rows[1], out y);
+                float.TryParse(rows[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
+                float.TryParse(rows[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
                 vector = new Vector2(x, y);
             }
             return vector;
