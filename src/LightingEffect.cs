@@ -282,6 +282,10 @@ public class LightingEffect : MonoBehaviour
 
         _isPlayed = true;
 
+        Destroy(LeftBeam.mesh);
+        Destroy(RightBeam.mesh);
+        Destroy(MainBeam.mesh);
+        Destroy(Back.mesh);
         LeftBeam.mesh = new Mesh();
         RightBeam.mesh = new Mesh();
         MainBeam.mesh = new Mesh();
