@@ -23,7 +23,7 @@ namespace Map
             bool seasonOpened = UserDataHolder.IsSeasonOpened(_season);
             SledgesGroup.SetActive(!seasonOpened);
             PortalGroup.SetActive(seasonOpened);
-            CurrentLevelAnimator.Play("CheckpointKeyAnimation");
+            Animation.Play("CheckpointKeyAnimation");
         }
     }
 }
