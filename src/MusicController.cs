@@ -99,8 +99,8 @@ public class MusicController : IMusicController
     }
 
     /// <summary>
-    /// Runs for the app's lifetime; clipLength is taken once the first clip is set and only
-    /// refreshed after each handover.
+    /// Runs for the app's lifetime; clipLength is taken once the first clip is set and
+    /// refreshed whenever the playing source's clip changes.
     /// </summary>
     private IEnumerator SmoothTheMusicCoroutine( AudioClip clip = null)
     {
@@ -108,6 +108,7 @@ public class MusicController : IMusicController
         var LOOP_CROSSFADE_DURATION = _view.LoopCrossfadeDuration;
         var playingSource = _view.audioSources[_currentSource];
         var clipLength = 0f;
+        AudioClip cachedClip = null;
 
         bool isSmoothingLoop = false;
         int newSourceID = _currentSource;
@@ -133,6 +134,13 @@ public class MusicController : IMusicController
         while (true)
         {
             yield return new WaitForEndOfFrame();
+
+            if (playingSource.clip != null && playingSource.clip != cachedClip)
+            {
+                cachedClip = playingSource.clip;
+                clipLength = cachedClip.length;
+                sampleTime = 0f;
+            }
 
             // If AudioSource playback position has changed,
             // respect that change
