@@ -158,7 +158,8 @@ public class OfferWallController : IInitializable
 				byte[] bytes = new byte[file.Length];
 				file.Read (bytes, 0, bytes.Length);
 				tex = new Texture2D (banner.Format.Width, banner.Format.Height, TextureFormat.RGB24, false);
-				tex.LoadImage (bytes);
+				if (!tex.LoadImage (bytes))
+					tex = null;
 			}
 		}
 		catch (Exception e)
