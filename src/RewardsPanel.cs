@@ -23,6 +23,7 @@ public class RewardsPanel : MonoBehaviour
     private List<RewardGroupWrap> _rewardGroupsList;
     Dictionary<RewardType, BaseRewardGroup> __rewardGroupsDic;
     System.Action _callback;
+    private bool _showCalled;
     [SerializeField]
     private Transform _transform;
 
@@ -61,6 +62,7 @@ public class RewardsPanel : MonoBehaviour
     /// </summary>
     public void Show( RewardData @params, System.Action callback )
     {
+        this._showCalled = true;
         this.gameObject.SetActive( true );
         this._callback = callback;
 
@@ -114,7 +116,10 @@ public class RewardsPanel : MonoBehaviour
     /// </summary>
     void Start()
     {
-        this.gameObject.SetActive( false );
+        if ( !this._showCalled )
+        {
+            this.gameObject.SetActive( false );
+        }
     }
 
     /// <summary>
