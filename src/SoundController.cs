@@ -26,8 +26,9 @@ public class SoundController : IInitializable
 
 		EventSubscriptions.Add<EventHandlers.SwitchSound>();
 
-		// A duplicate SoundType in the database makes Add throw, and so does running Initialize
-		// twice, since the dictionary is static and never cleared.
+		// A duplicate SoundType in the database makes Add throw; the static dictionary is
+		// cleared first so that running Initialize again starts from an empty set.
+		_sounds.Clear();
 		foreach (var soundData in SoundsDatabase.Data.Data)
 		{
 			_sounds.Add(soundData.SoundType, soundData.Audio);
