@@ -64,7 +64,7 @@ public class TaskPanel : MonoBehaviour
     public TaskPanelNode GetTaskNode(LevelTarget data)
     {
         // Matches on Type and SubType; returns null when no node shows that target.
-        return Nodes.FirstOrDefault(c => c.Data.Type == data.Type && c.Data.SubType == data.SubType);
+        return Nodes.FirstOrDefault(c => c.Data != null && c.Data.Type == data.Type && c.Data.SubType == data.SubType);
     }
 
     [Serializable]
