@@ -29,6 +29,11 @@ public abstract class TopPanelController : MonoBehaviour
 
         _isShow = value;
 
+        if (_tweener != null)
+        {
+            _tweener.Kill();
+        }
+
         if (value)
         {
             // Starts from zero scale so the panel pops in from nothing.
