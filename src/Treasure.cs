@@ -72,6 +72,9 @@ public class Treasure : BaseItem, ITargetable {
 
         // The image starts hidden; only the item at the generator's own coords ever shows it.
         _imageSprite.gameObject.SetActive(false);
+        _imageSprite.color = Color.white;
+        _imageSprite.transform.localScale = Vector3.one;
+        _imageSprite.transform.localRotation = Quaternion.identity;
 
         if (isRightCoords) {
             _imageSprite.SetSprite(_imagesData.First(i => i.TreasureType == generator.TreasureTypeValue).SpriteName);
