@@ -168,13 +168,15 @@ namespace Tree
                     }
                 case ColliderState.OutsideTheTree:
                     {
-                        // Outline points are local to the collider; adding the offset moves them
-                        // into the frame of the camera position.
+                        // Outline points are local to the collider; scaling them by the collider's
+                        // lossy scale and adding the offset moves them into the frame of the
+                        // camera position.
                         var pnts = _view.TreeCollider.points;
                         var offset = (_view.TreeColliderTransform.position - _camTf.position).ToV2();
+                        var colliderScale = _view.TreeColliderTransform.lossyScale.ToV2();
                         for (int i = 0; i < pnts.Length; i++)
                         {
-                            pnts[i] += offset;
+                            pnts[i] = Vector2.Scale(pnts[i], colliderScale) + offset;
                         }
 
                         var closest = Closest(pnts);
@@ -195,10 +197,8 @@ namespace Tree
                                 nextIndex = 0;
                             }
                             var magnet = Magnet(_tf.position.ToV2(), pnts[closest], pnts[prevIndex], pnts[nextIndex]);
-                            // Scale is applied after snapping, multiplying each component by the
-                            // collider's lossy scale, for example (2, 3) at scale 0.5 gives (1,
-                            // 1.5).
-                            magnet.Scale(_view.TreeColliderTransform.lossyScale);
+                            // Scale was applied to the outline points before snapping, so the
+                            // snap point is used as is.
                             _tf.SetXY(magnet);
                         }
                         else
