@@ -34,6 +34,7 @@ namespace Tree
         {
             base.OnFocus();
             // Restarts the countdown on focus, since coroutines stop while the object is inactive.
+            _timed = _dataController.LoadTimed();
             _timedDisplay.RestartTimer(_timed);
         }
 
@@ -55,6 +56,7 @@ namespace Tree
             {
                 // The claimed slot is nulled and saved; RefreshQuests then reloads from the data
                 // controller.
+                _timed = _dataController.LoadTimed();
                 EventPublisher.Publish(new TreeQuestClaimEvent(_timed.Reward));
                 _timed = null;
                 SaveQuests();
@@ -66,6 +68,7 @@ namespace Tree
                 {
                     EventPublisher.Publish(new TreeQuestClaimEvent(_quests[i].Reward));
                     _quests[i] = null;
+                    _timed = _dataController.LoadTimed();
                     SaveQuests();
                     break;
                 }
