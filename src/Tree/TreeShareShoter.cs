@@ -160,7 +160,10 @@ namespace Tree
         private void OnScreenshotUploaded(string picture)
         {
 			if (string.IsNullOrEmpty (picture))
+			{
+				ShareIndicator_OnAnimationFinished(false);
 				return;
+			}
 			
             // Picks one of two messages with equal odds; the same pick is used for every network.
             LangElement mainMessage = (UnityEngine.Random.value > 0.5f) ? LangElement.Tree_Post_Message_1 : LangElement.Tree_Post_Message_2;
