@@ -911,7 +911,7 @@ public class UserDataHolder : IInitializable
                     else
                     {
                         if (ts.TotalMinutes > 1580)
-                            _secondAction = false;
+                            _secondAction = true;
                         else
                             _firstAction = true;
                     }
