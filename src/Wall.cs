@@ -44,8 +44,9 @@ public class Wall : BaseItem {
         _mask.gameObject.SetActive(false);
         _dustAnimator.gameObject.SetActive(false);
         _slotSprite.gameObject.SetActive(true);
-        // SlotFilled is never reset here, so a pooled wall that was filled before shows its tile
-        // again.
+        // SlotFilled is cleared here, so a pooled wall that was filled before starts with an empty
+        // slot.
+        SlotFilled = false;
         _tileSprite.gameObject.SetActive(SlotFilled);
 
         switch (WallData.WallSlot) {
@@ -95,11 +96,13 @@ public class Wall : BaseItem {
             case WallType.Bottom:
                 // Bottom is the unrotated layout; the other sides turn the root and the dust
                 // together so they match.
+                _root.localRotation = Quaternion.identity;
+                _dustAnimator.transform.localRotation = Quaternion.identity;
                 break;
             
             case WallType.Top:
-                // Rotation is only ever set, never reset, so a pooled Bottom wall keeps whatever
-                // rotation it had before.
+                // Every side sets the rotation, so a pooled wall never keeps the rotation it had
+                // before.
                 _root.localRotation = Quaternion.Euler(0, 0, 180f);
                 _dustAnimator.transform.localRotation = Quaternion.Euler(0, 0, 180f);
                 break;
