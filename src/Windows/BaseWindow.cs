@@ -129,6 +129,11 @@ namespace Windows
         {
             if (value)
             {
+                if (_tweener != null)
+                {
+                    _tweener.Kill();
+                }
+                _isClosing = false;
                 gameObject.SetActive(value);
                 _transform.localScale = Vector3.zero;
                 _tweener = _transform.DOScale(_defaultWindowScale, 0.5f)
