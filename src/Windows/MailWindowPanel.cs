@@ -89,13 +89,13 @@ namespace Windows
 		}
 
 		/// <summary>
-		/// Adds a handler on every call and never removes it, so repeated calls run the callback
-		/// more than once.
+		/// Adds a single handler per call; it is removed once the animation has finished.
 		/// </summary>
 		public void FinishIndication(bool isSuccess, Action<bool, PostMessageType, PostMessageExchangeType> callback)
 		{
 			_isSuccess = isSuccess;
 			_onAnimationFinishedCallback = callback;
+			_indication.OnAnimationFinished -= OnAnimationFinished;
 			_indication.OnAnimationFinished += OnAnimationFinished;
 			_indication.ReportOperationEnd(isSuccess);
 		}
@@ -105,6 +105,7 @@ namespace Windows
 		/// </summary>
 		private void OnAnimationFinished(bool result)
 		{
+			_indication.OnAnimationFinished -= OnAnimationFinished;
 			_buttonGroup.SetActive(true);
 			if(_onAnimationFinishedCallback != null) {
 				_onAnimationFinishedCallback.Invoke(_isSuccess, MessageType, ExchangeType);
