@@ -77,7 +77,7 @@ namespace Windows
             // The dictionary lookup throws if CheckViralQuest returns no entry for this quest
             // type.
             var isSocNetworkAvailable = viralQuests[questData.QuestType];
-            questData.InactiveButton.SetActive(isSocNetworkAvailable);
+            questData.InactiveButton.SetActive(!isSocNetworkAvailable);
             questData.ActiveButton.SetActive(isSocNetworkAvailable);
             questData.Check.SetActive(isSocNetworkAvailable);
             var isRewardGot = viralQuests[ViralQuestType.AlreadyCompleted];
