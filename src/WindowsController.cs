@@ -25,6 +25,8 @@ public class WindowsController : IWindowsController, IInitializable
     private bool _isClosing;
     private Coroutine _closeCoroutine;
     private Coroutine _openCoroutine;
+    private HashSet<WindowType> _openingWindows = new HashSet<WindowType>();
+    private HashSet<WindowType> _closingWindows = new HashSet<WindowType>();
 
     public WindowsController(WindowsView view)
     {
@@ -101,6 +103,7 @@ public class WindowsController : IWindowsController, IInitializable
         // Stopping the close coroutine can skip its own reset of _isClosing, which would leave
         // opens waiting forever.
         _isClosing = false;
+        _closingWindows.Clear();
     }
 
     public void DestroyAllWindows()
@@ -127,6 +130,7 @@ public class WindowsController : IWindowsController, IInitializable
 
         _createdWindows.Clear();
         _openedWindows.Clear();
+        _openingWindows.Clear();
         Resources.UnloadUnusedAssets();
     }
 
@@ -161,13 +165,15 @@ public class WindowsController : IWindowsController, IInitializable
 
     private IEnumerator OpenWindowCoroutine(WindowType windowType, BaseWindowParams _params)
     {
-        // Opening a type that is already in the stack does nothing.
-        if (!IsWindowOpened(windowType))
+        while (_isClosing)
         {
-            while (_isClosing)
-            {
-                yield return new WaitForEndOfFrame();
-            }
+            yield return new WaitForEndOfFrame();
+        }
+
+        // Opening a type that is already in the stack or still being opened does nothing.
+        if (!IsWindowOpened(windowType) && !_openingWindows.Contains(windowType))
+        {
+            _openingWindows.Add(windowType);
 
             if (!_createdWindows.ContainsKey(windowType))
             {
@@ -210,6 +216,7 @@ public class WindowsController : IWindowsController, IInitializable
             }
 
             _openedWindows.Add(window);
+            _openingWindows.Remove(windowType);
 
             RefreshBackground();
         }
@@ -219,8 +226,9 @@ public class WindowsController : IWindowsController, IInitializable
     {
         var window = GetOpenedWindow(windowType);
 
-        if (window != null && window.IsUserCanCloseWindow)
+        if (window != null && window.IsUserCanCloseWindow && !_closingWindows.Contains(windowType))
         {
+            _closingWindows.Add(windowType);
             _view.LockWindowCollider.SetActive(true);
             window.Show(false);
             EventPublisher.Publish(new WindowHidden(window));
@@ -230,6 +238,7 @@ public class WindowsController : IWindowsController, IInitializable
             yield return new WaitForSeconds(0.5f);
 
             _openedWindows.Remove(window);
+            _closingWindows.Remove(windowType);
             window.OnClose();
             _isClosing = false;
 
