@@ -244,10 +244,12 @@ public class CrossPromoController : IInitializable
 
             texture = new Texture2D(cachedBanner.ToJSON("Format").ToInt("Width"),
                 cachedBanner.ToJSON("Format").ToInt("Height"), TextureFormat.RGB24, false);
-            texture.LoadImage(bytes);
-
+            if (!texture.LoadImage(bytes))
+                texture = null;
         }
-        else
+
+        // A cached file that fails to decode is downloaded again and overwritten.
+        if (texture == null)
         {
             var bannerCachedWWW = new WWW(bannerCachedUrl);
             yield return bannerCachedWWW;
@@ -258,11 +260,12 @@ public class CrossPromoController : IInitializable
                 yield break;
             }
 
+            texture = bannerCachedWWW.texture;
                 try
                 {
                     // The download is re-encoded as JPEG at quality 85. A failed write is only
                     // logged, and the downloaded texture is still shown.
-                    var bytes = bannerCachedWWW.texture.EncodeToJPG(85);
+                    var bytes = texture.EncodeToJPG(85);
                     using (var f = new FileStream(localPath, FileMode.Create))
                     {
                         f.Write(bytes, 0, bytes.Length);
@@ -272,8 +275,6 @@ public class CrossPromoController : IInitializable
                 {
                     Debug.LogException(e);
                 }
-
-            texture = bannerCachedWWW.texture;
         }
 
         DebugLog("[CrossPromo]: Preloading complete");
