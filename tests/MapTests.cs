@@ -209,6 +209,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARewardSavedInAnEarlierSessionShowsAtStartAndTheQueueGoesOn()
+        {
+            var saved = new PlayerPrefsDataHolder<RewardsData>();
+            saved.Data.RewardsQueue.Add(new RewardData(RewardType.Life, 2));
+            saved.WriteData();
+            Boot();
+            var panel = Zenject.SceneCompositionRoot.GlobalContainer.Resolve<RewardsPanel>();
+            Assert.True(panel.transform.Find("LifeGroup").gameObject.activeSelf);
+            Engine.RunFor(2);
+            Zenject.SceneCompositionRoot.GlobalContainer.Resolve<IRewardsController>().AddRewardToQueue(RewardType.Coins, 10);
+            Engine.RunFor(1);
+            Assert.True(panel.gameObject.activeSelf);
+            Assert.True(panel.transform.Find("CoinsGroup").gameObject.activeSelf);
+        }
+
+        [Fact]
         public void TheOfferWallShowsTheServersBannersAndATapOnOneOpensItsAddress()
         {
             EnterMap(1);
