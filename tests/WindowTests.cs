@@ -141,6 +141,10 @@ namespace Game.Tests
             UserDataHolder.CheatOpenLevel(1, 10, false);
             int coins = UserDataHolder.GetCoins();
             Open(WindowType.Quest);
+            // The available quest shows its active button and hides its inactive one.
+            var quest = Object.FindObjectOfType<QuestWindow>().QuestsData[0];
+            Assert.True(quest.ActiveButton.activeSelf);
+            Assert.False(quest.InactiveButton.activeSelf);
             Click("QuestWindow.GetRewardButtonClick");
             Assert.Equal(coins + 500, UserDataHolder.GetCoins());
             Open(WindowType.Quest);
