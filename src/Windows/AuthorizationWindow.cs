@@ -95,29 +95,29 @@ namespace Windows
             switch (_params.CallReason)
             {
                 case AuthWindowCallReason.InviteFriendsFromMap:
-                    aag.LoginCallReason = LoginCallReason.JoinFriendsFromMap;
+                    _analytics.LoginCallReason = LoginCallReason.JoinFriendsFromMap;
                     break;
                 case AuthWindowCallReason.PlayButton:
-                    aag.LoginCallReason = LoginCallReason.PlayWithFriends;
+                    _analytics.LoginCallReason = LoginCallReason.PlayWithFriends;
                     break;
                 case AuthWindowCallReason.WinGame:
-                    aag.LoginCallReason = LoginCallReason.WinGame;
+                    _analytics.LoginCallReason = LoginCallReason.WinGame;
                     break;
                 case AuthWindowCallReason.AppTask:
-                    aag.LoginCallReason = LoginCallReason.AppTask;
+                    _analytics.LoginCallReason = LoginCallReason.AppTask;
                     break;
 				case AuthWindowCallReason.PostcardWindow:
-					aag.LoginCallReason = LoginCallReason.PostcardWindow;
+					_analytics.LoginCallReason = LoginCallReason.PostcardWindow;
 					break;
 				case AuthWindowCallReason.OpenBagWindow:
-                    aag.LoginCallReason = LoginCallReason.OpenBagWindow;
+                    _analytics.LoginCallReason = LoginCallReason.OpenBagWindow;
                     break;
                 case AuthWindowCallReason.TreePost:
-                    aag.LoginCallReason = LoginCallReason.TreePost;
+                    _analytics.LoginCallReason = LoginCallReason.TreePost;
                     break;
             }
 
-            aag.SendAuthWindowScreenViewEvent();
+            _analytics.SendAuthWindowScreenViewEvent();
 
             // AutoLogin starts the delayed login at once, so the Auth state is shown only briefly.
             if (_params.AutoLogin != SocialNetworkType.None)

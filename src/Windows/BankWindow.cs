@@ -33,11 +33,11 @@ public class BankWindow : BaseWindow
 
 		if (_params == null || _params.CallReason == TransactionCallReason.Default)
 		{
-			aag.SendViewCoinStoreClickEvent();
+			_analytics.SendViewCoinStoreClickEvent();
 		}
 		else
 		{
-			aag.SendViewCoinStoreNeedEvent(_params.CallReason, _params.TransactionItem);
+			_analytics.SendViewCoinStoreNeedEvent(_params.CallReason, _params.TransactionItem);
 		}
 
         CheckForActions();
@@ -149,11 +149,11 @@ public class BankWindow : BaseWindow
 		// Windows opened without params are reported as Default with no item.
 		if (_params != null)
 		{
-			aag.SendClickBuyEvent(_params.TransactionItem, _params.CallReason, shopType);
+			_analytics.SendClickBuyEvent(_params.TransactionItem, _params.CallReason, shopType);
 			return;
 		}
 
-		aag.SendClickBuyEvent(TransactionItem.None, TransactionCallReason.Default, shopType);
+		_analytics.SendClickBuyEvent(TransactionItem.None, TransactionCallReason.Default, shopType);
 	}
 
 

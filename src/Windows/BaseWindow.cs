@@ -50,7 +50,7 @@ namespace Windows
         [Inject] 
         protected IWindowsController _windowsController;
 
-        [Inject] protected IAnalyticsController aag;
+        [Inject] protected IAnalyticsController _analytics;
 
         [SerializeField] protected float _defaultWindowScale = 1f;
 
@@ -178,7 +178,7 @@ namespace Windows
                 }
                 else
                 {
-                    aag.SendCloseNullWindow(_windowType,-2);
+                    _analytics.SendCloseNullWindow(_windowType,-2);
                 }
             }
         }

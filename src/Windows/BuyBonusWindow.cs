@@ -122,7 +122,7 @@ namespace Windows
             if (UserDataHolder.CheckCoins(price))
             {
                 //аналитика для пака
-                aag.SendGetItemEvent(_params.BonusType,packageType);
+                _analytics.SendGetItemEvent(_params.BonusType,packageType);
                 PackagePurchased packagePurchased = UserDataHolder.BuyBonusPackage(packageType);
                 _windowsController.CloseWindow(WindowType.BuyBonus);
                 if (packagePurchased!=null)

@@ -40,7 +40,7 @@ namespace Windows
 
             Price.SetText(string.Format(LanguageController.GetText(LangElement.BuyLivesWindow_BuyLabel),80));
             
-            aag.SendViewAttemptStoreEvent(_params.CallReason);
+            _analytics.SendViewAttemptStoreEvent(_params.CallReason);
         }
 
         public override void OnClose()
@@ -54,7 +54,7 @@ namespace Windows
 
                 // Reports how many lives are being restored, counted up to 5; for example, 2
                 // current lives reports 3.
-                aag.SendRestoreAttemptsEvent(_params.CallReason,5-UserDataHolder.GetLives());
+                _analytics.SendRestoreAttemptsEvent(_params.CallReason,5-UserDataHolder.GetLives());
                 
                 // The shown code uses packagePurchased without a null check, unlike
                 // BuyBonusWindow.

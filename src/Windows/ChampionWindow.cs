@@ -79,7 +79,7 @@ namespace Windows
 
             SetupTop();
 
-            aag.SendLevelChampionScreenViewEvent();
+            _analytics.SendLevelChampionScreenViewEvent();
         }
 
         public override void OnClose()
@@ -230,7 +230,7 @@ namespace Windows
             HandleFocus(true, isOwnPost);
             if (result)
             {
-                aag.SendLevelChampionWallPost();
+                _analytics.SendLevelChampionWallPost();
             }
             CloseWindow();
         }

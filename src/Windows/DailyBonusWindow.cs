@@ -43,7 +43,7 @@ namespace Windows
 
             NodeSpawner.Init(_params.Day);
             
-            aag.SendAppDailyBonusScreenViewEvent();
+            _analytics.SendAppDailyBonusScreenViewEvent();
         }
 
 
@@ -55,7 +55,7 @@ namespace Windows
 
         private void GetButtonClick()
         {
-            aag.SendDailyBonusGift();
+            _analytics.SendDailyBonusGift();
             
             _windowsController.CloseWindow(WindowType.DailyBonus);
 

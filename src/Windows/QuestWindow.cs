@@ -38,7 +38,7 @@ namespace Windows
             _socialController.OnServerSyncFinished += OnServerSyncFinished;
             base.Initialize(@params);
             UpdateWindow();
-            aag.SendAppTaskScreenViewEvent();
+            _analytics.SendAppTaskScreenViewEvent();
         }
 
 
@@ -114,7 +114,7 @@ namespace Windows
             // completed is not paid twice.
             if (quest[ViralQuestType.Levels] && !quest[ViralQuestType.AlreadyCompleted])
             {
-                aag.SendAppTaskGiftEvent();
+                _analytics.SendAppTaskGiftEvent();
                 // The quest is marked completed before the coins are queued; the same order keeps
                 // a second click from passing the check above.
                 UserDataHolder.OnQuestRewardCompleted();

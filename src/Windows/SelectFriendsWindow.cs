@@ -50,7 +50,7 @@ namespace Windows
             
             if (_params.WindowType == SelectFriendsWindowType.SendInvite)
             {
-                aag.SendInviteScreenView(_params.InviteFriendsCallReason);
+                _analytics.SendInviteScreenView(_params.InviteFriendsCallReason);
             }
             UpdateWindow();
         }
@@ -149,14 +149,14 @@ namespace Windows
                 _inviteData.UserIds[i] = selectedProfiles[i].Uid;
             }
             _socialController.Invite(_inviteData);
-            aag.SendInviteInvitation(_params.InviteFriendsCallReason, selectedProfiles.Count);
+            _analytics.SendInviteInvitation(_params.InviteFriendsCallReason, selectedProfiles.Count);
             _fbStatController.LogInvite(selectedProfiles.Count);
 
             // Viral-quest invites also go to the quest analytics as well as the general invite
             // event.
             if (_params.InviteFriendsCallReason == InviteFriendsCallReason.FromViralQuest)
             {
-                aag.SendAppTaskInvitationEvent(selectedProfiles.Count);
+                _analytics.SendAppTaskInvitationEvent(selectedProfiles.Count);
             }
         }
 
@@ -169,7 +169,7 @@ namespace Windows
             selectedProfiles.ForEach(s => socialIds.Add(s.Uid));
             _inviteData.UserIds = socialIds.ToArray();
             _socialController.SendPostMessage(_inviteData, PostMessageType.Lives);
-            aag.SendRestoreAttemptsNotificationEvent(
+            _analytics.SendRestoreAttemptsNotificationEvent(
                 _params.LivesWindowCallReason, socialIds.Count);
             _fbStatController.LogRequest(socialIds.Count);
         }
