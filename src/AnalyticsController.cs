@@ -1886,13 +1886,13 @@ public class AnalyticsController : IAnalyticsController, IInitializable
 
         // The memory values are divided by 1048576, for example 2147483648 becomes 2048.
         // event_value from the memory-info call is sent undivided.
-        var kb = 1048576;
+        var bytesPerMegabyte = 1048576;
         @event.event_value = (int) DeviceMemoryController.GetFreeMemoryFromMemoryInfo();
-        @event.value2 = (int) (DeviceMemoryController.GetFreeMemory()/kb);
-        @event.value3 = (int) (DeviceMemoryController.GetTotalMemory()/kb);
-        @event.value4 = (int) (DeviceMemoryController.GetUsedMemory()/kb);
-        @event.value5 = (int) (DeviceMemoryController.GetMaxMemory()/kb);
-        @event.value6 = (int) (DeviceMemoryController.GetTotalFreeMemory()/kb);
+        @event.value2 = (int) (DeviceMemoryController.GetFreeMemory()/bytesPerMegabyte);
+        @event.value3 = (int) (DeviceMemoryController.GetTotalMemory()/bytesPerMegabyte);
+        @event.value4 = (int) (DeviceMemoryController.GetUsedMemory()/bytesPerMegabyte);
+        @event.value5 = (int) (DeviceMemoryController.GetMaxMemory()/bytesPerMegabyte);
+        @event.value6 = (int) (DeviceMemoryController.GetTotalFreeMemory()/bytesPerMegabyte);
         // Reading available memory can throw on some platforms. In that case text1 becomes "not
         // available" instead of the exception propagating.
         try
@@ -2232,9 +2232,9 @@ public class AnalyticsController : IAnalyticsController, IInitializable
 
     public void IncreaseInnerTransactionId()
     {
-        int gameCount = GetInnerTransactionId();
-        gameCount++;
-        PlayerPrefs.SetInt(INNER_TRANSACTION_ID_KEY, gameCount);
+        int transactionId = GetInnerTransactionId();
+        transactionId++;
+        PlayerPrefs.SetInt(INNER_TRANSACTION_ID_KEY, transactionId);
     }
 
     public int GetBonusUsesId()
@@ -2248,9 +2248,9 @@ public class AnalyticsController : IAnalyticsController, IInitializable
 
     public void IncreaseBonusUsesId()
     {
-        int gameCount = GetBonusUsesId();
-        gameCount++;
-        PlayerPrefs.SetInt(BONUS_USES_ID_KEY, gameCount);
+        int bonusUsesId = GetBonusUsesId();
+        bonusUsesId++;
+        PlayerPrefs.SetInt(BONUS_USES_ID_KEY, bonusUsesId);
     }
 
     public int GetOutTransactionId()
@@ -2264,9 +2264,9 @@ public class AnalyticsController : IAnalyticsController, IInitializable
 
     public void IncreaseOutTransactionId()
     {
-        int gameCount = GetOutTransactionId();
-        gameCount++;
-        PlayerPrefs.SetInt(OUT_TRANSACTION_ID_KEY, gameCount);
+        int transactionId = GetOutTransactionId();
+        transactionId++;
+        PlayerPrefs.SetInt(OUT_TRANSACTION_ID_KEY, transactionId);
     }
 
     public int GetViralId()

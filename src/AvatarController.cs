@@ -50,16 +50,16 @@ public class AvatarController : IInitializable
         // A cached file wins over the network; it is not refreshed.
         if (File.Exists(filename))
         {
-            byte[] yourBytes;
+            byte[] fileBytes;
             using (FileStream SourceStream = File.Open(filename, FileMode.Open))
             {
-                yourBytes = new byte[SourceStream.Length];
-                SourceStream.Read(yourBytes, 0, (int)SourceStream.Length);
+                fileBytes = new byte[SourceStream.Length];
+                SourceStream.Read(fileBytes, 0, (int)SourceStream.Length);
             }
 
             // The 100x100 size is only a start value; LoadImage resizes the texture to the image.
             Texture2D tex = new Texture2D(100, 100, TextureFormat.RGBA32, false);
-            tex.LoadImage(yourBytes);
+            tex.LoadImage(fileBytes);
             FireOnAvatarLoadedEvent(tex, id);
         }
         else if(Application.internetReachability == NetworkReachability.NotReachable)

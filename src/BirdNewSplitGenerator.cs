@@ -69,8 +69,8 @@ public class BirdNewSplitGenerator : BaseGenerator
 
     // Generation continues only when IsInTask returns true for birds; a false result blocks the
     // spawn.
-    bool stopGeneration = _taskController.IsInTask(TaskType.Bird, _data.StopGenerateIfTaskComplete);
-    if (!stopGeneration)
+    bool birdsNeeded = _taskController.IsInTask(TaskType.Bird, _data.StopGenerateIfTaskComplete);
+    if (!birdsNeeded)
       return null;
 
     int owlsCount = GetOwlsCountOnField();
@@ -251,9 +251,9 @@ public class BirdNewSplitGenerator : BaseGenerator
 
     // Every spawned colour comes from _generationData, so this lookup finds an entry unless the
     // fallback colour is not in the list.
-    var item = _generationData.FirstOrDefault(d => d.Color == color);
-    if (item != null)
-      item.Amount--;
+    var drawnData = _generationData.FirstOrDefault(d => d.Color == color);
+    if (drawnData != null)
+      drawnData.Amount--;
 
     return resultItem;
   }
@@ -297,14 +297,14 @@ public class BirdNewSplitGenerator : BaseGenerator
 
     // Cumulative draw over Chance values; with chances 0.2 and 0.8 and a roll of 0.5, the second
     // entry wins.
-    float rndm = UnityEngine.Random.Range(0, maxWeight);
+    float random = UnityEngine.Random.Range(0, maxWeight);
 
     float current = 0;
 
     foreach (var data in generationData)
     {
       current += data.Chance;
-      if (current > rndm)
+      if (current > random)
       {
         return data.Color;
       }

@@ -120,17 +120,17 @@ public class CombinationsController : ICombinationsController
                 {
                     // The color comes from the second item, the piece the SuperLong was swapped
                     // with.
-                    IColorable firstColorable = secondItem.GetColorableProperty();
+                    IColorable secondColorable = secondItem.GetColorableProperty();
 
                     switch (secondSuperable.SuperType)
                     {
                         case SuperType.Simple:
-                            result = GetAllItemsSameColor(firstItem, firstColorable.Color);
+                            result = GetAllItemsSameColor(firstItem, secondColorable.Color);
                             break;
                         case SuperType.LongHorizontal:
                         case SuperType.LongVertical:
                         case SuperType.Cross:
-                            result = GetAllItemsSameColorAndChangeSuperType(firstItem, firstColorable.Color, secondSuperable.SuperType);
+                            result = GetAllItemsSameColorAndChangeSuperType(firstItem, secondColorable.Color, secondSuperable.SuperType);
                             break;
                         case SuperType.SuperLong:
                             result = GetAllItemsForTwoSuperLong(firstItem, secondItem);
@@ -418,11 +418,11 @@ public class CombinationsController : ICombinationsController
                     foreach (var vItem in combination)
                     {
                         var crossItems = horizontalCombinations.FindAll((c) => c.Contains(vItem));
-                        foreach (var cI in crossItems)
+                        foreach (var crossingRun in crossItems)
                         {
-                            if (!usedCombinations.Contains(cI))
+                            if (!usedCombinations.Contains(crossingRun))
                             {
-                                usedCombinations.Add(cI);
+                                usedCombinations.Add(crossingRun);
                             }
                         }
                     }
@@ -571,8 +571,8 @@ public class CombinationsController : ICombinationsController
 
         {
             var doNotSuperate = false;
-            ISuperable centerItemSuperable2 = center.GetSuperableProperty();
-            if (centerItemSuperable2 != null && centerItemSuperable2.SuperType != SuperType.Simple || centerItemSuperable2 == null)
+            ISuperable finalCenterSuperable = center.GetSuperableProperty();
+            if (finalCenterSuperable != null && finalCenterSuperable.SuperType != SuperType.Simple || finalCenterSuperable == null)
             {
                 doNotSuperate = true;
             }
@@ -712,12 +712,12 @@ public class CombinationsController : ICombinationsController
 
         Cell currentCell;
         Cell[,] grid = _fieldRepository.Cells;
-        var xL = grid.GetLength(0);
-        var yL = grid.GetLength(1);
+        var sizeX = grid.GetLength(0);
+        var sizeY = grid.GetLength(1);
 
-        for (var x = 0; x < xL; x++)
+        for (var x = 0; x < sizeX; x++)
         {
-            for (var y = 0; y < yL; y++)
+            for (var y = 0; y < sizeY; y++)
             {
                 currentCell = grid[x, y];
                 if (currentCell.Item == null) continue;

@@ -147,11 +147,11 @@ public class DebugWindow : MonoBehaviour
 
         // Indices come from allLogs and are applied to allLogs; the count check in SelectLogsAndWrite
         // skips any that allLogs doesn't have. Only the newest 501 are shown.
-        int end = allLogs.Count - 1;
-        int start = (Mathf.Max(end - 500, 0));
+        int newestIndex = allLogs.Count - 1;
+        int oldestIndex = (Mathf.Max(newestIndex - 500, 0));
         // The color is saved and restored because WriteToConsole changes GUI.color.
         Color backColor = GUI.color;
-        SelectLogsAndWrite(end, start);
+        SelectLogsAndWrite(newestIndex, oldestIndex);
         GUI.color = backColor;
         GUILayout.EndScrollView();
         GUILayout.EndArea();

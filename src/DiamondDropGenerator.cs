@@ -47,7 +47,7 @@ public class DiamondDropGenerator : BaseDropGenerator
         var answer = true;
 
         if (_itemsCountForNextGeneration > 0
-            || GetRuneCount() >= _data.MaxOnField
+            || GetDiamondsCount() >= _data.MaxOnField
             || (!_data.IsInfinity && _itemsLeft <= 0)
             || !_data.TargetInputs[column])
         {
@@ -59,7 +59,7 @@ public class DiamondDropGenerator : BaseDropGenerator
     /// <summary>
     /// Counts diamonds over the whole grid.
     /// </summary>
-    private int GetRuneCount()
+    private int GetDiamondsCount()
     {
         var count = 0;
         Cell cell;

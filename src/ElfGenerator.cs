@@ -86,9 +86,9 @@ public class ElfGenerator : BaseGenerator
       result = false;
     }
 
-    LevelTarget loTarget = _taskModel.CurrentTargets.FirstOrDefault(c => c.Type == TaskType.Elf);
+    LevelTarget target = _taskModel.CurrentTargets.FirstOrDefault(c => c.Type == TaskType.Elf);
     // Only the first elf target is checked, and a missing target never stops spawning.
-    bool quantityZero = loTarget != null && loTarget.Quantity == 0;
+    bool quantityZero = target != null && target.Quantity == 0;
     if (quantityZero && _data.StopIfTaskCompleted)
       result = false;
 

@@ -10,7 +10,7 @@ using UnityEngine;
 /// per run.
 /// </summary>
 public class ElfGirlMechanic : BaseMechanic {
-    private readonly ICombinationsController _combinationsController_CRUTCH;
+    private readonly ICombinationsController _combinationsController;
     private readonly FieldRepository _fieldRepository;
     private readonly IItemsMoveController _itemsMoveController;
     private int _movingElfGirlsCount;
@@ -24,7 +24,7 @@ public class ElfGirlMechanic : BaseMechanic {
             ICombinationsController combinationsController) {
         _fieldRepository = fieldRepository;
         _itemsMoveController = itemsMoveController;
-        _combinationsController_CRUTCH = combinationsController;
+        _combinationsController = combinationsController;
     }
 
     public override MechanicType MechanicType {
@@ -50,7 +50,7 @@ public class ElfGirlMechanic : BaseMechanic {
 
             if (isMechanicPerforming) {
                 // Cleared only after at least one girl jumped.
-                _combinationsController_CRUTCH.ClearIgnoredItems();
+                _combinationsController.ClearIgnoredItems();
                 yield return new WaitForSeconds(0.05f);
             }
         }

@@ -174,9 +174,9 @@ public class SpinnerCellData : BaseItemData
 {
     public ItemCoords SpinnerCoords { get; private set; }
 
-    public SpinnerCellData(ItemCoords treasureCoords)
+    public SpinnerCellData(ItemCoords spinnerCoords)
     {
         ItemType = ItemType.SpinnerCell;
-        SpinnerCoords = treasureCoords;
+        SpinnerCoords = spinnerCoords;
     }
 }
