@@ -107,8 +107,7 @@ public class AnalyticsController : IAnalyticsController, IInitializable
             }
         }
 
-        var customWorker = new CustomAnalyticsWorker(customInitData);
-        _workers.Add(customWorker);
+        _workers.Add(new CustomAnalyticsWorker(customInitData));
 
         _idBridge.Init();
         android_id = _idBridge.GetAndroidID();

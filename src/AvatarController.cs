@@ -118,8 +118,7 @@ public class AvatarController : IInitializable
         EventPublisher.Publish(new Events.AvatarLoaded(new LoadedAvatarData(texture, id)));
         if (OnAvatarLoaded != null)
         {
-            LoadedAvatarData data = new LoadedAvatarData(texture, id);
-            OnAvatarLoaded(data);
+            OnAvatarLoaded(new LoadedAvatarData(texture, id));
         }
     }
 

@@ -231,9 +231,7 @@ public abstract class BaseSocialAdapter
     /// </summary>
     public virtual LoginResponse GetAuthData()
     {
-        var response = new LoginResponse() {AccessToken = _accessToken, UserId = _userID, SecretKey = _appKey, AppId = _appId};
-
-        return response;
+        return new LoginResponse() {AccessToken = _accessToken, UserId = _userID, SecretKey = _appKey, AppId = _appId};
     }
 
     /// <summary>

@@ -276,8 +276,7 @@ public class BirdMechanic : BaseMechanic
                     continue;
                 }
 
-                var bird = cell.Item as Bird;
-                result.Add(bird);
+                result.Add(cell.Item as Bird);
             }
         }
 

@@ -34,8 +34,7 @@ public class CookieDropGenerator : BaseDropGenerator
         _itemsCountForNextGeneration = _data.Period;
         
         var data = new CookieData(_data.GetRandomizedItem());
-        var item = _itemsFactory.GetItemAndSetPosition(ItemType.Cookie, data, coords, position);
-        return item;
+        return _itemsFactory.GetItemAndSetPosition(ItemType.Cookie, data, coords, position);
     }
 
     /// <summary>

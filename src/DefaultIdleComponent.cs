@@ -60,8 +60,7 @@ public class DefaultIdleComponent : MonoBehaviour, IIdleComponent
 	    {
             _idleTime = Random.value * (_maxIdleAnimationDelay - _minIdleAnimationDelay) + _minIdleAnimationDelay;
             // Gives "Yeti_<type>_idle" for a Yeti and "Diamond_idle" for a Diamond.
-            var aniName = _type + ( _value == null ? string.Empty : "_" + _value) + "_idle";
-            _animator.Play(aniName);
+            _animator.Play(_type + ( _value == null ? string.Empty : "_" + _value) + "_idle");
         }
 	}
     

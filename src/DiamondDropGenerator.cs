@@ -34,8 +34,7 @@ public class DiamondDropGenerator : BaseDropGenerator
         _itemsCountForNextGeneration = _data.Period;
         
         var data = new DiamondData();
-        var item = _itemsFactory.GetItemAndSetPosition(ItemType.Diamond, data, coords, position);
-        return item;
+        return _itemsFactory.GetItemAndSetPosition(ItemType.Diamond, data, coords, position);
     }
 
     /// <summary>

@@ -34,8 +34,7 @@ public class DownItemDropGenerator : BaseDropGenerator
         _itemsCountForNextGeneration = _data.Period;
         
         var data = new DownItemData(_data.GetRandomizedItem());
-        var item = _itemsFactory.GetItemAndSetPosition(ItemType.DownItem, data, coords, position);
-        return item;
+        return _itemsFactory.GetItemAndSetPosition(ItemType.DownItem, data, coords, position);
     }
 
     /// <summary>
