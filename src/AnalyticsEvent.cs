@@ -130,7 +130,7 @@ public class AnalyticsEvent : IAnalyticsObject
                 location_mode = "default";
                 // Seasons count as 20 levels each and Level is zero-based, so season 2, level 4
                 // gives 2 * 20 + 4 + 1 = 45.
-                level = gameParams.Season * 20 + gameParams.Level + 1;
+                level = gameParams.Season * Constants.MAX_LEVEL_IN_SEASON + gameParams.Level + 1;
             }            
             else
             {
@@ -150,7 +150,7 @@ public class AnalyticsEvent : IAnalyticsObject
         if (data != null)
         {
             // Same 20-per-season numbering as level, so the two values can be compared.
-            max_level = data.OpenedSeason * 20 + data.OpenedLevel + 1;
+            max_level = data.OpenedSeason * Constants.MAX_LEVEL_IN_SEASON + data.OpenedLevel + 1;
         }
     }
 

@@ -142,7 +142,7 @@ public class Bird : BaseItem, IHintable, IMovable, IColorable, ISelectable, ISup
 		if (isInitialization)
 		{
 		    Vector3 pos = _positionHelper.GetLocalPosition(coords, ItemType);
-			transform.localPosition = pos.AddY(-70);
+			transform.localPosition = pos.AddY(-Constants.CELL_SIZE);
         }
         
         yield return StartCoroutine(Move(initializationType));

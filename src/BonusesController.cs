@@ -233,7 +233,7 @@ public class BonusesController : IBonusesController, IInitializable, IDisposable
     private List<BaseItem> GetVerticalLine(BaseItem item) {
         var items = new List<BaseItem>();
         var i = item.Coords.I;
-        for (var j = 0; j < 9; j++) {
+        for (var j = 0; j < Constants.FIELD_SIZE; j++) {
             var cell = _fieldRepository.GetCell(i, j);
             // Empty cells and holes are skipped, so the line can contain fewer than 9 items.
             if (cell.Item == null || cell.IsAnyHole()) {

@@ -21,7 +21,7 @@ public class CheatLvlBtn : MonoBehaviour
         
         int season = int.Parse(arr[0]) - 1;
         // E.g. "2-25" gives season 1, level 4.
-        int level = int.Parse(arr[1]) - season * 20 - 1;
+        int level = int.Parse(arr[1]) - season * Constants.MAX_LEVEL_IN_SEASON - 1;
 
         // PayWall type is chosen only when the computed index equals 20.
         _scenesController.LoadScene(SceneId.Game, new GameParams(season, level, level != 20 ? LevelType.Normal : LevelType.PayWall, LevelStartCallType.FromMap));

@@ -250,9 +250,9 @@ public class CombinationsController : ICombinationsController
         combination.Items.Add(secondItem);
         // The loop bounds assume a 9x9 Cells grid; a larger grid would be read only partly, and a
         // smaller one would throw.
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Constants.FIELD_SIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Constants.FIELD_SIZE; j++)
             {
                 if (_fieldRepository.Cells[i, j].Item == null) continue;
 
@@ -269,9 +269,9 @@ public class CombinationsController : ICombinationsController
     {
         CombinationInfo combination = new CombinationInfo();
         combination.Center = center;
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Constants.FIELD_SIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Constants.FIELD_SIZE; j++)
             {
                 var cell = _fieldRepository.Cells[i, j];
                 if (cell.Item == null) continue;
@@ -429,7 +429,7 @@ public class CombinationsController : ICombinationsController
 
                     // A 5-long horizontal run still marks the crossing runs as used but does not
                     // claim a vertical partner.
-                    if (hItems.Count == 5) continue;
+                    if (hItems.Count == Constants.SUPER_LONG_COUNT) continue;
 
                     isCrossCombination = true;
                     center = item;
@@ -482,11 +482,11 @@ public class CombinationsController : ICombinationsController
 
                 continue;
             }
-            if (hItems.Count < 4)
+            if (hItems.Count < Constants.LONG_COUNT)
             {
                 AddItemsToContainer(hItems, allCombinations, CombinationType.Simple);
             }
-            else if (hItems.Count < 5)
+            else if (hItems.Count < Constants.SUPER_LONG_COUNT)
             {
                 // A 4-run where three pieces were not involved, or none were, gives no line piece.
                 if (CouldntThreeOfFourItemsBeDestroyed(hItems) || CouldntAllItemsBeDestroyed(hItems))
@@ -507,11 +507,11 @@ public class CombinationsController : ICombinationsController
         }
         foreach (var vItems in verticalCombinations)
         {
-            if (vItems.Count < 4)
+            if (vItems.Count < Constants.LONG_COUNT)
             {
                 AddItemsToContainer(vItems, allCombinations, CombinationType.Simple);
             }
-            else if (vItems.Count < 5)
+            else if (vItems.Count < Constants.SUPER_LONG_COUNT)
             {
                 AddItemsToContainer(vItems, allCombinations, CombinationType.LongHorizontal);
             }
@@ -599,10 +599,10 @@ public class CombinationsController : ICombinationsController
         Cell cell;
         BaseItem currentItem;
 
-        for (var i = 0; i < 9; i++)
+        for (var i = 0; i < Constants.FIELD_SIZE; i++)
         {
             var currentCombination = new List<BaseItem>();
-            for (var j = 0; j < 9; j++)
+            for (var j = 0; j < Constants.FIELD_SIZE; j++)
             {
                 switch (direction)
                 {
@@ -669,7 +669,7 @@ public class CombinationsController : ICombinationsController
     /// </summary>
     private bool CouldntThreeOfFourItemsBeDestroyed(List<BaseItem> combination)
     {
-        if (combination.Count != 4) return false;
+        if (combination.Count != Constants.LONG_COUNT) return false;
 
         var count = 0;
         foreach (var item in combination)

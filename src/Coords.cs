@@ -36,7 +36,7 @@ public static class ItemCoordsExtensions
     /// </summary>
     public static Vector3 GetLocalPosition(this ItemCoords coords)
     {
-        return new Vector3(coords.I * 70, coords.J * -70);
+        return new Vector3(coords.I * Constants.CELL_SIZE, coords.J * -Constants.CELL_SIZE);
     }
 
     /// <summary>

@@ -32,7 +32,7 @@ public class DefaultMoveComponent : BaseMoveComponent
             // The first segment starts from where the transform actually is, later ones from the
             // previous path point.
             var from = i <= 0 ? _transform.localPosition : _positionHelper.GetLocalPosition(moveInfo.Positions[i - 1], _item.ItemType);
-            var distance = Vector3.Distance(@from, toPosition) / 70;
+            var distance = Vector3.Distance(@from, toPosition) / Constants.CELL_SIZE;
             sequence.Append(_transform.DOLocalMove(toPosition, _movingDuration * distance).SetEase(Ease.Linear));
         }
 

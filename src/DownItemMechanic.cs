@@ -50,9 +50,9 @@ public class DownItemMechanic : BaseMechanic
 
         // The bounds are fixed at 9 by 9 instead of being read from the array, and Bags is indexed
         // by column i.
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Constants.FIELD_SIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Constants.FIELD_SIZE; j++)
             {
                 var cell = _fieldRepository.Cells[i, j];
 
@@ -70,7 +70,7 @@ public class DownItemMechanic : BaseMechanic
 
                 // An item counts as at the bottom when every cell below it in the column is a
                 // hole. Example: item at j = 6 with holes at j = 7 and 8 is collected.
-                for (int j2 = j + 1; j2 < 9; j2++)
+                for (int j2 = j + 1; j2 < Constants.FIELD_SIZE; j2++)
                 {
                     var bottomCell = _fieldRepository.Cells[i, j2];
 

@@ -18,9 +18,9 @@ namespace EventHandlers.GameEventHandlers
         /// </summary>
         public void Handle(GenerateRandomSuperTilesRequested eventMessage)
         {
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < Constants.FIELD_SIZE; i++)
             {
-                for (int j = 0; j < 9; j++)
+                for (int j = 0; j < Constants.FIELD_SIZE; j++)
                 {
                     if (_fieldRepository.Cells[i, j].IsUnderBlockers()) continue;
                     BaseItem item = _fieldRepository.Cells[i, j].Item;
