@@ -1110,7 +1110,7 @@ public class AnalyticsController : IAnalyticsController, IInitializable
         SendEvent(@event);
     }
 
-    public void SendOpenGiftbag(BonusType bonType, int bagindex, int stars, int season)
+    public void SendOpenGiftbag(BonusType bonusType, int bagindex, int stars, int season)
     {
         var @event = _instantiator.Instantiate<AnalyticsEvent>();
         @event.event_id = "7.8";
@@ -1119,7 +1119,7 @@ public class AnalyticsController : IAnalyticsController, IInitializable
         @event.screen = "bag with bonuses";
 
         // Bonus types other than Single, Line and Mixer get an empty label.
-        switch (bonType)
+        switch (bonusType)
         {
             case BonusType.Single:
                 @event.event_label = "one_tile";

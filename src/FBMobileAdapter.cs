@@ -110,27 +110,27 @@ public class FacebookMobileAdapter : BaseSocialAdapter {
 
     public override void PostWall(PostWallData post, Action<BaseResponse> postwallCallback) {
         string message = string.Empty;
-        string url = string.Empty;
+        string pictureUrl = string.Empty;
         string link = string.Empty;
         string title = string.Empty;
 
-        // GetData's third out is named link and its second url; here "link" becomes the picture
-        // Uri and "url" the share link.
-        post.GetData(SocialNetworkType.FB, out message, out link, out url, out title);
+        // GetData's outs are message, link, picture, title; here "link" becomes the share link
+        // Uri and "pictureUrl" the picture.
+        post.GetData(SocialNetworkType.FB, out message, out link, out pictureUrl, out title);
 
         Debug.Log(title);
 
         // new Uri throws on an empty or relative string, so a post needs both a picture and a link
         // for this network.
-        var picture = new Uri(link);
+        var linkUri = new Uri(link);
 
         FB.FeedShare(
             string.Empty,
-            picture,
+            linkUri,
             title,
             message,
             string.Empty,
-            new Uri(url),
+            new Uri(pictureUrl),
             string.Empty, delegate(IShareResult fbResult) {
                 var response = new BaseResponse();
 
@@ -157,18 +157,18 @@ public class FacebookMobileAdapter : BaseSocialAdapter {
 
     private void PostWallProxy(PostWallData post, Action<BaseResponse> callback) {
         string message = string.Empty;
-        string url = string.Empty;
+        string picture = string.Empty;
         string link = string.Empty;
         string title = string.Empty;
 
-        post.GetData(SocialNetworkType.FB, out message, out link, out url, out title);
+        post.GetData(SocialNetworkType.FB, out message, out link, out picture, out title);
 
         var form = new WWWForm();
         var prepareRequestArgs = new Dictionary<string, string>() {{"access_token", _accessToken}};
 
         form.AddField("message", message);
-        if (string.IsNullOrEmpty(url) == false) {
-            form.AddField("picture", url);
+        if (string.IsNullOrEmpty(picture) == false) {
+            form.AddField("picture", picture);
         }
 
         if (string.IsNullOrEmpty(link) == false) {

@@ -156,22 +156,22 @@ public class FieldGenerator : IInitializable, IDisposable
     /// </summary>
     private void SetupFieldForPossibleMovesAndMatches()
     {
-        bool _isRanadomizeRequired = false;
-        int _repetition = 0;
+        bool isRandomizeRequired = false;
+        int repetition = 0;
 
         do
         {
             // The first pass only checks the board as built; rerolling starts only after a failed
             // check.
-            if (_isRanadomizeRequired)
+            if (isRandomizeRequired)
             {
                 RandomizeField();
-                _isRanadomizeRequired = false;
+                isRandomizeRequired = false;
 
-                _repetition++;
+                repetition++;
                 // Caps rerolling at 1000 passes; when hit, the loop ends with whatever board the
                 // last reroll produced, unchecked.
-                if (_repetition >= 1000)
+                if (repetition >= 1000)
                 {
                     break;
                 }
@@ -180,22 +180,22 @@ public class FieldGenerator : IInitializable, IDisposable
             var possibleMove = _movesFinder.GetFirstPossibleMove();
             if (possibleMove == null)
             {
-                _isRanadomizeRequired = true;
+                isRandomizeRequired = true;
             }
 
             // Combinations are searched only once a move is known to exist, since a board without
             // moves is rerolled anyway.
-            if (!_isRanadomizeRequired)
+            if (!isRandomizeRequired)
             {
                 var combinations = _combinationsController.FindCombinations();
                 if (!combinations.IsEmpty())
                 {
-                    _isRanadomizeRequired = true;
+                    isRandomizeRequired = true;
                 }
             }
-        } while (_isRanadomizeRequired == true);
+        } while (isRandomizeRequired == true);
 
-        Debug.Log($"Field randomizing count - {_repetition}/{1000}");
+        Debug.Log($"Field randomizing count - {repetition}/{1000}");
     }
 
     /// <summary>
@@ -270,13 +270,13 @@ public class FieldGenerator : IInitializable, IDisposable
                     switch (cell.Item.ItemType)
                     {
                         case ItemType.Tile:
-                            Tile _item = cell.Item as Tile;
-                            var _itemData = _item.TileData;
+                            Tile tile = cell.Item as Tile;
+                            var tileData = tile.TileData;
 
-                            if (_itemData.IsRandomColor)
+                            if (tileData.IsRandomColor)
                             {
-                                _itemData.Color = GetRandomizedColor();
-                                _item.SetColor(_itemData.Color);
+                                tileData.Color = GetRandomizedColor();
+                                tile.SetColor(tileData.Color);
                             }
                             break;
                     }

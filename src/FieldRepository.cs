@@ -258,13 +258,13 @@ public class FieldRepository : IInitializable
 
 		if (!isUnderHidingBlocker)
 		{
-			foreach (KeyValuePair<ItemType, BaseItem> ib in cell.Blockers)
-				ib.Value.Show(true, true);
+			foreach (KeyValuePair<ItemType, BaseItem> blocker in cell.Blockers)
+				blocker.Value.Show(true, true);
 		}
 		else
 		{
-			foreach (KeyValuePair<ItemType, BaseItem> ib in cell.Blockers)
-				ib.Value.Show(false, true);
+			foreach (KeyValuePair<ItemType, BaseItem> blocker in cell.Blockers)
+				blocker.Value.Show(false, true);
 
 			{
 				var item = cell.Blockers.FirstOrDefault(c => _priorities.IsHidingBlocker(c.Key)).Value;

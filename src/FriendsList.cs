@@ -283,15 +283,15 @@ public class FriendsList : MonoBehaviour {
     /// </summary>
     public void RefreshList (bool refreshUser = true) {
         if (_elementsCount <= 0) return;
-        int r = _elementsOffset;
+        int friendIndex = _elementsOffset;
         for (int i = 0;i < Elements.Count;i++) {
-            if (Elements[i].gameObject.activeSelf && r < _friends.Count) {
-                Elements[i].SetFiltered(_filter.Contains(_friends[r].Uid));
+            if (Elements[i].gameObject.activeSelf && friendIndex < _friends.Count) {
+                Elements[i].SetFiltered(_filter.Contains(_friends[friendIndex].Uid));
                 if (refreshUser) {
-                    Elements[i].SetUser(_friends[r]);
+                    Elements[i].SetUser(_friends[friendIndex]);
                 }
-                Elements[i].SetChecked(_selected[r]);
-                r++;
+                Elements[i].SetChecked(_selected[friendIndex]);
+                friendIndex++;
             }
         }
     }
@@ -360,12 +360,12 @@ public class FriendsList : MonoBehaviour {
     }
 
     public int GetSelectedCount () {
-        int r = 0;
+        int selectedCount = 0;
         for (int i = 0;i < _selected.Length;i++) {
             if (!_selected[i]) continue;
-            r++;
+            selectedCount++;
         }
-        return r;
+        return selectedCount;
     }
 
     /// <summary>

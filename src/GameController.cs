@@ -196,31 +196,31 @@ public class GameController : IInitializable, System.IDisposable
         {
             // Otherwise columns fan outward from the pair 4 and 5, each pass covering every row;
             // there is no column 9, so the last pass covers column 0 alone.
-            int hStart = 0, hEnd = 9, findex = 4, sindex = 5;
+            int rowStart = 0, rowEnd = 9, leftColumn = 4, rightColumn = 5;
 
             // Loop exits once the count reaches 81. Example: the first pass covers columns 4 and 5
             // across rows 0..8, which is 18 cells; the last covers column 0 across rows 0..8,
             // which is 9.
             while (index < 81)
             {
-                for (int v = hStart; v < hEnd; v++)
+                for (int v = rowStart; v < rowEnd; v++)
                 {
-                    AnimateAppearance(findex, v);
+                    AnimateAppearance(leftColumn, v);
 
                     index++;
                     yield return new WaitForEndOfFrame();
                 }
 
-                for (int v = hStart; sindex < 9 && v < hEnd; v++)
+                for (int v = rowStart; rightColumn < 9 && v < rowEnd; v++)
                 {
-                    AnimateAppearance(sindex, v);
+                    AnimateAppearance(rightColumn, v);
 
                     index++;
                     yield return new WaitForEndOfFrame();
                 }
 
-                findex--;
-                sindex++;
+                leftColumn--;
+                rightColumn++;
             }
         }
     }

@@ -38,7 +38,7 @@ public interface IAnalyticsController
     void SendRestoreAttemptsEvent(LivesWindowCallReason callReason, int livesCountRestored);
     void SendUseBonusEvent(BonusType bonusType);
     void SendGetItemEvent(BonusType bonusType, BonusPackageType packageType);
-    void SendOpenGiftbag(BonusType bonType, int bagindex, int stars, int season);
+    void SendOpenGiftbag(BonusType bonusType, int bagindex, int stars, int season);
     void SendPostOpenGiftbag(int bagindex, int stars, int season);
     void SendAppTaskGiftEvent();
     void SendDailyBonusGift();

@@ -274,26 +274,26 @@ namespace Game
 			while (true)
 			{
 
-				bool isDownTutMove = false;
-				bool isGenerationTutMove = false;
+				bool wasMovedDown = false;
+				bool wasGenerated = false;
 
-				isDownTutMove = MoveDown();
-				wasMovedOrGenerated = wasMovedOrGenerated || isDownTutMove;
+				wasMovedDown = MoveDown();
+				wasMovedOrGenerated = wasMovedOrGenerated || wasMovedDown;
 
-				isGenerationTutMove = _itemsGenerator.GenerateItems();
-				wasMovedOrGenerated = wasMovedOrGenerated || isGenerationTutMove;
+				wasGenerated = _itemsGenerator.GenerateItems();
+				wasMovedOrGenerated = wasMovedOrGenerated || wasGenerated;
 
 				// Newly generated pieces may leave gaps to fall into, so straight falls are
 				// retried before any diagonal slide.
-				if (isGenerationTutMove)
+				if (wasGenerated)
 					continue;
 
 				// MoveDiag moves at most one piece per call, so each slide triggers another round
 				// of falls.
-				isDownTutMove = MoveDiag();
-				wasMovedOrGenerated = wasMovedOrGenerated || isDownTutMove;
+				bool wasMovedDiagonally = MoveDiag();
+				wasMovedOrGenerated = wasMovedOrGenerated || wasMovedDiagonally;
 
-				if (!isDownTutMove)
+				if (!wasMovedDiagonally)
 					break;
 			}
 			
@@ -509,24 +509,24 @@ namespace Game
 		/// </summary>
 		private bool CheckDiag(Cell cell, int i,int j, int newI, int newJ)
 		{
-			var cell1 = _fieldRepository.Cells[newI, newJ];
-			if (cell1.Item == null)
+			var targetCell = _fieldRepository.Cells[newI, newJ];
+			if (targetCell.Item == null)
 			{
 				bool canDiag = false;
-				var cell11 = _fieldRepository.Cells[newI, j];
-				var cell12 = _fieldRepository.Cells[i, newJ];
+				var sideCell = _fieldRepository.Cells[newI, j];
+				var belowCell = _fieldRepository.Cells[i, newJ];
 
-				if (cell11.IsAnyHole() || cell11.Item == null ||
-				    (cell11.Item != null && !cell11.IsUnderBlockers() &&
-				     cell11.Item.HasProperty(ItemProperty.Movable)))
+				if (sideCell.IsAnyHole() || sideCell.Item == null ||
+				    (sideCell.Item != null && !sideCell.IsUnderBlockers() &&
+				     sideCell.Item.HasProperty(ItemProperty.Movable)))
 				    {
 				        canDiag = true;
 				    }
-				else if (cell12.IsAnyHole())
+				else if (belowCell.IsAnyHole())
 				{
 					canDiag = true;
 				}
-				else if(!cell12.IsUnderBlockers() && cell12.Item.HasProperty(ItemProperty.Movable))
+				else if(!belowCell.IsUnderBlockers() && belowCell.Item.HasProperty(ItemProperty.Movable))
 				{
 					canDiag = true;
 				}

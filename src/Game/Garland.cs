@@ -71,8 +71,8 @@ namespace Game
     
 		private IEnumerator Animation()
 		{
-			var one = 1f / 3f;
-			var half = one / 2f;
+			var third = 1f / 3f;
+			var half = third / 2f;
        
 			var start = Time.time;
 			var now = start;
@@ -85,19 +85,19 @@ namespace Game
 				// alpha.
 				now = (int)((Time.time - start) * 1000) % aniTime / aniTime;
 
-				if (now < one)
+				if (now < third)
 				{
 					_red.color = new Color(1, 1, 1, 1 - Mathf.Abs(half - now) / half);
 				}
 
-				now -= one;
-				if (now < one)
+				now -= third;
+				if (now < third)
 				{
 					_blue.color = new Color(1, 1, 1,1 - Mathf.Abs(half - now) / half);
 				}
 			
-				now -= one;
-				if (now < one)
+				now -= third;
+				if (now < third)
 				{
 					_green.color = new Color(1, 1, 1,1 - Mathf.Abs(half - now) / half);
 				}

@@ -8,7 +8,7 @@ namespace EventHandlers.Tree
         [Inject]
         private readonly IScenesController _scenesController;
 
-        public void Handle(Events.Tree.TreeBackToMap decor)
+        public void Handle(Events.Tree.TreeBackToMap @event)
         {
             // Returns to the map with default map parameters.
             _scenesController.LoadScene(SceneId.Map, new MapParams());

@@ -11,7 +11,7 @@ namespace EventHandlers.Tree
         [Inject]
         protected readonly IAnalyticsController _analyticsController;
 
-        public void Handle(TreeOpenStore decor)
+        public void Handle(TreeOpenStore @event)
 		{
 			// Shares the decorations window with the shop and selects the store layout.
 			_windowsController.OpenWindow(WindowType.TreeDecorations, new global::Tree.TreeToyWindowParams(global::Tree.TreeDecorWindowLayout.Store));

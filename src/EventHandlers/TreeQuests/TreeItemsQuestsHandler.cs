@@ -114,8 +114,8 @@ namespace EventHandlers.TreeQuests
                     // Maps colors to quest types by offset from any, which lands on SmashBlue;
                     // e.g. a key two below any maps two below SmashBlue. This needs ItemColor and
                     // TreeQuestType to keep matching order.
-                    global::Tree.TreeQuestType qt = (global::Tree.TreeQuestType)((int)global::Tree.TreeQuestType.SmashBlue - ((int)ItemColor.any - (int)key));
-                    _dataController.QuestProgress(qt, tiles[key]);
+                    global::Tree.TreeQuestType questType = (global::Tree.TreeQuestType)((int)global::Tree.TreeQuestType.SmashBlue - ((int)ItemColor.any - (int)key));
+                    _dataController.QuestProgress(questType, tiles[key]);
                     // Only nonzero buckets are reset; zero buckets already hold zero.
                     tiles[key] = 0;
                 }
