@@ -48,9 +48,8 @@ public class EventSubscriptions : ISubscriptionService
 	public IEnumerable<IEventHandler<T>> GetSubscriptions<T>()
 	{
 		List<IEventHandler<T>> subscriptions = Container.ResolveAll<IEventHandler<T>>();
-		IEnumerable<IEventHandler<T>> others = subscriptions.Cast<IEventHandler<T>>();
 
-		return others;
+		return subscriptions;
 	}
 
 	static void UnbindHandler(Type type, Type concreteType)

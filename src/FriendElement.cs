@@ -77,8 +77,7 @@ public class FriendElement : MonoBehaviour
     }
 
     public void SetUser(string userId) {
-        SocialProfile s = _socialController.GetFriendSocialProfile(userId);
-        SetUser(s);
+        SetUser(_socialController.GetFriendSocialProfile(userId));
     }
 
     /// <summary>

@@ -253,9 +253,7 @@ public class FriendsPanel : MonoBehaviour
         // The player is always in the list, even without a profile or friends.
         List<TopPersonData> personsData = new List<TopPersonData>();
 
-        TopPersonData playerData = GetPlayerData();
-
-        personsData.Add(playerData);
+        personsData.Add(GetPlayerData());
 
         if (_friendsBestScore != null)
         {
@@ -263,9 +261,7 @@ public class FriendsPanel : MonoBehaviour
             {
                 foreach (FriendsLevelInfo info in _friendsBestScore.LevelInfo)
                 {
-                    TopPersonData friendData = GetFriendData(info.Uid, info.Score);
-
-                    personsData.Add(friendData);
+                    personsData.Add(GetFriendData(info.Uid, info.Score));
                 }
             }
         }
@@ -274,9 +270,7 @@ public class FriendsPanel : MonoBehaviour
         // any order.
         personsData.Sort((x, y) =>
         {
-            int yScore = y.Score;
-
-            return yScore.CompareTo(x.Score);
+            return y.Score.CompareTo(x.Score);
         });
 
 

@@ -19,7 +19,7 @@ namespace EventHandlers.Tree
 			// The decor is added only when the coin payment succeeds; otherwise the bank opens.
 			if(UserDataHolder.Pay(_view.GetData(@event.Kind).CoinsPrice))
 			{
-				((TreeData.ITree17StoreItemData)_dataController).AddDecor(@event.Kind, TreeData.Tree17StoreItemAddReason.ShopBuyCoins, 1);
+				_dataController.AddDecor(@event.Kind, TreeData.Tree17StoreItemAddReason.ShopBuyCoins, 1);
 
 				if(@event.CloseWindow)
 				{

@@ -14,7 +14,7 @@ namespace EventHandlers.Tree
 		/// </summary>
 		public void Handle(TreeQuestClaimEvent @event)
 		{
-			((TreeData.ITree17StoreItemData)_dataController).AddDecor(@event.Reward, TreeData.Tree17StoreItemAddReason.QuestReward, 1);
+			_dataController.AddDecor(@event.Reward, TreeData.Tree17StoreItemAddReason.QuestReward, 1);
 		}
 	}
 }
