@@ -137,10 +137,10 @@ public class FieldGenerator : IInitializable, IDisposable
     {
         // The board is laid out for 9 columns of 70 units; a smaller field shifts by half the
         // missing width. Example: 7 columns gives (9 - 7) * 70 / 2 = 70.
-        _levelData.dX = (9 - _levelData.Columns) * 70 / 2;
+        _levelData.dX = (Constants.FIELD_SIZE - _levelData.Columns) * Constants.CELL_SIZE / 2;
         // Integer division: 8 rows gives 70 / 2 = 35; Y is applied negated so the field moves
         // down.
-        _levelData.dY = (9 - _levelData.Rows) * 70 / 2;
+        _levelData.dY = (Constants.FIELD_SIZE - _levelData.Rows) * Constants.CELL_SIZE / 2;
 
         //Field position difference due to uneven cells number
         _view.FieldParent.transform.localPosition += new Vector3(_levelData.dX, -_levelData.dY, 0);
@@ -171,7 +171,7 @@ public class FieldGenerator : IInitializable, IDisposable
                 repetition++;
                 // Caps rerolling at 1000 passes; when hit, the loop ends with whatever board the
                 // last reroll produced, unchecked.
-                if (repetition >= 1000)
+                if (repetition >= Constants.FIELD_GENERATION_MIXES)
                 {
                     break;
                 }
@@ -225,9 +225,9 @@ public class FieldGenerator : IInitializable, IDisposable
     private void InitializeRandomColors()
     {
         // Loops over a fixed 9x9 grid, matching the size MainField is indexed with here.
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Constants.FIELD_SIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Constants.FIELD_SIZE; j++)
             {
                 foreach (KeyValuePair<ItemType, BaseItemData> pair in _levelData.MainField[i, j])
                 {
@@ -394,9 +394,9 @@ public class FieldGenerator : IInitializable, IDisposable
     /// </summary>
     private void CreateItems()
     {
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Constants.FIELD_SIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Constants.FIELD_SIZE; j++)
             {
                 foreach (KeyValuePair<ItemType, BaseItemData> pair in _levelData.MainField[i, j])
                 {
@@ -406,12 +406,12 @@ public class FieldGenerator : IInitializable, IDisposable
                         case ItemType.Hole:
                             // The view cell list is column-major: index j * 9 + i. Example: i = 2,
                             // j = 3 gives 29.
-                            _view.Cells[j * 9 + i].SetActive(false);
+                            _view.Cells[j * Constants.FIELD_SIZE + i].SetActive(false);
                             Hole holeItem = _itemsFactory.GetItem(ItemType.Hole, pair.Value, coord, ItemInitializationType.AtStart) as Hole;
                             _fieldRepository.AddAsItem(holeItem, coord);
                             break;
                         case ItemType.RoundedHole:
-                            _view.Cells[j * 9 + i].SetActive(false);
+                            _view.Cells[j * Constants.FIELD_SIZE + i].SetActive(false);
                             RoundedHole roundedHoleItem = _itemsFactory.GetItem(ItemType.RoundedHole, pair.Value, coord, ItemInitializationType.AtStart) as RoundedHole;
                             _fieldRepository.AddAsItem(roundedHoleItem, coord);
                             break;
@@ -557,7 +557,7 @@ public class FieldGenerator : IInitializable, IDisposable
 
                 // Cells, items, substrates and blockers start at zero scale, hidden until shown
                 // elsewhere.
-                _view.Cells[j * 9 + i].transform.localScale = Vector3.zero;
+                _view.Cells[j * Constants.FIELD_SIZE + i].transform.localScale = Vector3.zero;
                 if (_fieldRepository.Cells[i, j].Item != null)
                 {
                     _fieldRepository.Cells[i, j].Item.transform.localScale = Vector3.zero;
@@ -613,7 +613,7 @@ public class FieldGenerator : IInitializable, IDisposable
                         }
                         else
                         {
-                            _view.BagsLine[i].transform.localPosition += new Vector3(0, 70f, 0);
+                            _view.BagsLine[i].transform.localPosition += new Vector3(0, Constants.CELL_SIZE, 0);
                         }
                     }
                     else

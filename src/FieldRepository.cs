@@ -27,9 +27,9 @@ public class FieldRepository : IInitializable
 
 	public void Initialize()
 	{
-		Cells = new Cell[9, 9];
-		for (int i = 0; i < 9; i++)
-			for (int j = 0; j < 9; j++)
+		Cells = new Cell[Constants.FIELD_SIZE, Constants.FIELD_SIZE];
+		for (int i = 0; i < Constants.FIELD_SIZE; i++)
+			for (int j = 0; j < Constants.FIELD_SIZE; j++)
 				Cells[i, j] = new Cell(_priorities);
 	}
 
@@ -116,9 +116,9 @@ public class FieldRepository : IInitializable
 	{
 		List<T> allItems = new List<T>();
 		Cell cell = null;
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < Constants.FIELD_SIZE; i++)
 		{
-			for (int j = 0; j < 9; j++)
+			for (int j = 0; j < Constants.FIELD_SIZE; j++)
 			{
 				cell = Cells[i, j];
 				foreach (BaseItem item in cell.Substrate.Values)
@@ -201,7 +201,7 @@ public class FieldRepository : IInitializable
 
 	public bool IsCorrectCoord(int coord)
 	{
-		return coord >= 0 && coord < 9;
+		return coord >= 0 && coord < Constants.FIELD_SIZE;
 	}
 
 	public void AddAsItem(BaseItem item, ItemCoords coords)

@@ -216,7 +216,7 @@ public class FriendsPanel : MonoBehaviour
         }
 
         // Only code 10 counts as success; any other code returns to Auth.
-        if (loginResponse.Code == 10)
+        if (loginResponse.Code == BaseResponse.CODE_SUCCESS)
         {
             SwitchToState(State.Friends);
         }

@@ -181,9 +181,9 @@ public class GameController : IInitializable, System.IDisposable
         // OneByOne sweeps row by row: all columns h of row v, then the next row.
         if (appearance == FieldAppearanceType.OneByOne)
         {
-            for (int v = 0; v < 9; v++)
+            for (int v = 0; v < Constants.FIELD_SIZE; v++)
             {
-                for (int h = 0; h < 9; h++)
+                for (int h = 0; h < Constants.FIELD_SIZE; h++)
                 {
                     AnimateAppearance(h, v);
 
@@ -196,7 +196,7 @@ public class GameController : IInitializable, System.IDisposable
         {
             // Otherwise columns fan outward from the pair 4 and 5, each pass covering every row;
             // there is no column 9, so the last pass covers column 0 alone.
-            int rowStart = 0, rowEnd = 9, leftColumn = 4, rightColumn = 5;
+            int rowStart = 0, rowEnd = Constants.FIELD_SIZE, leftColumn = 4, rightColumn = 5;
 
             // Loop exits once the count reaches 81. Example: the first pass covers columns 4 and 5
             // across rows 0..8, which is 18 cells; the last covers column 0 across rows 0..8,
@@ -211,7 +211,7 @@ public class GameController : IInitializable, System.IDisposable
                     yield return new WaitForEndOfFrame();
                 }
 
-                for (int v = rowStart; rightColumn < 9 && v < rowEnd; v++)
+                for (int v = rowStart; rightColumn < Constants.FIELD_SIZE && v < rowEnd; v++)
                 {
                     AnimateAppearance(rightColumn, v);
 
@@ -231,7 +231,7 @@ public class GameController : IInitializable, System.IDisposable
     /// </summary>
     private void AnimateAppearance(int i, int j)
     {
-        _view.Cells[j * 9 + i]
+        _view.Cells[j * Constants.FIELD_SIZE + i]
             .transform
             .DOScale(1f, 0.2f)
             .SetEase(Ease.OutCirc);

@@ -28,7 +28,7 @@ public class GiftsBagController : MonoBehaviour
     {
         get
         {
-            return 20 * GiftsBagIndex;
+            return Constants.STARS_PER_BAG * GiftsBagIndex;
         }
     }
 

@@ -12,7 +12,7 @@ public class HorizontalLineFromCenterDamagePattern : LineFromCenterDamagePattern
 
         int centralParam = _params.CentralItem.Coords.I;
 
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Constants.FIELD_SIZE; i++)
         {
             List<DestroyNode> localNodes = new List<DestroyNode>();
 

@@ -341,7 +341,7 @@ namespace Game
 							// Up to five automatic reshuffles in a row. Only the first shows the
 							// mixer info window. After that the player is offered blocker removal,
 							// or loses if no Yeti or Snow blockers are present.
-							if(_mixingCount < 5)
+							if(_mixingCount < Constants.MIXING_MAX_COUNT)
 							{
 								_mixingCount++;
 								if(_mixingCount == 1)
@@ -408,7 +408,7 @@ namespace Game
 			// снизу вверх 
 			for(int j=8;j>=0;j--)
 			{
-				for(int i=0;i<9;i++)
+				for(int i=0;i<Constants.FIELD_SIZE;i++)
 				{
                     var cell = _fieldRepository.Cells[i, j];
 					
@@ -419,7 +419,7 @@ namespace Game
 					MoveInfo item = new MoveInfo(cell.Item);
 
 					int newJ = j;
-					for(int k = j+1;k<9;k++)
+					for(int k = j+1;k<Constants.FIELD_SIZE;k++)
 					{
 						var cellK = _fieldRepository.Cells[i, k];
 
@@ -465,9 +465,9 @@ namespace Game
         {
             // Scans top-down and moves only the first piece that can slide. It tries down-right
             // first, then down-left.
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Constants.FIELD_SIZE; j++)
             {
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < Constants.FIELD_SIZE; i++)
                 {
                     var cell = _fieldRepository.Cells[i, j];
 					
