@@ -91,7 +91,7 @@ public class ItemsGenerator : IItemsGenerator
                 if (!cellsWillBeChanged[randomizedI, j])
                     continue;
                 
-                BaseItem itemTest = null;
+                BaseItem newItem = null;
 
                 var position = new ItemCoords(randomizedI, j);
                 // Starts the piece above its column at 70 units per stack slot, for example slot 2
@@ -102,27 +102,27 @@ public class ItemsGenerator : IItemsGenerator
                 // tile of a random color is used.
                 foreach (var dropGenerator in _field.DropGenerators)
                 {
-                    itemTest = dropGenerator.TryToGenerate(position, localPosition);
+                    newItem = dropGenerator.TryToGenerate(position, localPosition);
                     
-                    if (itemTest != null)
+                    if (newItem != null)
                         break;
                 }
                 
-                if(itemTest == null)
+                if(newItem == null)
                 {
                     var color = _fieldGenerator.GetRandomizedColor();
                     var data = new TileData(color, SuperType.Simple);
-                    itemTest = _itemsPool.GetItemAndSetPosition(ItemType.Tile, data, position, localPosition);
+                    newItem = _itemsPool.GetItemAndSetPosition(ItemType.Tile, data, position, localPosition);
                 }
                 
               
                 // The cell is claimed before the move finishes, so later logic already sees it as
                 // occupied.
-                _field.Cells[randomizedI, j].Item = itemTest;
-                var moveInfo = new MoveInfo(itemTest, position);
+                _field.Cells[randomizedI, j].Item = newItem;
+                var moveInfo = new MoveInfo(newItem, position);
                 _itemsMoveController.AddItemToQueue(moveInfo);
 
-                InvokeOnItemGeneratedEvent(itemTest);
+                InvokeOnItemGeneratedEvent(newItem);
                 
                 hasChanges = true;
             }

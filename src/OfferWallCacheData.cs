@@ -33,14 +33,14 @@ public class OfferWallCacheData
 
     public JsonObject.JSON ToJsonObject()
     {
-        var gjon = new JsonObject.JSON();
+        var json = new JsonObject.JSON();
         var itemJsons = new List<JsonObject.JSON>();
         foreach (var item in Items)
         {
             itemJsons.Add(item.ToJsonObject());
         }
-        gjon.fields.Add(ITEMS, itemJsons.ToArray());
-        return gjon;
+        json.fields.Add(ITEMS, itemJsons.ToArray());
+        return json;
     }
 
     public bool IsBannerCached(CrossPromoBannerInfo info)

@@ -20,10 +20,10 @@ public class OfferWallCacheItem
 
     public JsonObject.JSON ToJsonObject()
     {
-        var gjon = new JsonObject.JSON();
-        gjon.fields.Add(ID_KEY, ID);
-        gjon.fields.Add(EXPIRATION_DAY_KEY, ExpirationDate);
-        gjon.fields.Add(PATH_KEY, Path);
-        return gjon;
+        var json = new JsonObject.JSON();
+        json.fields.Add(ID_KEY, ID);
+        json.fields.Add(EXPIRATION_DAY_KEY, ExpirationDate);
+        json.fields.Add(PATH_KEY, Path);
+        return json;
     }
 }

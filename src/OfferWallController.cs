@@ -210,17 +210,17 @@ public class OfferWallController : IInitializable
 		// Integer division, so a 251 by 125 texture gets its anchor at 125, 62.
 		Vector2 anchor = new Vector2 (tex.width / 2, tex.height / 2);
 
-		var newSprite = tk2dSprite.CreateFromTexture (tex, size, region, anchor);
-		newSprite.SetActive (false);
-		newSprite.name = "offerwall-" + banner.ID.ToString ();
+		var bannerObject = tk2dSprite.CreateFromTexture (tex, size, region, anchor);
+		bannerObject.SetActive (false);
+		bannerObject.name = "offerwall-" + banner.ID.ToString ();
 
-		tk2dSprite offerWallColl = newSprite.GetComponent<tk2dSprite> ();
+		tk2dSprite bannerSprite = bannerObject.GetComponent<tk2dSprite> ();
 		// Both the sprite and its generated collection must survive scene changes, or the banner
 		// would vanish on the next level load.
-		GameObject.DontDestroyOnLoad (offerWallColl);
-		GameObject.DontDestroyOnLoad (offerWallColl.Collection);
+		GameObject.DontDestroyOnLoad (bannerSprite);
+		GameObject.DontDestroyOnLoad (bannerSprite.Collection);
 
-		OfferWallBannerCompleteInfo completeInfo = new OfferWallBannerCompleteInfo(banner, offerWallColl);
+		OfferWallBannerCompleteInfo completeInfo = new OfferWallBannerCompleteInfo(banner, bannerSprite);
 		LoadedBanners.Add(completeInfo);
 	}
 

@@ -54,8 +54,8 @@ public class OpenBagWindow : Windows.BaseWindow
     public void Refresh()
     {
         // Reuses the localized element already set on the label and fills in the star count.
-        var t = TextWithStar.GetComponent<GUILocalizedText>();
-        TextWithStar.SetText(t.Element, _bagStars);
+        var localizedText = TextWithStar.GetComponent<GUILocalizedText>();
+        TextWithStar.SetText(localizedText.Element, _bagStars);
         var value = 1;
         BonusQuantity.SetText(value.ToString());
         FormattersFormat();
@@ -115,7 +115,7 @@ public class OpenBagWindow : Windows.BaseWindow
         CloseButtonClick();
     }
 
-    private void StartShare(bool nonecares = false)
+    private void StartShare(bool isSuccess = false)
     {
         if (_socialController.IsLogined())
         {

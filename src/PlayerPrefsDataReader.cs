@@ -141,11 +141,11 @@ public class PlayerPrefsDataReader<T> : PlayerPrefsDataHandler<T>
 		}
 		else if (memberType.IsEnum)
 		{
-			EnumStoreTypeAttribute cryptStuff = (customAttributes.FirstOrDefault(c => c.GetType() == typeof(EnumStoreTypeAttribute))) as EnumStoreTypeAttribute;
+			EnumStoreTypeAttribute enumStoreType = (customAttributes.FirstOrDefault(c => c.GetType() == typeof(EnumStoreTypeAttribute))) as EnumStoreTypeAttribute;
 			// Enums default to their numeric value when the attribute is absent.
-			EnumStoreType type = cryptStuff == null ? EnumStoreType.Value : cryptStuff.StoreType;
+			EnumStoreType storeType = enumStoreType == null ? EnumStoreType.Value : enumStoreType.StoreType;
             
-			if (type == EnumStoreType.Name)
+			if (storeType == EnumStoreType.Name)
 			{
 				object ret = Enum.Parse (memberType, @object as string);
 				return Enum.ToObject (memberType, ret);

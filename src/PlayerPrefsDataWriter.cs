@@ -19,14 +19,14 @@ public partial class PlayerPrefsDataWriter<T> : PlayerPrefsDataHandler<T>
     /// </summary>
     public string GetSerializedJson()
     {
-        var fields = new JsonObject.JSON();
+        var json = new JsonObject.JSON();
         object value;
         foreach ( var field in this._cachedFields )
         {
             value = field.GetValue( this._data );
             if ( value != null )
             {
-                fields.fields.Add( this.GetKeyForMember( field ), this.GetJsonObjectForMember( field.FieldType, value, field.GetCustomAttributes( false ) ) );
+                json.fields.Add( this.GetKeyForMember( field ), this.GetJsonObjectForMember( field.FieldType, value, field.GetCustomAttributes( false ) ) );
             }
         }
         foreach ( var property in this._cachedProperties )
@@ -34,10 +34,10 @@ public partial class PlayerPrefsDataWriter<T> : PlayerPrefsDataHandler<T>
             value = property.GetValue( this._data, null );
             if ( value != null )
             {
-                fields.fields.Add( this.GetKeyForMember( property ), this.GetJsonObjectForMember( property.PropertyType, value, property.GetCustomAttributes( false ) ) );
+                json.fields.Add( this.GetKeyForMember( property ), this.GetJsonObjectForMember( property.PropertyType, value, property.GetCustomAttributes( false ) ) );
             }
         }
-        return fields.serialized;
+        return json.serialized;
     }
 
     /// <summary>
@@ -90,19 +90,19 @@ public partial class PlayerPrefsDataWriter<T> : PlayerPrefsDataHandler<T>
     private void IterateOverDictionary<TKey, TValue>( System.Collections.Generic.IDictionary<TKey, TValue> data, object[] customAttributes, List<object> jsonList )
     {
         List<object> jsonKeyValue;
-        foreach ( var key in data )
+        foreach ( var pair in data )
         {
             jsonKeyValue = new List<object>();
             // A null key is only logged. The entry is still written with whatever the key
             // conversion returns for null.
-            if ( key.Key == null )
+            if ( pair.Key == null )
             {
                 UnityEngine.Debug.LogException( new Exception( "PlayerPrefsDataWriter<" + typeof( T ) + ">.IterateOverDictionary: Null key in dictionary" ) );
             }
-            jsonKeyValue.Add( this.GetJsonObjectForMember( typeof( TKey ), key.Key, customAttributes ) );
-            if ( key.Value != null )
+            jsonKeyValue.Add( this.GetJsonObjectForMember( typeof( TKey ), pair.Key, customAttributes ) );
+            if ( pair.Value != null )
             {
-                jsonKeyValue.Add( this.GetJsonObjectForMember( typeof( TValue ), key.Value, customAttributes ) );
+                jsonKeyValue.Add( this.GetJsonObjectForMember( typeof( TValue ), pair.Value, customAttributes ) );
             }
             jsonList.Add( jsonKeyValue );
         }

@@ -512,15 +512,15 @@ public class ServerController
     }
 
     /// <summary>
-    /// Cuts into pieces of offSet characters with a shorter last piece; a 1,200-character string
+    /// Cuts into pieces of chunkSize characters with a shorter last piece; a 1,200-character string
     /// gives 500, 500 and 200. An empty string gives an empty list.
     /// </summary>
-    private List<string> chunkMyStr(string str, int offSet)
+    private List<string> chunkMyStr(string str, int chunkSize)
     {
         List<string> list = new List<string>();
-        for (int i = 0; i < str.Length; i += offSet)
+        for (int i = 0; i < str.Length; i += chunkSize)
         {
-            string chunk = str.Substring(i, (str.Length - i) <= offSet ? (str.Length - i) : offSet);
+            string chunk = str.Substring(i, (str.Length - i) <= chunkSize ? (str.Length - i) : chunkSize);
 
             list.Add(chunk);
         }

@@ -198,11 +198,11 @@ public class SocialController : IInitializable, ISocialController
         {
             if (loginResponse.Code == 10)
             {
-                GetFriendsOptions apprequest_test = new GetFriendsOptions();
-                apprequest_test.InApp = true;
+                GetFriendsOptions inAppOptions = new GetFriendsOptions();
+                inAppOptions.InApp = true;
 
                 
-                this.GetFriends(apprequest_test, inAppFriends => this.OnGetAppFriendsFinished(inAppFriends, callback, loginResponse, sync));
+                this.GetFriends(inAppOptions, inAppFriends => this.OnGetAppFriendsFinished(inAppFriends, callback, loginResponse, sync));
                 _fbStatController.LogCompletedRegistrationEvent(this.GetCurrentType());
                 
             }
@@ -1249,9 +1249,9 @@ public class SocialController : IInitializable, ISocialController
         }
 
         var result = new List<SocialProfile>();
-        var allFriendsCount = _invitableFriends.Count - 50;
-        var r = UnityEngine.Random.Range(0, allFriendsCount);
-        result = _invitableFriends.GetRange(r, 50);
+        var maxOffset = _invitableFriends.Count - 50;
+        var offset = UnityEngine.Random.Range(0, maxOffset);
+        result = _invitableFriends.GetRange(offset, 50);
         return result;
     }
 

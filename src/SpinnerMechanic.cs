@@ -108,10 +108,10 @@ public class SpinnerMechanic : BaseMechanic
         }
 
         // Negative Z angle turns clockwise in Unity's 2D view.
-        var axis = spinnerGroup.SpinnerGroupData.Clockwise ? -90 : 90;
+        var angle = spinnerGroup.SpinnerGroupData.Clockwise ? -90 : 90;
 
         rotationBackground.transform
-            .DORotate(new Vector3(0, 0, axis), .7f, RotateMode.Fast)
+            .DORotate(new Vector3(0, 0, angle), .7f, RotateMode.Fast)
             .SetEase(Ease.InOutBack)
             .OnUpdate(() =>
             {
@@ -173,17 +173,17 @@ public class SpinnerMechanic : BaseMechanic
     {
         var size = spinnerGroup.SpinnerGroupData.Size;
 
-        var row = _fieldModel.Cells.GetLength(0);
-        var col = _fieldModel.Cells.GetLength(1);
+        var columns = _fieldModel.Cells.GetLength(0);
+        var rows = _fieldModel.Cells.GetLength(1);
 
-        var matrix = new ItemCoords[row, col];
+        var matrix = new ItemCoords[columns, rows];
 
         var rotationCol = spinnerGroup.SpinnerGroupData.Col;
         var rotationRow = spinnerGroup.SpinnerGroupData.Row;
 
-        for (var i = 0; i < row; i++)
+        for (var i = 0; i < columns; i++)
         {
-            for (var j = 0; j < col; j++)
+            for (var j = 0; j < rows; j++)
             {
                 if (i >= rotationCol && i < rotationCol + size &&
                     j >= rotationRow && j < rotationRow + size)

@@ -193,15 +193,15 @@ public class SpiritMechanic : BaseMechanic
                     continue;
                 }
 
-                var hasSuperableProperty = cell.Item.GetSuperableProperty();
+                var superable = cell.Item.GetSuperableProperty();
                 // Long super pieces are never eaten.
-                if (hasSuperableProperty != null && hasSuperableProperty.SuperType == SuperType.SuperLong)
+                if (superable != null && superable.SuperType == SuperType.SuperLong)
                     continue;
 
-                var hasColorableProperty = cell.Item.GetColorableProperty();
+                var colorable = cell.Item.GetColorableProperty();
 
                 // Items without a colour, or with another colour, are skipped.
-                if (hasColorableProperty == null || hasColorableProperty.Color != color)
+                if (colorable == null || colorable.Color != color)
                 {
                     continue;
                 }

@@ -50,9 +50,9 @@ namespace LevelLoading
         {
             const string PAYWALL_LEVEL_KEY = "paywall_level";
             Level paywall = null;
-            JSON pay = jsonObject.ToJSON(PAYWALL_LEVEL_KEY);
+            JSON paywallJson = jsonObject.ToJSON(PAYWALL_LEVEL_KEY);
             paywall = new Level();
-            paywall.ReadFromJson(pay);  
+            paywall.ReadFromJson(paywallJson);  
             return paywall;
         }
     }

@@ -40,12 +40,12 @@ namespace Map
 			{
 				Stars[i].gameObject.SetActive(_levelState == LevelState.Available);
 			}
-			var bubbles = UserDataHolder.GetStarsForLevel(_season, _level);
+			var starsCount = UserDataHolder.GetStarsForLevel(_season, _level);
 			bool showSpriteState = false;
 			for(i = 0; i < 3; i++)
 			{
 				// With 2 earned stars the first two are filled and the third is empty.
-				showSpriteState = i < bubbles;
+				showSpriteState = i < starsCount;
 				Stars[i].SetSprite(showSpriteState ? "LevelStar" : "LevelStar_null");
 			}
 		}

@@ -102,11 +102,11 @@ namespace Map
             _transform.SetParent(_parentDefault.transform);
             _isFirstSeason = isFirstSeason;
 
-            var a = Vector3.Distance(_transform.localPosition, _transform.localPosition.SetY(YWhenHiding));
+            var distance = Vector3.Distance(_transform.localPosition, _transform.localPosition.SetY(YWhenHiding));
             // Duration scales with distance at 600 units per second, so 300 units takes 0.5
             // seconds.
-            var t = a/600;
-            _tweener = _transform.DOLocalMoveY(YWhenHiding, t).SetEase(Ease.OutCubic);
+            var duration = distance/600;
+            _tweener = _transform.DOLocalMoveY(YWhenHiding, duration).SetEase(Ease.OutCubic);
             DOTween.ToAlpha(() => _arrowSprite.color, x => _arrowSprite.color = x, 1f, 0.5f).SetEase(Ease.InOutCubic);
         }
 

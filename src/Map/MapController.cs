@@ -36,7 +36,7 @@ namespace Map
             IMapMover mapMover,
             ISocialController socialController,
             IActionsController actionsController,
-            BackgroundLoadingController bundlesController,
+            BackgroundLoadingController backgroundLoadingController,
             OfferWallController offerWallController,
             IWindowsController windowsController,
             TreeData.ITree17DataController treeDataController)
@@ -46,7 +46,7 @@ namespace Map
             _mapMover = mapMover;
             _socialController = socialController;
             _actionsController = actionsController;
-            _backgroundLoadingController = bundlesController;
+            _backgroundLoadingController = backgroundLoadingController;
             _offerWallController = offerWallController;
             _windowsController = windowsController;
             _treeDataController = treeDataController;

@@ -28,33 +28,33 @@ namespace ServerDataModel
         /// </summary>
         public virtual void ReadFromJson(JSON jsonObject)
         {
-            var obj = jsonObject.ToJSON(LEVELS_COMPLETE_KEY);
+            var levelsCompleteJson = jsonObject.ToJSON(LEVELS_COMPLETE_KEY);
             
-            foreach (var seasonIndex in obj.fields)
+            foreach (var seasonPair in levelsCompleteJson.fields)
             {
-                int result = 0;
-                bool success = int.TryParse(seasonIndex.Key, out result);
+                int seasonIndex = 0;
+                bool success = int.TryParse(seasonPair.Key, out seasonIndex);
                 // Keys that are not integers are skipped without notice.
                 if (!success) continue;
                 
                 var season = new Season();
                 // Every value must be a JSON object, otherwise the cast throws.
-                season.ReadFromJson((JSON)seasonIndex.Value);
+                season.ReadFromJson((JSON)seasonPair.Value);
 
-                levels_complete.Add(result,season);
+                levels_complete.Add(seasonIndex,season);
             }
 
             {
-                var obj2 = jsonObject.ToJSON(OPENED_BAGS_KEY);
-                foreach (var elementIndex in obj2.fields)
+                var openedBagsJson = jsonObject.ToJSON(OPENED_BAGS_KEY);
+                foreach (var bagPair in openedBagsJson.fields)
                 {
-                    int result = 0;
-                    bool success = int.TryParse(elementIndex.Key, out result);
+                    int bagIndex = 0;
+                    bool success = int.TryParse(bagPair.Key, out bagIndex);
                     if (!success) continue;
                     
                     var element = new OpenedBag();
-                    element.ReadFromJson((JSON)elementIndex.Value);
-                    opened_bags.Add(result,element);
+                    element.ReadFromJson((JSON)bagPair.Value);
+                    opened_bags.Add(bagIndex,element);
                 }
             }
         }

@@ -8,7 +8,7 @@ namespace ServerDataModel
     public class ErrorResponse : BaseServerResponse
     {
         public ErrorData error;
-        private const string ERROR_CODE = "error";
+        private const string ERROR_KEY = "error";
 
         public ErrorResponse()
         {
@@ -18,7 +18,7 @@ namespace ServerDataModel
         public override void ReadFromJson(JSON jsonObject)
         {
             base.ReadFromJson(jsonObject);
-            error.ReadFromJson(jsonObject.ToJSON(ERROR_CODE));
+            error.ReadFromJson(jsonObject.ToJSON(ERROR_KEY));
         }
     }
 

@@ -20,14 +20,14 @@ namespace ServerDataModel
         {
             var obj = jsonObject.ToJSON(BAGS_KEY);
 
-            foreach (var bagIndex in obj.fields)
+            foreach (var bagPair in obj.fields)
             {
-                int result = 0;
-                bool success = int.TryParse(bagIndex.Key, out result);
+                int bagIndex = 0;
+                bool success = int.TryParse(bagPair.Key, out bagIndex);
                 // Keys that are not integers are skipped, as in Season.
                 if (!success) continue;
 
-                bags.Add(result, obj.ToBoolean(bagIndex.Key));
+                bags.Add(bagIndex, obj.ToBoolean(bagPair.Key));
             }
         }
 

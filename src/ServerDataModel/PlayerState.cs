@@ -26,16 +26,16 @@ namespace ServerDataModel
             paywall_level.ReadFromJson(jsonObject.ToJSON(PAYWALL_LEVEL_KEY));
             var obj = jsonObject.ToJSON(LEVELS_KEY);
 
-            foreach (var levelIndex in obj.fields)
+            foreach (var levelPair in obj.fields)
             {
-                int result = 0;
-                bool success = int.TryParse(levelIndex.Key, out result);
+                int levelIndex = 0;
+                bool success = int.TryParse(levelPair.Key, out levelIndex);
                 // Level keys that are not integers are skipped. A repeated index throws from
                 // Dictionary.Add.
                 if (!success) continue;
                 var level = new Level();
-                level.ReadFromJson((JsonObject.JSON)levelIndex.Value);
-                levels.Add(result, level);
+                level.ReadFromJson((JsonObject.JSON)levelPair.Value);
+                levels.Add(levelIndex, level);
             }
         }
 
