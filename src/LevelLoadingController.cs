@@ -106,8 +106,7 @@ public class LevelLoadingController : IInitializable, ILevelLoadingController
 
         // The cache holds the last successful download.
         if (PlayerPrefs.HasKey(RemoteLevelLoadingController.LOCAL_LEVELS_KEY)) {
-            string str = PlayerPrefs.GetString(RemoteLevelLoadingController.LOCAL_LEVELS_KEY);
-            json = new JsonObject.JSON(str);
+            json = new JsonObject.JSON(PlayerPrefs.GetString(RemoteLevelLoadingController.LOCAL_LEVELS_KEY));
         }
 
         if (json != null) {

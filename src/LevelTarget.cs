@@ -47,8 +47,7 @@ public class LevelTarget
     public virtual LevelTarget Clone()
     {
         // The clone does not copy OnUnknownModeChanged listeners.
-        var target = new LevelTarget(Type, SubType, Quantity, Key, IsUnknownMode);
-        return target;
+        return new LevelTarget(Type, SubType, Quantity, Key, IsUnknownMode);
     }
 
     public override string ToString()

@@ -44,8 +44,7 @@ public class MovesFinder : IMovesFinder
                 var swapItem = CheckPossibleMovesForItem(iCell.Item);
                 if (swapItem != null)
                 {
-                    var result = new List<BaseItem> {iCell.Item, swapItem};
-                    return result;
+                    return new List<BaseItem> {iCell.Item, swapItem};
                 }
             }
         }

@@ -35,8 +35,7 @@ public class PetardDropGenerator : BaseDropGenerator
         
         // Each petard gets a random colour and the configured move count.
         var data = new PetardData(_data.GetRandomizedColor(), _data.PetardMoves);
-        var item = _itemsFactory.GetItemAndSetPosition(ItemType.Petard, data, coords, position);
-        return item;
+        return _itemsFactory.GetItemAndSetPosition(ItemType.Petard, data, coords, position);
     }
 
     /// <summary>

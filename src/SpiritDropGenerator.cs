@@ -30,9 +30,7 @@ public class SpiritDropGenerator : BaseDropGenerator
 		_itemsCountForNextGeneration = _data.Period;
 
 		var itemData = new SpiritData(_data.GetRandomizedColor(), _data.SpiritMoves);
-		var item = _itemsFactory.GetItemAndSetPosition(ItemType.Spirit, itemData, coords, position);
-
-		return item;
+		return _itemsFactory.GetItemAndSetPosition(ItemType.Spirit, itemData, coords, position);
 	}
 
 	private bool CanGenerate(int column)
