@@ -534,9 +534,9 @@ public class ItemsDestroyController : IItemsDestroyController, IInitializable, I
         var items = new List<BaseItem>();
         var itemColor = item.GetColorableProperty();
         // Scans a fixed 9x9 board.
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Constants.FIELD_SIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Constants.FIELD_SIZE; j++)
             {
                 if (_fieldRepository.Cells[i, j].Item == null ||
                     _fieldRepository.Cells[i, j].IsUnderHidingBlocker() ||
@@ -591,7 +591,7 @@ public class ItemsDestroyController : IItemsDestroyController, IInitializable, I
     {
         var items = new List<BaseItem>();
 
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Constants.FIELD_SIZE; i++)
         {
             var cell = _fieldRepository.Cells[i, item.Coords.J];
             var nearItem = cell.Item;
@@ -634,7 +634,7 @@ public class ItemsDestroyController : IItemsDestroyController, IInitializable, I
     {
         var items = new List<BaseItem>();
 
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Constants.FIELD_SIZE; i++)
         {
             var cell = _fieldRepository.Cells[item.Coords.I, i];
             var nearItem = _fieldRepository.Cells[item.Coords.I, i].Item;

@@ -17,7 +17,7 @@ public class ItemsGenerator : IItemsGenerator
     /// Counts pieces spawned per column since the last ResetColumnHeights, so pieces from later
     /// calls start higher and do not overlap.
     /// </summary>
-    private int[] _currentColumnHeights = new int[9];
+    private int[] _currentColumnHeights = new int[Constants.FIELD_SIZE];
 
     public ItemsGenerator(FieldRepository field, FieldGenerator fieldGenerator, IItemsFactory itemsPool, IItemsMoveController itemsMoveController)
     {
@@ -33,10 +33,10 @@ public class ItemsGenerator : IItemsGenerator
     {
         var hasChanges = false;
         // Spawn stack index for each cell; only cells flagged in cellsWillBeChanged are read.
-        var newColumnHeights = new int[9,9];
-        var cellsWillBeChanged = new bool[9,9];
+        var newColumnHeights = new int[Constants.FIELD_SIZE,Constants.FIELD_SIZE];
+        var cellsWillBeChanged = new bool[Constants.FIELD_SIZE,Constants.FIELD_SIZE];
 
-        for (var i = 0; i < 9; i++)
+        for (var i = 0; i < Constants.FIELD_SIZE; i++)
         {
             for (var j = 8; j >= 0; j--)
             {
@@ -73,7 +73,7 @@ public class ItemsGenerator : IItemsGenerator
 
         // Randomizing
         var randomizedListForColumnIndexes = new List<int>();
-        for (var i = 0; i < 9; i++)
+        for (var i = 0; i < Constants.FIELD_SIZE; i++)
         {
             randomizedListForColumnIndexes.Add(i);
         }
@@ -85,7 +85,7 @@ public class ItemsGenerator : IItemsGenerator
         // Creating items
         for (var j = 8; j >= 0; j--)
         {
-            for (var i = 0; i < 9; i++)
+            for (var i = 0; i < Constants.FIELD_SIZE; i++)
             {
                 var randomizedI = randomizedListForColumnIndexes[i];
                 if (!cellsWillBeChanged[randomizedI, j])
@@ -96,7 +96,7 @@ public class ItemsGenerator : IItemsGenerator
                 var position = new ItemCoords(randomizedI, j);
                 // Starts the piece above its column at 70 units per stack slot, for example slot 2
                 // spawns at y = 210.
-                var localPosition = new UnityEngine.Vector3(position.GetLocalPosition().x,70 * (1 + newColumnHeights[randomizedI, j]),0);
+                var localPosition = new UnityEngine.Vector3(position.GetLocalPosition().x,Constants.CELL_SIZE * (1 + newColumnHeights[randomizedI, j]),0);
  
                 // The first drop generator that produces a special piece wins; otherwise a simple
                 // tile of a random color is used.
@@ -133,7 +133,7 @@ public class ItemsGenerator : IItemsGenerator
 
     public void ResetColumnHeights()
     {
-        _currentColumnHeights = new int[9];
+        _currentColumnHeights = new int[Constants.FIELD_SIZE];
     }
     
     

@@ -23,7 +23,7 @@ public class LevelFieldData
     public Dictionary<ItemColor, float> Chances = new Dictionary<ItemColor, float>();
 
     public TaskData Task = new TaskData();
-    public bool[] Bags = new bool[9];
+    public bool[] Bags = new bool[Constants.FIELD_SIZE];
 
     public FieldAppearanceType FieldAppearance;
 
@@ -40,7 +40,7 @@ public class LevelFieldData
     public LevelFieldData()
     {
         // Sized 9x9 regardless of the level; Read assumes no level exceeds 9 rows or 9 columns.
-        MainField = new Dictionary<ItemType, BaseItemData>[9, 9];
+        MainField = new Dictionary<ItemType, BaseItemData>[Constants.FIELD_SIZE, Constants.FIELD_SIZE];
         
         InitializeArray();
     }
@@ -71,10 +71,10 @@ public class LevelFieldData
 
         // i walks rows and j walks columns of level.items, but AddToMainField stores at
         // MainField[_j, _i], so the grid is indexed [column, row].
-        for (var i = 0; i < 9; i++)
+        for (var i = 0; i < Constants.FIELD_SIZE; i++)
         {
             _i = i;
-            for (var j = 0; j < 9; j++)
+            for (var j = 0; j < Constants.FIELD_SIZE; j++)
             {
                 _j = j;
                 // The bounds checks come first so level.items is never indexed past the level's
@@ -160,9 +160,9 @@ public class LevelFieldData
     /// </summary>
     private void InitializeArray()
     {
-        for (var i = 0; i < 9; i++)
+        for (var i = 0; i < Constants.FIELD_SIZE; i++)
         {
-            for (var j = 0; j < 9; j++)
+            for (var j = 0; j < Constants.FIELD_SIZE; j++)
             {
                 MainField[i, j] = new Dictionary<ItemType, BaseItemData>();
             }

@@ -39,10 +39,10 @@ public class LivesController : TopPanelController
     {
         // Fake lives and real lives are counted separately; five counts as full in both.
         var lives = Mode == LivesMode.FakeLives ? UserDataHolder.GetFakeLives() : UserDataHolder.GetLives();
-        var isFull = lives == 5;
+        var isFull = lives == Constants.MAX_LIVES;
 
         // The refill timer only advances once a second while lives are below five.
-        if (lives < 5 && isTimerTick)
+        if (lives < Constants.MAX_LIVES && isTimerTick)
         {
             UserDataHolder.IncreaseTimer();
         }
@@ -53,14 +53,14 @@ public class LivesController : TopPanelController
         Collider.enabled = !isFull;
 
         // After 1800 seconds (30 minutes) lives are recalculated.
-        if (UserDataHolder.GetTimer() > 1800f)
+        if (UserDataHolder.GetTimer() > Constants.LIVE_RESTORE_TIME)
         {
             UserDataHolder.CalculateLives();
         }
 
         // Remaining time is 1800 minus the timer, e.g. a timer of 1000 gives 800 seconds, shown as
         // 13:20.
-        var timeLeft = 1800f - UserDataHolder.GetTimer();
+        var timeLeft = Constants.LIVE_RESTORE_TIME - UserDataHolder.GetTimer();
         var minutes = (int)timeLeft / 60;
         var seconds = (int)timeLeft % 60;
         var text = string.Format("{0}:{1}", minutes.ToString("D2"), seconds.ToString("D2"));
@@ -109,12 +109,12 @@ public class LivesController : TopPanelController
     private void MouseClick()
     {
         // With full lives the click does nothing, checked against the count of the current mode.
-        if (Mode != LivesMode.FakeLives && UserDataHolder.GetLives() == 5)
+        if (Mode != LivesMode.FakeLives && UserDataHolder.GetLives() == Constants.MAX_LIVES)
         {
             return;
         }
 
-        if (Mode == LivesMode.FakeLives && UserDataHolder.GetFakeLives() == 5)
+        if (Mode == LivesMode.FakeLives && UserDataHolder.GetFakeLives() == Constants.MAX_LIVES)
         {
             return;
         }

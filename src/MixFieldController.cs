@@ -64,9 +64,9 @@ public class MixFieldController : IMixFieldController
     private List<BaseItem> GetAllMixableItems()
     {
         var mixableItems = new List<BaseItem>();
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Constants.FIELD_SIZE; i++)
         {
-            for (int j = 0; j < 9; j++)
+            for (int j = 0; j < Constants.FIELD_SIZE; j++)
             {
                 var iCell = _fieldRepository.Cells[i, j];
                 if (iCell.Item == null)

@@ -48,7 +48,7 @@ public class NotificationSender : IInitializable, IDisposable
 
         var txt = string.Empty;
         // A lives reminder goes out only below 5 lives, timed by the lives refill span.
-        if (UserDataHolder.GetLives() < 5)
+        if (UserDataHolder.GetLives() < Constants.MAX_LIVES)
         {
             txt = LanguageController.GetText(LangElement.LocalNotificationLives);
             CheckAndSendNotification((int) UserDataHolder.GetLiveTimeSpan(), txt);

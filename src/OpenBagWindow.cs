@@ -42,7 +42,7 @@ public class OpenBagWindow : Windows.BaseWindow
         UserDataHolder.ReportBagOpened(_params.Season, _params.BagIndex);
         _bonusType = UserDataHolder.AddRandomBonus();
         // Star threshold per bag is (BagIndex + 1) * 20. For example, index 2 gives 60.
-        _bagStars = (_params.BagIndex + 1) * 20;
+        _bagStars = (_params.BagIndex + 1) * Constants.STARS_PER_BAG;
         _test = false;
 
         _analyticsController.SendOpenGiftbag(_bonusType, _params.BagIndex, _params.Stars, _params.Season);
@@ -56,8 +56,7 @@ public class OpenBagWindow : Windows.BaseWindow
         // Reuses the localized element already set on the label and fills in the star count.
         var localizedText = TextWithStar.GetComponent<GUILocalizedText>();
         TextWithStar.SetText(localizedText.Element, _bagStars);
-        var value = 1;
-        BonusQuantity.SetText(value.ToString());
+        BonusQuantity.SetText(Constants.BAG_BONUSES_COUNT.ToString());
         FormattersFormat();
         _shareCheckbox.gameObject.SetActive(false);
     }
@@ -171,7 +170,7 @@ public class OpenBagWindow : Windows.BaseWindow
     private void OnShareFinished(BaseResponse response)
     {
         // Code 10 is treated as a successful post here, as in PostcardsWindow.
-        if (response.Code == 10)
+        if (response.Code == BaseResponse.CODE_SUCCESS)
             _analyticsController.SendPostOpenGiftbag(_params.BagIndex, _params.Stars, _params.Season);
     }
 

@@ -203,9 +203,9 @@ public static class PlayerPrefsSaver
     {
         // Deletes only seasons 0–52 and levels 0–19. Keys written with larger indices are left in
         // place.
-        for (int i = 0; i < 53; i++)
+        for (int i = 0; i < Constants.MAX_SEASON_COUNT; i++)
         {
-            for(int j = 0; j < 20; j++)
+            for(int j = 0; j < Constants.MAX_LEVEL_IN_SEASON; j++)
             {
                 string key = string.Format(FRIENDS_BEST_SCORE_KEY,i, j);
                 PlayerPrefs.DeleteKey(key);

@@ -251,7 +251,7 @@ public class ScoreController : IScoreController, IInitializable
                 bool combineCross = targets.Count > 0 && item.GetSuperableProperty().SuperType != SuperType.SuperLong;
                 if (combineCross)
                 {
-                    return 300;
+                    return Constants.TILE_TARGET_POINTS;
                 }
 
                 return this.GetPointsForSuperType(item.GetSuperableProperty().SuperType);
@@ -275,7 +275,7 @@ public class ScoreController : IScoreController, IInitializable
             case ItemType.Bird:
                 return 1000;
             case ItemType.DownItem:
-                return 5000;
+                return Constants.DOWN_POINTS;
             case ItemType.Wreath:
                 return 5000;
             case ItemType.Elf:
@@ -283,17 +283,17 @@ public class ScoreController : IScoreController, IInitializable
             case ItemType.Diamond:
                 return 1000;
             case ItemType.Petard:
-                return 500;
+                return Constants.PETARD_POINTS;
             case ItemType.Spirit:
-                return 3000;
+                return Constants.SPIRIT_POINTS;
             case ItemType.Cookie:
-                return 200;
+                return Constants.COOKIE_POINTS;
             case ItemType.Snow:
-                return 200;
+                return Constants.SNOW_POINTS;
             case ItemType.Sweet:
-                return 100;
+                return Constants.SWEET_LAYER_POINTS;
             case ItemType.ElfGirl:
-                return 2000;
+                return Constants.ELF_GIRL_POINTS;
             case ItemType.Garland:
                 return 1000;
             case ItemType.Blizzard:
@@ -317,13 +317,13 @@ public class ScoreController : IScoreController, IInitializable
         switch (superType)
         {
             case SuperType.Simple:
-                return 10;
+                return Constants.TILE_POINTS;
             case SuperType.LongHorizontal:
             case SuperType.LongVertical:
             case SuperType.Cross:
                 return 100;
             case SuperType.SuperLong:
-                return 500;
+                return Constants.SUPER_LONG_POINTS;
         }
 
         return 0;

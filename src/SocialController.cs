@@ -196,7 +196,7 @@ public class SocialController : IInitializable, ISocialController
         yield return null;
         if (this.IsInternet())
         {
-            if (loginResponse.Code == 10)
+            if (loginResponse.Code == BaseResponse.CODE_SUCCESS)
             {
                 GetFriendsOptions inAppOptions = new GetFriendsOptions();
                 inAppOptions.InApp = true;
@@ -223,7 +223,7 @@ public class SocialController : IInitializable, ISocialController
     {
         if (this.IsInternet())
         {
-            if (friendsListResponse.Code == 10)
+            if (friendsListResponse.Code == BaseResponse.CODE_SUCCESS)
             {
                 this._analyticsController.SendGetFriendsInAppEvent(this.GetCurrentType());
                 this._appFriends = friendsListResponse.FriendsList; 
@@ -254,7 +254,7 @@ public class SocialController : IInitializable, ISocialController
     {
         if (this.IsInternet())
         {
-            if (invFriends.Code == 10)
+            if (invFriends.Code == BaseResponse.CODE_SUCCESS)
             {
                 this._analyticsController.SendGetAllFriendsEvent(this.GetCurrentType());
                 foreach (var profile in this._appFriends)
@@ -547,7 +547,7 @@ public class SocialController : IInitializable, ISocialController
 
         if (this.OnServerSyncFinished != null)
         {
-            this.OnServerSyncFinished(result.Code == 10);
+            this.OnServerSyncFinished(result.Code == BaseResponse.CODE_SUCCESS);
         }
 
         this._analyticsController.SendGetUserDataEvent(this.GetCurrentType());
@@ -604,10 +604,10 @@ public class SocialController : IInitializable, ISocialController
         var resp = new BaseResponse();
         switch (loginResponse.Code)
         {
-            case 10:
+            case BaseResponse.CODE_SUCCESS:
                 this._integrationController.WallPost(post, callback);
                 return;
-            case -13:
+            case LoginResponse.CODE_CANCEL:
                 resp.Text = "Cancel";
                 resp.Code = CODE_USER_CANCEL;
                 break;
@@ -632,7 +632,7 @@ public class SocialController : IInitializable, ISocialController
     {
         if (this.OnPostFinished != null)
         {
-            if (response.Code == 10)
+            if (response.Code == BaseResponse.CODE_SUCCESS)
             {
                 // A paid post is reported only on code 10 and only when Price is above zero.
                 if (data.Price > 0)
@@ -675,10 +675,10 @@ public class SocialController : IInitializable, ISocialController
                                     var response = new BaseResponse();
                                     switch (loginResponse.Code)
                                     {
-                                        case 10:
+                                        case BaseResponse.CODE_SUCCESS:
                                             this._integrationController.InviteFriends(invite, callback);
                                             return;
-                                        case -13:
+                                        case LoginResponse.CODE_CANCEL:
                                             response.Text = "Cancel";
                                             response.Code = CODE_USER_CANCEL;
                                             break;
@@ -713,9 +713,9 @@ public class SocialController : IInitializable, ISocialController
         {
             if (this.OnInviteFinished != null)
             {
-                this.OnInviteFinished(result.Code == 10, invite);
+                this.OnInviteFinished(result.Code == BaseResponse.CODE_SUCCESS, invite);
             }
-            EventPublisher.Publish(new Events.InviteFinishedEvent(result.Code == 10, invite));
+            EventPublisher.Publish(new Events.InviteFinishedEvent(result.Code == BaseResponse.CODE_SUCCESS, invite));
         });
     }
 
@@ -743,10 +743,10 @@ public class SocialController : IInitializable, ISocialController
                             var response = new BaseResponse();
                             switch (loginResponse.Code)
                             {
-                                case 10:
+                                case BaseResponse.CODE_SUCCESS:
                                     this._integrationController.SendAppRequest(data, callback);
                                     return;
-                                case -13:
+                                case LoginResponse.CODE_CANCEL:
                                     response.Text = "Cancel";
                                     response.Code = CODE_USER_CANCEL;
                                     break;
@@ -780,7 +780,7 @@ public class SocialController : IInitializable, ISocialController
             UserDataHolder.SetMovesFromFriendsTime(time);
             if (this.OnAppRequestFinished != null)
             {
-                this.OnAppRequestFinished(result.Code == 10, data);
+                this.OnAppRequestFinished(result.Code == BaseResponse.CODE_SUCCESS, data);
             }
         });
     }
@@ -797,7 +797,7 @@ public class SocialController : IInitializable, ISocialController
                 {
                     this.SendAppRequest(data, appRequestResult =>
                     {
-                        if (appRequestResult.Code == 10)
+                        if (appRequestResult.Code == BaseResponse.CODE_SUCCESS)
                         {
                             this.AcceptRequestImpl(data, type, isRequest, success => this.FireOnMessageAccepted(data, type, success, isRequest));
                         }
@@ -959,7 +959,7 @@ public class SocialController : IInitializable, ISocialController
             {
                 this.SendAppRequest(data, appRequestResult =>
                 {
-                    if (appRequestResult.Code == 10)
+                    if (appRequestResult.Code == BaseResponse.CODE_SUCCESS)
                     {
                         // The ids are copied into a new list before being sent.
                         this.SendMessageImpl(new List<string>(data.UserIds), type, 
@@ -1123,10 +1123,10 @@ public class SocialController : IInitializable, ISocialController
                                 var response = new ProfileResponse();
                                 switch (loginResponse.Code)
                                 {
-                                    case 10:
+                                    case BaseResponse.CODE_SUCCESS:
                                         this._integrationController.GetUserProfile(options, callback);
                                         return;
-                                    case -13:
+                                    case LoginResponse.CODE_CANCEL:
                                         response.Text = "Cancel";
                                         response.Code = CODE_USER_CANCEL;
                                         break;
@@ -1176,10 +1176,10 @@ public class SocialController : IInitializable, ISocialController
                                 var response = new FriendsListResponse();
                                 switch (loginResponse.Code)
                                 {
-                                    case 10:
+                                    case BaseResponse.CODE_SUCCESS:
                                         this._integrationController.GetFriends(options, callback);
                                         return;
-                                    case -13:
+                                    case LoginResponse.CODE_CANCEL:
                                         response.Text = "Cancel";
                                         response.Code = CODE_USER_CANCEL;
                                         break;

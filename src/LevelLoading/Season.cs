@@ -26,7 +26,7 @@ namespace LevelLoading
             JSON[] levelJsons = jsonObject.ToArray<JSON>("levels");
 			// Always reads exactly 20 levels. If the JSON has fewer, this throws an index error;
 			// any extra levels are ignored.
-			for (int i = 0; i < 20; i ++) 
+			for (int i = 0; i < Constants.MAX_LEVEL_IN_SEASON; i ++) 
 			{
 				levels.Add (new Level ());
 				levels [i].ReadFromJson (levelJsons [i]);

@@ -91,7 +91,7 @@ namespace LevelLoading
         /// </summary>
         public void ReadColoredTargets(string key, JSON jsonObject, TaskType taskType)
         {
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < Constants.COLORS_COUNT; i++)
             {
                 string item = Constants.COLOR_NAMES[i];
                 string itemKey = !string.IsNullOrEmpty(key) ? string.Format("{0}_{1}", key, item) : item;

@@ -21,7 +21,7 @@ namespace Map
 
 			// The display number is 1-based and assumes 20 levels per season, so season 1 level 0
 			// shows 21.
-			LevelNumber.SetText((_season * 20 + _level + 1).ToString());
+			LevelNumber.SetText((_season * Constants.MAX_LEVEL_IN_SEASON + _level + 1).ToString());
 			var data = GetStateData(_levelState);
 			// OutlineColor is read from the same StateData entry, so it also fails if the state
 			// has no entry.

@@ -62,7 +62,7 @@ namespace Map
             {
                 // Seasons outside 0..52 are ignored silently, so the map keeps the previous season
                 // and is not rebuilt.
-                if ((value < 0) || (value >= 53))
+                if ((value < 0) || (value >= Constants.MAX_SEASON_COUNT))
                 {
                     return;
                 }
@@ -137,12 +137,12 @@ namespace Map
             var starsCount = UserDataHolder.GetStarsForSeason(seasonIndex);
             // One bag per 20 stars: 45 stars gives index 1, and under 20 stars gives -1, which
             // means no bag is due.
-            var bagIndex = (starsCount/20) - 1;
+            var bagIndex = (starsCount/Constants.STARS_PER_BAG) - 1;
             var bagsString = "Bags:";
-            for (int season = 0; season < 53; ++season)
+            for (int season = 0; season < Constants.MAX_SEASON_COUNT; ++season)
             {
                 bagsString += $"\nseason #{season:D2}:";
-                for (int i = 0; i < 3; ++i)
+                for (int i = 0; i < Constants.MAX_BAGS; ++i)
                 {
                     bagsString += $"{UserDataHolder.CheckBag(season, i)}, ";
                 }
