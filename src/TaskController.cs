@@ -95,13 +95,13 @@ public class TaskController : ITaskController, IInitializable, IDisposable
                 .AddXY(30, -30);
         }
         
-        var level = UserDataHolder.GetLevelAttempt(_gameParams.Season, _gameParams.Level, _gameParams.LevelType);
+        var attempt = UserDataHolder.GetLevelAttempt(_gameParams.Season, _gameParams.Level, _gameParams.LevelType);
 
         // An attempt count above 2 is reported as a new game; 2 or less as a replay.
-        if (level > 2)
+        if (attempt > 2)
             _analyticsController.SendNewGameEvent(_gameParams.Season, _taskModel.CurrentTargets);
         else
-            _analyticsController.SendReplayGameEvent(_taskModel.CurrentTargets, level);
+            _analyticsController.SendReplayGameEvent(_taskModel.CurrentTargets, attempt);
     }
 
     public void Dispose()

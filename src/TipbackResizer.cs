@@ -39,8 +39,8 @@ public class TipbackResizer : MonoBehaviour {
             // gives 200 + 0.2 × 70 = 214.
             float newWidthPopup = meshControllers[i].WordWrapPixelWidth + (sprites[i].borderLeft + sprites[i].borderRight) * spriteHeight;
 			// Counts the non-empty lines of the displayed wrapped text, not characters.
-			int countChars = (texts[i].text.Split(new char[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries).Length);
-			float newHeightPopup = (countChars * singleStringHeight) + (sprites[i].borderTop + sprites[i].borderBottom) * spriteHeight;
+			int linesCount = (texts[i].text.Split(new char[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries).Length);
+			float newHeightPopup = (linesCount * singleStringHeight) + (sprites[i].borderTop + sprites[i].borderBottom) * spriteHeight;
 
 			// Height never drops below 70, so one-line tips keep their full background.
 			if(newHeightPopup<spriteHeight)

@@ -79,11 +79,11 @@ public class Treasure : BaseItem, ITargetable {
         if (isRightCoords) {
             _imageSprite.SetSprite(_imagesData.First(i => i.TreasureType == generator.TreasureTypeValue).SpriteName);
 
-            var boundsExtents = _imageSprite.CurrentSprite.GetBounds();
+            var bounds = _imageSprite.CurrentSprite.GetBounds();
             
             // Shifts the sprite so its top-left corner lands 35 units left and up from the item
             // centre; for extents (50, 40) the position becomes (15, -5).
-            _imageSprite.transform.localPosition = new Vector3(boundsExtents.extents.x - 35, 35 - boundsExtents.extents.y, _imageSprite.transform.localPosition.z);
+            _imageSprite.transform.localPosition = new Vector3(bounds.extents.x - 35, 35 - bounds.extents.y, _imageSprite.transform.localPosition.z);
             
             StartCoroutine(CoShowAfterFieldInitialization());
         }

@@ -13,22 +13,22 @@ public class TreeMapTimerController : MonoBehaviour
     [SerializeField]
     private TextMeshController _timerTMC; // Timer numbers.
 
-    private Coroutine timer;
+    private Coroutine _timerCoroutine;
     private void OnEnable()
     {
         // As in the quests button, every enable restarts the timer.
-        if (timer != null)
+        if (_timerCoroutine != null)
         {
-            StopCoroutine(timer);
+            StopCoroutine(_timerCoroutine);
         }
 
-        timer = StartCoroutine(RefreshTimer());
+        _timerCoroutine = StartCoroutine(RefreshTimer());
     }
 
     private IEnumerator RefreshTimer()
     {
         var tick = false;
-        bool tnow;
+        bool isTimeLeft;
         do
         {
             // Target is set again each tick, so a language change takes effect within a second.
@@ -46,9 +46,9 @@ public class TreeMapTimerController : MonoBehaviour
             var split = !tick ? " " : ":";
             var span = targetDate - DateTime.Now;
             // Once the date passes the timer hides and the loop ends.
-            tnow = span.TotalSeconds > 0;
-            _timer.SetActive(tnow);
-            if (tnow)
+            isTimeLeft = span.TotalSeconds > 0;
+            _timer.SetActive(isTimeLeft);
+            if (isTimeLeft)
             {
                 if (span.TotalDays > 1)
                 {
@@ -67,6 +67,6 @@ public class TreeMapTimerController : MonoBehaviour
 
             _timerTMC.Commit();
             yield return new WaitForSeconds(1f);
-        } while (tnow);
+        } while (isTimeLeft);
     }
 }

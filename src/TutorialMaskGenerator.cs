@@ -128,27 +128,27 @@ public class TutorialMaskGenerator : MonoBehaviour
 	/// </summary>
 	private Vector2 CalculateUv(int i, int j, ref bool upperUv, ref bool rightUv)
 	{
-		float num = 0f;
-		float num2 = 0f;
+		float u = 0f;
+		float v = 0f;
 		if (upperUv)
 		{
-			num2 = 0.61f;
+			v = 0.61f;
 			rightUv = !rightUv;
 		}
 		else
 		{
-			num2 = 0.578f;
+			v = 0.578f;
 		}
 		if (rightUv)
 		{
-			num = 0.243f;
+			u = 0.243f;
 		}
 		else
 		{
-			num = 0.198f;
+			u = 0.198f;
 		}
 		upperUv = !upperUv;
-		return new Vector2(num, num2);
+		return new Vector2(u, v);
 	}
 
 	/// <summary>
@@ -156,20 +156,20 @@ public class TutorialMaskGenerator : MonoBehaviour
 	/// </summary>
 	private void AddTriangles(List<int> triangles)
 	{
-		int num = 11;
-		int num2 = 11;
-		for (int i = 0; i < num; i++)
+		int xCellCount = 11;
+		int yCellCount = 11;
+		for (int i = 0; i < xCellCount; i++)
 		{
-			for (int j = 0; j < num2; j++)
+			for (int j = 0; j < yCellCount; j++)
 			{
-				bool flag = false;
+				bool isIgnored = false;
 				foreach (ItemCoords ic in this.Ignore)
 				{
 					// Grid cells are offset by one from field coordinates because of the border
 					// row and column.
 					if (ic.I == i - 1 && ic.J == j - 1)
 					{
-						flag = true;
+						isIgnored = true;
 						break;
 					}
 				}
@@ -177,10 +177,10 @@ public class TutorialMaskGenerator : MonoBehaviour
 				{
 					if (r.Contains(new Vector2((float)(i - 1), (float)(j - 1))))
 					{
-						flag = true;
+						isIgnored = true;
 					}
 				}
-				if (!flag)
+				if (!isIgnored)
 				{
 					triangles.Add(i * 12 + 1 + j);
 					triangles.Add(i * 12 + j);

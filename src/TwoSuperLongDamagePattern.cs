@@ -24,23 +24,23 @@ public class TwoSuperLongDamagePattern : BaseDamagePattern
 		// that leaves 3 landings.
 		_countItemsToDamage = _params.Nodes.Count - 2;
 
-		BaseItem items1 = _params.Nodes[0].Item;
-		BaseItem items2 = _params.Nodes[1].Item;
+		BaseItem firstItem = _params.Nodes[0].Item;
+		BaseItem secondItem = _params.Nodes[1].Item;
 
-		ISuperable items1Superable = items1.GetSuperableProperty();
-		ISuperable items2Superable = items2.GetSuperableProperty();
+		ISuperable items1Superable = firstItem.GetSuperableProperty();
+		ISuperable items2Superable = secondItem.GetSuperableProperty();
 		
 		// Each piece is given the other so both play the same paired animation.
-		items1Superable.AnimateTwoSuperLongCombination(items2);
-		items2Superable.AnimateTwoSuperLongCombination(items1);
+		items1Superable.AnimateTwoSuperLongCombination(secondItem);
+		items2Superable.AnimateTwoSuperLongCombination(firstItem);
 
-		items1.SetDamageSource(DamageSource.SuperLongExplosion);
-		items2.SetDamageSource(DamageSource.SuperLongExplosion);
+		firstItem.SetDamageSource(DamageSource.SuperLongExplosion);
+		secondItem.SetDamageSource(DamageSource.SuperLongExplosion);
 		
 		// The paired animation takes 0.7 s, longer than the single-piece wait.
 		yield return new WaitForSeconds(0.7f);
 
-		Vector3 fireballStartPosition = items1.transform.position.AddZ(-30);
+		Vector3 fireballStartPosition = firstItem.transform.position.AddZ(-30);
 		
 		EventPublisher.Publish(new GameEvents.DealDamageToNode(_params.Nodes[0]));
 		EventPublisher.Publish(new GameEvents.DealDamageToNode(_params.Nodes[1]));

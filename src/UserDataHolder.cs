@@ -62,29 +62,29 @@ public class UserDataHolder : IInitializable
         if (_userData == null || _userData.Seasons == null)
             return null;
 
-        int l = 0;
-        int s = 0;
+        int openedLevel = 0;
+        int openedSeason = 0;
 
         OpenedLevelData data = new OpenedLevelData();
 
         for (int k = 0; k < _userData.Seasons.Length; k++)
         {
-            l = 0;
-            // l holds the position after the highest level with a score, so gaps are ignored. For
-            // example, scores on levels 0 and 2 give l = 3.
+            openedLevel = 0;
+            // openedLevel holds the position after the highest level with a score, so gaps are
+            // ignored. For example, scores on levels 0 and 2 give openedLevel = 3.
             for (int i = 0; i < _userData.Seasons[k].Levels.Length; i++)
             {
                 if (_userData.Seasons[k].Levels[i].Score > 0)
-                    l = i + 1;
+                    openedLevel = i + 1;
             }
 
-            s = k;
+            openedSeason = k;
             if (!_userData.Seasons[k].PaywallLevel.Win)
                 break;
         }
 
-        data.OpenedLevel = l;
-        data.OpenedSeason = s;
+        data.OpenedLevel = openedLevel;
+        data.OpenedSeason = openedSeason;
 
         return data;
     }
@@ -804,17 +804,17 @@ public class UserDataHolder : IInitializable
                     if (timeCountHalfHours > 0)
                     {
                         int lives = _userData.Lives + timeCountHalfHours;
-                        int fLives = _fakeLives + timeCountHalfHours;
+                        int fakeLives = _fakeLives + timeCountHalfHours;
 
                         if (lives > 5)
                             _userData.Lives = 5;
                         else
                             _userData.Lives = lives;
 
-                        if (fLives > 5)
+                        if (fakeLives > 5)
                             _fakeLives = 5;
                         else
-                            _fakeLives = fLives;
+                            _fakeLives = fakeLives;
                     }
                 }
 
@@ -897,9 +897,9 @@ public class UserDataHolder : IInitializable
     {
         if (!string.IsNullOrEmpty(_userData.SpecialActionTime))
         {
-            DateTime sat = DateTime.Parse(_userData.SpecialActionTime);
+            DateTime specialActionTime = DateTime.Parse(_userData.SpecialActionTime);
 
-            TimeSpan ts = DateTime.Now - sat;
+            TimeSpan ts = DateTime.Now - specialActionTime;
             if (ts.TotalMinutes > 4320)
             {
                 if (_userData.TotalPurchased < 20f)
@@ -984,18 +984,18 @@ public class UserDataHolder : IInitializable
                 _userData.LiveTime = DateTime.Now.ToString("yyyy.MM.dd HH:mm:ss");
 
 
-            var gp = _sceneParamsRepository.GetParams<GameParams>(SceneId.Game);
+            var gameParams = _sceneParamsRepository.GetParams<GameParams>(SceneId.Game);
 
-            switch (gp.LevelType)
+            switch (gameParams.LevelType)
             {
                 case LevelType.Normal:
                 {
-                    _userData.Seasons[gp.Season].Levels[gp.Level].NormalAttempts++;
+                    _userData.Seasons[gameParams.Season].Levels[gameParams.Level].NormalAttempts++;
                     break;
                 }
                 case LevelType.PayWall:
                 {
-                    _userData.Seasons[gp.Season].PaywallLevel.AttemptDate = DateTime.Now.ToString("yyyy.MM.dd HH:mm:ss");
+                    _userData.Seasons[gameParams.Season].PaywallLevel.AttemptDate = DateTime.Now.ToString("yyyy.MM.dd HH:mm:ss");
                     break;
                 }
             }
@@ -1270,11 +1270,11 @@ public class UserDataHolder : IInitializable
                 data.Count += gift.Count;
                 break;
             case RewardType.Life:
-                int q = _userData.Lives;
+                int livesBefore = _userData.Lives;
                 _userData.Lives += gift.Count;
                 if (_userData.Lives > 5)
                     _userData.Lives = 5;
-                data.Count += (_userData.Lives - q);
+                data.Count += (_userData.Lives - livesBefore);
                 break;
             case RewardType.BonusWind:
                 _userData.MixerBonus += gift.Count;

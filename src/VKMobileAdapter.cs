@@ -312,14 +312,14 @@ public class VKMobileAdapter : BaseSocialAdapter
 		REQUEST_INDEX += num;
 		string url = PrepareRequest("https://oauth.vk.com/authorize?", request, false);
 		BaseResponse response = new BaseResponse();
-		// num2 captures REQUEST_INDEX so the callback can check that no other call changed the
-		// index while the web view was open.
-		int num2 = REQUEST_INDEX;
+		// requestIndexAtOpen captures REQUEST_INDEX so the callback can check that no other call
+		// changed the index while the web view was open.
+		int requestIndexAtOpen = REQUEST_INDEX;
 		CreateWebView(url, string.Empty, SocialNetworkType.VK, delegate(string s)
 		{
-			int num4 = ((new Uri(s).Fragment.IndexOf("success") != 1) ? 1 : 0);
-			response.Code = ((num4 != 0) ? (-11) : 10);
-			if (num4 != 0 && num2 == REQUEST_INDEX)
+			int isFailed = ((new Uri(s).Fragment.IndexOf("success") != 1) ? 1 : 0);
+			response.Code = ((isFailed != 0) ? (-11) : 10);
+			if (isFailed != 0 && requestIndexAtOpen == REQUEST_INDEX)
 			{
 				// When the dialog fails, each listed friend who is not yet in Wins gets a Wins
 				// entry of 1. This assumes REQUEST_DATA is a PushNotificationsInvite.
@@ -331,8 +331,8 @@ public class VKMobileAdapter : BaseSocialAdapter
 					}
 				}
 			}
-			// Setting the index to 10 makes the num2 check fail for any later callback from this
-			// same web view.
+			// Setting the index to 10 makes the requestIndexAtOpen check fail for any later callback
+			// from this same web view.
 			REQUEST_INDEX = 10;
 			callback.Invoke(response);
 		});
@@ -569,18 +569,18 @@ public class VKMobileAdapter : BaseSocialAdapter
 			'&',
 			'?'
 		};
-		char[] array = new char[1]
+		char[] keyValueSeparator = new char[1]
 		{
 			'='
 		};
-		string[] array2 = webViewString.Split(separator);
-		string[] array3 = array2;
+		string[] parts = webViewString.Split(separator);
+		string[] array3 = parts;
 		foreach (string text in array3)
 		{
-			string[] array4 = text.Split(array);
-			if (array4.Length == 2 && array4[0] == "access_token")
+			string[] keyValue = text.Split(keyValueSeparator);
+			if (keyValue.Length == 2 && keyValue[0] == "access_token")
 			{
-				_accessToken = array4[1];
+				_accessToken = keyValue[1];
 				IsLogined = true;
 				GetUserProfile(new GetProfileOptions(), delegate(ProfileResponse profileResponse)
 				{
@@ -723,20 +723,20 @@ public class VKMobileAdapter : BaseSocialAdapter
 			return;
 		}
 
-		string text = string.Empty;
+		string ids = string.Empty;
 		// Profiles are requested for at most 400 ids in a single users.get call. For example, 1000
 		// friend ids yield a 400-id comma-separated list.
-		int num = Mathf.Min(vKIdsResponce.response.Length, 400);
-		for (int i = 0; i < num; i++)
+		int maxIds = Mathf.Min(vKIdsResponce.response.Length, 400);
+		for (int i = 0; i < maxIds; i++)
 		{
-			text = text + vKIdsResponce.response[i] + ",";
+			ids = ids + vKIdsResponce.response[i] + ",";
 		}
-		string text2 = text.Trim(',');
+		string idsParam = ids.Trim(',');
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		dictionary.Add("fields", PROFILE_FORMAT);
 		dictionary.Add("v", "5.29");
 		dictionary.Add("access_token", _accessToken);
-		dictionary.Add("user_ids", text2);
+		dictionary.Add("user_ids", idsParam);
 		Dictionary<string, string> args = dictionary;
 		HttpRequest httpRequest = new HttpRequest();
 		httpRequest.Url = PrepareRequest("users.get", args);
@@ -783,22 +783,22 @@ public class VKMobileAdapter : BaseSocialAdapter
 	/// </summary>
 	private void PerformWallPost(string message, string linkUrl, string pictureID, Action<BaseResponse> callback)
 	{
-		string text = WWW.EscapeURL(message);
+		string escapedMessage = WWW.EscapeURL(message);
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		dictionary.Add("access_token", _accessToken);
-		dictionary.Add("message", text);
-		string text2 = string.Empty;
+		dictionary.Add("message", escapedMessage);
+		string attachments = string.Empty;
 		if (!string.IsNullOrEmpty(pictureID))
 		{
-			text2 = text2 + pictureID + ",";
+			attachments = attachments + pictureID + ",";
 		}
 		if (!string.IsNullOrEmpty(linkUrl))
 		{
-			text2 = text2 + linkUrl + ",";
+			attachments = attachments + linkUrl + ",";
 		}
-		if (!string.IsNullOrEmpty(text2))
+		if (!string.IsNullOrEmpty(attachments))
 		{
-			dictionary.Add("attachments", text2.Trim(','));
+			dictionary.Add("attachments", attachments.Trim(','));
 		}
 		Dictionary<string, string> args = dictionary;
 		string url = PrepareRequest("wall.post", args);

@@ -149,16 +149,16 @@ public class WindowsController : IWindowsController, IInitializable
 
         if (_openedWindows.Count > 0)
         {
-            var coord = _openedWindows[_openedWindows.Count - 1];
-            coord.Show(true);
+            var lastWindow = _openedWindows[_openedWindows.Count - 1];
+            lastWindow.Show(true);
             // A window queued under a higher-priority one was appended without being initialized.
-            if (!coord.IsInitialized)
+            if (!lastWindow.IsInitialized)
             {
-                coord.Initialize(_windowsParams[coord.WindowType]);
+                lastWindow.Initialize(_windowsParams[lastWindow.WindowType]);
             }
 
-            coord.OnFocus();
-            EventPublisher.Publish(new WindowShowed(coord));
+            lastWindow.OnFocus();
+            EventPublisher.Publish(new WindowShowed(lastWindow));
         }
         RefreshBackground();
     }

@@ -35,11 +35,11 @@ public class WindowsShowListWindow : BaseWindow
             WindowType type = (WindowType)Enum.GetValues(typeof(WindowType)).GetValue(i);
 
             GameObject go = Instantiate<GameObject>(WindowButtonPrefab);
-            // r is the column and c the row: index 7 with rowCount 6 lands in column 1, row 1.
-            int r = i / rowCount, c = i % rowCount;
+            // Index 7 with rowCount 6 lands in column 1, row 1.
+            int column = i / rowCount, row = i % rowCount;
             Transform t = go.transform;
             t.parent = transform;
-            t.localPosition = new Vector3(r * w - delX, c * h - delY, -2);
+            t.localPosition = new Vector3(column * w - delX, row * h - delY, -2);
             t.localScale = Vector3.one;
             WindowsShowListItem item = go.GetComponent<WindowsShowListItem>();
             item.WindowsController = _windowsController;

@@ -90,20 +90,20 @@ public class YetiGenerator : BaseGenerator
                        (_data.MaxOnField == 0 || GetYetiCountOnField() < _data.MaxOnField) &&
                        (_data.IsInfinityCount || _itemsCountLeft > 0);
         
-        bool iceTaskCompleted = true;
+        bool yetiTaskCompleted = true;
         // Each Yeti target is checked; the task counts as done only when all have Quantity 0.
-        var iceTasksList = _taskModel.CurrentTargets.FindAll(c => c.Type == TaskType.Yeti);
+        var yetiTargets = _taskModel.CurrentTargets.FindAll(c => c.Type == TaskType.Yeti);
 
-        foreach (var target in iceTasksList)
+        foreach (var target in yetiTargets)
         {
             if (target.Quantity > 0)
-                iceTaskCompleted = false;
+                yetiTaskCompleted = false;
         }
 
         // With no Yeti targets the stop rule never applies, even when StopIfTaskCompleted is set.
-        if (iceTasksList.Count > 0)
+        if (yetiTargets.Count > 0)
         {
-            if (iceTaskCompleted && _data.StopIfTaskCompleted)
+            if (yetiTaskCompleted && _data.StopIfTaskCompleted)
                 result = false;
         }
 

@@ -87,9 +87,8 @@ public class YetiMechanic : BaseMechanic, IYetiMechanic
 
         List<ItemsPriority.PriorityData> priorityItems
                     = _itemsPriority.Priorities.FindAll(c => c.Priority > yetiDamageOrder);
-        // This local only shadows the name of the static list; here it holds the higher-priority
-        // blocker types, not the types a yeti may stand on.
-        IEnumerable<ItemType> itemTypesYetiAllowedToStayOn = priorityItems.Select(c => c.ItemType);
+        // This local holds the higher-priority blocker types, not the types a yeti may stand on.
+        IEnumerable<ItemType> coveringBlockerTypes = priorityItems.Select(c => c.ItemType);
 
         Cell[,] cells = _fieldRepository.Cells;
 
@@ -109,7 +108,7 @@ public class YetiMechanic : BaseMechanic, IYetiMechanic
 
                     foreach (var blocker in cell.Blockers)
                     {
-                        if (itemTypesYetiAllowedToStayOn.Contains(blocker.Key))
+                        if (coveringBlockerTypes.Contains(blocker.Key))
                         {
                             yetiUnderOtherBlockers = true;
                         }

@@ -145,10 +145,10 @@ namespace Tree
 
             // Only toys found at this moment are changed; a toy spawned later keeps whatever
             // collider state it was given.
-            TreeDraggableToy[] tys = Finder.FindAll<TreeDraggableToy>();
-            foreach (TreeDraggableToy ty in tys)
+            TreeDraggableToy[] toys = Finder.FindAll<TreeDraggableToy>();
+            foreach (TreeDraggableToy toy in toys)
             {
-                ty.PickCollider.enabled = editMode;
+                toy.PickCollider.enabled = editMode;
             }
 
             if (!editMode)
@@ -156,10 +156,10 @@ namespace Tree
                 _view.GiftScript.CalculatePoints();
             }
 
-            _view.StartCoroutine(updateCollider(editMode, callback));
+            _view.StartCoroutine(ScaleTreeCoroutine(editMode, callback));
         }
 
-        private IEnumerator updateCollider(bool editMode, Action callback)
+        private IEnumerator ScaleTreeCoroutine(bool editMode, Action callback)
         {
             if (editMode)
             {

@@ -15,12 +15,12 @@ namespace Tree
         private readonly TreeView _view;
         private readonly TreeDecorDataView _dataView;
 
-        public TreeDecorationsController(IInstantiator instantiator, ITree17DataController dataController, TreeView view, TreeDecorDataView treeView)
+        public TreeDecorationsController(IInstantiator instantiator, ITree17DataController dataController, TreeView view, TreeDecorDataView dataView)
         {
             _instantiator = instantiator;
             _dataController = dataController;
             _view = view;
-            _dataView = treeView;
+            _dataView = dataView;
         }
 
         /// <summary>

@@ -45,10 +45,10 @@ namespace Tree
             }
 
             // A layout missing from Layouts yields null here and throws on the next line.
-            var pairToIns = Layouts.FirstOrDefault(l => l.Layout == _params.Layout);
-            pairToIns.GameObject.SetActive(true);
-            _windowTitle.Element = pairToIns.Title;
-            _message.Element = pairToIns.Message;
+            var layoutPair = Layouts.FirstOrDefault(l => l.Layout == _params.Layout);
+            layoutPair.GameObject.SetActive(true);
+            _windowTitle.Element = layoutPair.Title;
+            _message.Element = layoutPair.Message;
             _page = 0;
 
             // Store data is prepared for both layouts because the shop filter reads

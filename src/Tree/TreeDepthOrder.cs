@@ -96,13 +96,13 @@ namespace Tree
       var zOrder = -2f;
       var zDiff = -0.01f;
 
-      foreach (var toy in _tinsels)
-        if (toy != null)
-          toy.SetZ(zOrder += zDiff);
+      foreach (var tinsel in _tinsels)
+        if (tinsel != null)
+          tinsel.SetZ(zOrder += zDiff);
 
-      foreach (var toy in _garlands)
-        if (toy != null)
-          toy.SetZ(zOrder += zDiff);
+      foreach (var garland in _garlands)
+        if (garland != null)
+          garland.SetZ(zOrder += zDiff);
 
       foreach (var toy in _toys)
         if (toy != null)

@@ -171,21 +171,21 @@ namespace Tree
                         // Outline points are local to the collider; scaling them by the collider's
                         // lossy scale and adding the offset moves them into the frame of the
                         // camera position.
-                        var pnts = _view.TreeCollider.points;
+                        var points = _view.TreeCollider.points;
                         var offset = (_view.TreeColliderTransform.position - _camTf.position).ToV2();
                         var colliderScale = _view.TreeColliderTransform.lossyScale.ToV2();
-                        for (int i = 0; i < pnts.Length; i++)
+                        for (int i = 0; i < points.Length; i++)
                         {
-                            pnts[i] = Vector2.Scale(pnts[i], colliderScale) + offset;
+                            points[i] = Vector2.Scale(points[i], colliderScale) + offset;
                         }
 
-                        var closest = Closest(pnts);
+                        var closest = Closest(points);
                         // Closest returns -1 only when the outline has no points.
                         if (closest >= 0)
                         {
                             // The outline is treated as closed, so the neighbours wrap: with 5
                             // points, index 0 has neighbours 4 and 1.
-                            var maxIndex = pnts.Length - 1;
+                            var maxIndex = points.Length - 1;
                             var prevIndex = closest - 1;
                             if (prevIndex < 0)
                             {
@@ -196,7 +196,7 @@ namespace Tree
                             {
                                 nextIndex = 0;
                             }
-                            var magnet = Magnet(_tf.position.ToV2(), pnts[closest], pnts[prevIndex], pnts[nextIndex]);
+                            var magnet = Magnet(_tf.position.ToV2(), points[closest], points[prevIndex], points[nextIndex]);
                             // Scale was applied to the outline points before snapping, so the
                             // snap point is used as is.
                             _tf.SetXY(magnet);
@@ -228,23 +228,23 @@ namespace Tree
         /// Returns the index of the outline point nearest the toy, or -1 for an empty array. On a
         /// tie the first point wins.
         /// </summary>
-        private int Closest(Vector2[] pnts)
+        private int Closest(Vector2[] points)
         {
             var pos = _tf.position.ToV2();
             float minDist = float.MaxValue;
-            int pnt = -1;
+            int closestIndex = -1;
 
-            for (int i = 0; i < pnts.Length; i++)
+            for (int i = 0; i < points.Length; i++)
             {
-                Vector2 p = pnts[i];
+                Vector2 p = points[i];
                 var dist = (pos - p).magnitude;
                 if (dist < minDist)
                 {
-                    pnt = i;
+                    closestIndex = i;
                     minDist = dist;
                 }
             }
-            return pnt;
+            return closestIndex;
         }
 
         /// <summary>
@@ -266,13 +266,13 @@ namespace Tree
                 return pos;
             }
 
-            return Normal(toy, pos, distToDr < distToDr2 ? p1 : p2);
+            return Midpoint(toy, pos, distToDr < distToDr2 ? p1 : p2);
         }
 
         /// <summary>
         /// flag is never set, so this always returns the midpoint of pos and pos2.
         /// </summary>
-        private Vector2 Normal(Vector2 toy, Vector2 pos, Vector2 pos2)
+        private Vector2 Midpoint(Vector2 toy, Vector2 pos, Vector2 pos2)
         {
             Vector2 result = Vector2.zero;
             var flag = false;
@@ -290,7 +290,7 @@ namespace Tree
         /// Parents the toy to the pool, finds a camera on or under the root, sets the sprite and
         /// collider for the kind, then starts it picked or placed.
         /// </summary>
-        public void Init(TreeDecorKind type, Vector2 position, bool pick)
+        public void Init(TreeDecorKind kind, Vector2 position, bool pick)
         {
             if (_tf == null)
             {
@@ -320,7 +320,7 @@ namespace Tree
             }
             _camTf = _cam.transform;
 
-            _kind = type;
+            _kind = kind;
             _sprite.SetSprite(_treeDataView.GetData(_kind).IconSprite);
             // The collider depth is forced to 1 so a flat sprite still gets a box that can be hit.
             _pickCollider.size = _sprite.CurrentSprite.GetBounds().size.SetZ(1.0f);
@@ -338,7 +338,7 @@ namespace Tree
             }
         }
 
-        private Vector3 mPos;
+        private Vector3 _mousePosition;
         private Vector3 point;
         private void Update()
         {
@@ -348,8 +348,8 @@ namespace Tree
                     {
                         if (Input.GetMouseButton(0))
                         {
-                            mPos = Input.mousePosition;
-                            point = _cam.ScreenToWorldPoint(mPos);
+                            _mousePosition = Input.mousePosition;
+                            point = _cam.ScreenToWorldPoint(_mousePosition);
                             // Z is fixed at -40 so the dragged toy keeps a set depth whatever the
                             // camera's z is.
                             _tf.position = point.SetZ(-40f);

@@ -208,7 +208,7 @@ namespace Tree
             }
             //новый год
             var tick = false;
-            bool tnow;
+            bool isTimeLeft;
             do
             {
                 tick = !tick;
@@ -216,11 +216,11 @@ namespace Tree
                 var span = _targetDate - DateTime.Now;
                 // Once the date passes, the timer hides, the open button shows and the loop ends
                 // after one more commit.
-                tnow = span.TotalSeconds > 0;
-                _timerUIItem.enabled = tnow;
-                _timer.SetActive(tnow);
-                _openButton.SetActive(!tnow);
-                if (tnow)
+                isTimeLeft = span.TotalSeconds > 0;
+                _timerUIItem.enabled = isTimeLeft;
+                _timer.SetActive(isTimeLeft);
+                _openButton.SetActive(!isTimeLeft);
+                if (isTimeLeft)
                 {
                     // Over a day left shows days, hours and minutes, such as "3d. 04:15"; under
                     // that, hours, minutes and seconds.
@@ -240,7 +240,7 @@ namespace Tree
                 }
                 _timerTMC.Commit();
                 yield return new WaitForSeconds(1f);
-            } while (tnow);
+            } while (isTimeLeft);
         }
         GiftStage __stage;
 

@@ -20,39 +20,39 @@ namespace Tree
         [SerializeField] protected tk2dUIItem _claimUIItem;
         [SerializeField] private GameObject ClaimButton;
         [SerializeField] private GameObject ClaimCap;
-        private float maxProgress;
-        private float minProgress;
+        private float _maxProgressWidth;
+        private float _minProgressWidth;
         public tk2dUIItem ClaimUIItem => _claimUIItem;
 
         public void Init(TreeQuest quest)
         {
             ToyIcon.SetSprite(_view.GetData(quest.Reward).IconSprite);
             // The fill width grows from the sprite's own width (min) up to the bar width (max).
-            maxProgress = ProgressBar.dimensions.x;
-            minProgress = Progress.CurrentSprite.GetBounds().size.x;
+            _maxProgressWidth = ProgressBar.dimensions.x;
+            _minProgressWidth = Progress.CurrentSprite.GetBounds().size.x;
             claimable = RefreshProgress(quest);
             string tasksText = "\n";
             foreach (var pair in quest.Conditions)
             {
-                LangElement lkey = LocFromSubquest(pair.Key);
+                LangElement textKey = LocFromSubquest(pair.Key);
                 // Level and invite texts switch to their singular keys: levels below 5, an invite
                 // count of 1.
-                if (lkey == LangElement.Tree_Quest_Levels && pair.Value.Task < 5)
+                if (textKey == LangElement.Tree_Quest_Levels && pair.Value.Task < 5)
                 {
-                    lkey = LangElement.Tree_Quest_Level;
+                    textKey = LangElement.Tree_Quest_Level;
                 }
-                if (lkey == LangElement.Tree_Quest_Invites && pair.Value.Task == 1)
+                if (textKey == LangElement.Tree_Quest_Invites && pair.Value.Task == 1)
                 {
-                    lkey = LangElement.Tree_Quest_Invite;
+                    textKey = LangElement.Tree_Quest_Invite;
                 }
-                var lstring = LanguageController.GetText(lkey);
+                var text = LanguageController.GetText(textKey);
                 // Only texts with a {0} placeholder get the task count and, if present, the colour
                 // word.
-                if (lstring.Contains("{0}"))
+                if (text.Contains("{0}"))
                 {
-                    lstring = ProcessText(lstring, pair.Value.Task, pair.Key);
+                    text = ProcessText(text, pair.Value.Task, pair.Key);
                 }
-                tasksText += "• " + lstring + "\n";
+                tasksText += "• " + text + "\n";
             }
             TasksText.SetText(tasksText);
             ClaimButton.SetActive(claimable);
@@ -88,7 +88,7 @@ namespace Tree
                 Progress.color = new Color(1, 1, 1, 0);
             }
             // Example: progress 0.5, max 200, min 20 gives width 0.5 * 180 + 20 = 110.
-            Progress.dimensions = new Vector2(progress * (maxProgress - minProgress) + minProgress, Progress.dimensions.y);
+            Progress.dimensions = new Vector2(progress * (_maxProgressWidth - _minProgressWidth) + _minProgressWidth, Progress.dimensions.y);
             ProgressText.SetText((int)(progress*100)+"%");
             // Claimable only when all conditions are fully done.
             return progress >= 1;
@@ -114,36 +114,36 @@ namespace Tree
         {
             if (text.Contains("{1}"))
             {
-                string col = string.Empty;
+                string colorName = string.Empty;
                 switch (LanguageController.CurrentLanguage)
                 {
                     case LangType.RU:
                         switch (key)
                         {
                             case TreeQuestType.TilesBlue:
-                                col = "синих";
+                                colorName = "синих";
                                 break;
                             case TreeQuestType.TilesGreen:
-                                col = "зеленых";
+                                colorName = "зеленых";
                                 break;
                             case TreeQuestType.TilesRed:
-                                col = "красных";
+                                colorName = "красных";
                                 break;
                             case TreeQuestType.TilesYellow:
-                                col = "желтых";
+                                colorName = "желтых";
                                 break;
                             case TreeQuestType.TilesPurple:
-                                col = "сиреневых";
+                                colorName = "сиреневых";
                                 break;
                             case TreeQuestType.TilesOrange:
-                                col = "оранжевых";
+                                colorName = "оранжевых";
                                 break;
                             case TreeQuestType.TilesAny:
-                                col = "любых";
+                                colorName = "любых";
                                 break;
                             default:
                                 Debug.LogException(new System.Exception("Wrong logic with quest text arguments"));
-                                col = "любых";
+                                colorName = "любых";
                                 break;
                         }
                         break;
@@ -151,38 +151,38 @@ namespace Tree
                         switch (key)
                         {
                             case TreeQuestType.TilesBlue:
-                                col = ItemColor.blue.ToString();
+                                colorName = ItemColor.blue.ToString();
                                 break;
                             case TreeQuestType.TilesGreen:
-                                col = ItemColor.green.ToString();
+                                colorName = ItemColor.green.ToString();
                                 break;
                             case TreeQuestType.TilesRed:
-                                col = ItemColor.red.ToString();
+                                colorName = ItemColor.red.ToString();
                                 break;
                             case TreeQuestType.TilesYellow:
-                                col = ItemColor.yellow.ToString();
+                                colorName = ItemColor.yellow.ToString();
                                 break;
                             case TreeQuestType.TilesPurple:
-                                col = ItemColor.purple.ToString();
+                                colorName = ItemColor.purple.ToString();
                                 break;
                             case TreeQuestType.TilesOrange:
-                                col = ItemColor.orange.ToString();
+                                colorName = ItemColor.orange.ToString();
                                 break;
                             case TreeQuestType.TilesAny:
-                                col = ItemColor.any.ToString();
+                                colorName = ItemColor.any.ToString();
                                 break;
                             default:
                                 Debug.LogException(new System.Exception("Wrong logic with quest text arguments"));
-                                col = ItemColor.any.ToString();
+                                colorName = ItemColor.any.ToString();
                                 break;
                         }
                         break;
                     default:
                         Debug.LogException(new System.Exception("Quest text language is not implemented"));
-                        col = "???";
+                        colorName = "???";
                         break;
                 }
-                return string.Format(text, task, col);
+                return string.Format(text, task, colorName);
             }
             return string.Format(text, task);
         }

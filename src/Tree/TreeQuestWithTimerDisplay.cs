@@ -12,7 +12,7 @@ namespace Tree
     {
         [Inject] private TreeData.ITree17DataController _dataController;
         [SerializeField] private TextMeshController Timer;
-        private Coroutine timer;
+        private Coroutine _timerCoroutine;
 
         public void Init(TreeQuestWithTimer quest)
         {
@@ -23,16 +23,16 @@ namespace Tree
         public void RestartTimer(TreeQuestWithTimer quest)
         {
             // Stops the previous countdown so two coroutines never write to the timer.
-            if (timer != null)
+            if (_timerCoroutine != null)
             {
-                StopCoroutine(timer);
+                StopCoroutine(_timerCoroutine);
             }
-            timer = StartCoroutine(TimerUpdate(quest));
+            _timerCoroutine = StartCoroutine(TimerUpdate(quest));
         }
 
         private IEnumerator TimerUpdate(TreeQuestWithTimer quest)
         {
-            string[] ts = new string[3];
+            string[] timeParts = new string[3];
             // The end time is StartTime plus Hours; it is compared with UtcNow, so StartTime is
             // read as UTC.
             System.DateTime endTime = quest.StartTime + new System.TimeSpan(quest.Hours, 0, 0);
@@ -49,17 +49,17 @@ namespace Tree
                 {
                     // delta.Hours leaves out whole days, so a span of a day or more shows only the
                     // remainder.
-                    ts[0] = delta.Hours.ToString();
-                    ts[1] = delta.Minutes.ToString();
-                    ts[2] = delta.Seconds.ToString();
+                    timeParts[0] = delta.Hours.ToString();
+                    timeParts[1] = delta.Minutes.ToString();
+                    timeParts[2] = delta.Seconds.ToString();
                     for (int i = 0; i < 3; i++)
                     {
-                        if (ts[i].Length == 1)
+                        if (timeParts[i].Length == 1)
                         {
-                            ts[i] = "0" + ts[i];
+                            timeParts[i] = "0" + timeParts[i];
                         }
                     }
-                    Timer.SetText(ts[0] + ":" + ts[1] + ":" + ts[2]);
+                    Timer.SetText(timeParts[0] + ":" + timeParts[1] + ":" + timeParts[2]);
                     yield return new WaitForSeconds(1);
                     continue;
                 }

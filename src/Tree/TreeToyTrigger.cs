@@ -16,22 +16,22 @@ namespace Tree
 
         private void OnTriggerEnter2D(Collider2D cldr)
         {
-            ToyCState(cldr, true);
+            UpdateToyColliderState(cldr, true);
         }
 
         private void OnTriggerStay2D(Collider2D cldr)
         {
             // Stay repeats the enter logic so the state recovers after JumpOutBlock forces
             // OutsideTheTree.
-            ToyCState(cldr, true);
+            UpdateToyColliderState(cldr, true);
         }
 
         private void OnTriggerExit2D(Collider2D cldr)
         {
-            ToyCState(cldr, false);
+            UpdateToyColliderState(cldr, false);
         }
 
-        private void ToyCState(Collider2D cldr, bool inside)
+        private void UpdateToyColliderState(Collider2D cldr, bool inside)
         {
             if (inside)
             {

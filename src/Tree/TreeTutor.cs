@@ -34,7 +34,7 @@ namespace Tree
         }
 
         /// <summary>
-        /// Every TutorType used in the scene needs an entry here, or JustDoIt throws
+        /// Every TutorType used in the scene needs an entry here, or InitializeCoroutine throws
         /// KeyNotFoundException.
         /// </summary>
         private static Dictionary<TutorType, TutorSetting> _locs =
@@ -110,10 +110,10 @@ namespace Tree
 
         private void Start()
         {
-            StartCoroutine(JustDoIt());
+            StartCoroutine(InitializeCoroutine());
         }
 
-        IEnumerator JustDoIt()
+        IEnumerator InitializeCoroutine()
         {
             if (_loc != null)
             {

@@ -76,8 +76,8 @@ namespace Tree
 
 		public void RemoveAllClick()
 		{
-			var evaa = new Events.Tree.TreeRemoveAllClickEvent();
-			EventPublisher.Publish(evaa);
+			var ev = new Events.Tree.TreeRemoveAllClickEvent();
+			EventPublisher.Publish(ev);
 		}
 
 		public void ClickTree()

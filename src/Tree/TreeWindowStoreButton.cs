@@ -28,9 +28,9 @@ namespace Tree
             {
                 case TreeDecorType.Toy:
                     // The count badge is shown only for stacks of more than one.
-                    var r = data.Count > 1;
-                    _countGO.SetActive(r);
-                    if (r)
+                    var showCount = data.Count > 1;
+                    _countGO.SetActive(showCount);
+                    if (showCount)
                     {
                         _countTMC.SetText(data.Count);
                     }

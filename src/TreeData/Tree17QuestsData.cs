@@ -248,17 +248,17 @@ namespace TreeData
 		/// </summary>
 		public void OkQuestsCheck()
 		{
-			var isTimerPvP = false;
+			var isTimedQuestViral = false;
 			foreach (var cond in TimerQuestData.Conditions)
 			{
 				if (TreeQuest.virals.Contains(cond.Quest))
 				{
-					isTimerPvP = true;
+					isTimedQuestViral = true;
 					break;
 				}
 			}
 
-			if (isTimerPvP)
+			if (isTimedQuestViral)
 				TimerQuestData = null;
 
 			var indecesToReset = new List<int>();

@@ -24,9 +24,9 @@ public class BankWindow : BaseWindow
 		_paymentController.OnQueryInventorySucceded += UpdateWindow;
 		base.Initialize(@params);
 		_params = @params as BankWindowParams;
-		foreach (var window in offers)
+		foreach (var offer in offers)
 		{
-			window.PurchaseButtonClickAction = PurchaseButtonClick;
+			offer.PurchaseButtonClickAction = PurchaseButtonClick;
 		}
 
 		UpdateWindow();

@@ -78,9 +78,9 @@ namespace Windows
             // CustomSchemeUrl is used as the Android package name for the launch intent.
             string bundleId = _customSchemeUrl;
         
-            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject pm = ca.Call<AndroidJavaObject>("getPackageManager");
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 
             AndroidJavaObject LaunchIntent = null;
             Debug.LogWarning("CrossPromoWindow: bundleId = " + bundleId);
@@ -88,7 +88,7 @@ namespace Windows
 	        // opening the URL.
 	        try
             {
-               LaunchIntent = pm.Call<AndroidJavaObject>("getLaunchIntentForPackage",bundleId);
+               LaunchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage",bundleId);
             }
             catch (Exception)
             {
@@ -101,13 +101,13 @@ namespace Windows
             }
             else
             {
-                ca.Call("startActivity",LaunchIntent);
+                currentActivity.Call("startActivity",LaunchIntent);
             }
 
             // Java object references are released by hand; LaunchIntent may be null.
-            up.Dispose();
-            ca.Dispose();
-            pm.Dispose();
+            unityPlayer.Dispose();
+            currentActivity.Dispose();
+            packageManager.Dispose();
             if (LaunchIntent != null)
             {
                 LaunchIntent.Dispose();

@@ -34,9 +34,9 @@ namespace Windows
 			var currentData = GetData(_params.WindowType);
 
 			// Groups of other types are hidden, so reusing the window shows only the current type.
-			foreach (var InfoData in Info)
+			foreach (var data in Info)
 			{
-				InfoData.Group.SetActive(_params.WindowType == InfoData.InfoType);
+				data.Group.SetActive(_params.WindowType == data.InfoType);
 			}
 
 			_time = 0f;

@@ -54,11 +54,11 @@ namespace Windows
 			{
 				// Last page index; for example 25 friends at 10 per page give (25-1)/10 = 2, and
 				// an empty list gives 0. _friendsCountOnPage must not be zero.
-				var maxCount = Mathf.Max(0, (_invitableFriends.Count - 1) / _friendsCountOnPage);
-				_currentPage = Mathf.Clamp(value, 0, maxCount);
+				var maxPage = Mathf.Max(0, (_invitableFriends.Count - 1) / _friendsCountOnPage);
+				_currentPage = Mathf.Clamp(value, 0, maxPage);
 				
 				_leftArrow.SetActive(_currentPage > 0);
-				_rightArrow.SetActive(_currentPage < maxCount);
+				_rightArrow.SetActive(_currentPage < maxPage);
 				UpdateGrid();
 			}
 		}

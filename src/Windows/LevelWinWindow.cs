@@ -200,11 +200,11 @@ namespace Windows
 		private bool IsChampion()
 		{
 			int score = UserDataHolder.GetScoreForLevel(_gameParams.Season, _gameParams.Level);
-			FriendsBestScore fbs = _socialController.GetFriendsBestScoreCache(_gameParams.Season, _gameParams.Level);
+			FriendsBestScore friendsBestScore = _socialController.GetFriendsBestScoreCache(_gameParams.Season, _gameParams.Level);
 			// With no friend score cache the player is never treated as champion; null entries in
 			// the list are ignored.
-			if(fbs != null) {
-				foreach(FriendsLevelInfo levelInfo in fbs.LevelInfo) {
+			if(friendsBestScore != null) {
+				foreach(FriendsLevelInfo levelInfo in friendsBestScore.LevelInfo) {
 					if(levelInfo != null && levelInfo.Score > score) {
 						return false;
 					}

@@ -64,20 +64,20 @@ namespace Windows
 			// set up in the inspector.
 			PanelPostGraphicsData postData = GetPostData(messageType);
 			PanelPostGraphicsData.ExchangeData exchangeData = postData.GetExchangeData(exchangeType);
-			PanelExchangeGraphicsData er = GetExchageData(exchangeType);
+			PanelExchangeGraphicsData exchangeGraphicsData = GetExchageData(exchangeType);
 			_iconSprite.SetSprite(postData.IconSpriteName);
 			_message.SetText(LanguageController.GetText(exchangeData.MessageElement));
-			_buttonText.SetText(LanguageController.GetText(er.ButtonTextElement));
+			_buttonText.SetText(LanguageController.GetText(exchangeGraphicsData.ButtonTextElement));
 			_buttonGroup.SetActive(true);
 			// Extra avatar slots are hidden; ids beyond the slot count are still sent but not
 			// shown.
 			for(int i = 0; i < _friends.Count; i++) {
-				FriendElement fe = _friends[i];
-				fe.Initialize(_socialController, _avatarController);
+				FriendElement friendElement = _friends[i];
+				friendElement.Initialize(_socialController, _avatarController);
 				bool isFriendExist = i < _ids.Count;
-				fe.gameObject.SetActive(isFriendExist);
+				friendElement.gameObject.SetActive(isFriendExist);
 				if(isFriendExist) {
-					fe.SetUser(_ids[i]);
+					friendElement.SetUser(_ids[i]);
 				}
 			}
 		}
@@ -122,10 +122,10 @@ namespace Windows
 			return null;
 		}
 
-		private PanelExchangeGraphicsData GetExchageData(PostMessageExchangeType messageType)
+		private PanelExchangeGraphicsData GetExchageData(PostMessageExchangeType exchangeType)
 		{
 			foreach(PanelExchangeGraphicsData data in _panelExchangeData) {
-				if(data.Type == messageType) {
+				if(data.Type == exchangeType) {
 					return data;
 				}
 			}

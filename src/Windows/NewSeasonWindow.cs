@@ -66,14 +66,14 @@ namespace Windows
 
 		private void StartShare()
 		{
-			string titleText = LanguageController.GetText(LangElement.Post_Season_Text);
+			string message = LanguageController.GetText(LangElement.Post_Season_Text);
 			int seasonNumber = GetSeasonNumber();
 			string picture = PostWallPictures.GetSeasonCompletePicture(_socialController.GetCurrentType(), seasonNumber);
 			// The base title uses the current language; Facebook gets English title and message.
-			string titleRu = string.Format(LanguageController.GetText(LangElement.Post_Season_Title), seasonNumber);
+			string title = string.Format(LanguageController.GetText(LangElement.Post_Season_Title), seasonNumber);
 			string messageEn = LanguageController.GetText(LangElement.Post_Season_Text, LangType.EN);
 			string titleEn = string.Format(LanguageController.GetText(LangElement.Post_Season_Title, LangType.EN), seasonNumber);
-			_postWallData = new PostWallData(titleText, titleRu, "https://apps.facebook.com/YOUR_APP_NAMESPACE", picture);
+			_postWallData = new PostWallData(message, title, "https://apps.facebook.com/YOUR_APP_NAMESPACE", picture);
 			_postWallData.MessageSet.Add(SocialNetworkType.FB, messageEn);
 			_postWallData.TitleSet.Add(SocialNetworkType.FB, titleEn);
 			_postWallData.LinkSet.Add(SocialNetworkType.FB, "https://apps.facebook.com/YOUR_APP_NAMESPACE");

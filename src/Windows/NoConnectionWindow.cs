@@ -15,21 +15,21 @@ namespace Windows
 		/// </summary>
 		public override void Initialize(BaseWindowParams @params)
 		{
-			string titleElement = string.Empty;
-			string messageElement = string.Empty;
+			string title = string.Empty;
+			string message = string.Empty;
 			// Most callers pass no params: that is the lost-connection window.
 			switch(@params == null ? NoConnectionWindowType.NoConnection : (@params as NoConnectionWindowParams).Type) {
 				case NoConnectionWindowType.NoConnection:
-					titleElement = LanguageController.GetText(LangElement.NoConnectionWindow_Title);
-					messageElement = LanguageController.GetText(LangElement.NoConnectionWindow_Text);
+					title = LanguageController.GetText(LangElement.NoConnectionWindow_Title);
+					message = LanguageController.GetText(LangElement.NoConnectionWindow_Text);
 					break;
 				case NoConnectionWindowType.PurchaseFailed:
-					titleElement = LanguageController.GetText(LangElement.PurchaseFailedWindow_Title);
-					messageElement = LanguageController.GetText(LangElement.PurchaseFailedWindow_Text);
+					title = LanguageController.GetText(LangElement.PurchaseFailedWindow_Title);
+					message = LanguageController.GetText(LangElement.PurchaseFailedWindow_Text);
 					break;
 			}
-			Title.SetText(titleElement);
-			Message.SetText(messageElement);
+			Title.SetText(title);
+			Message.SetText(message);
 		}
 	}
 }

@@ -142,18 +142,18 @@ namespace Windows
             bool needOpenBrowser = false;
 
             // CustomSchemeUrl is used as a package name for the launch-intent lookup.
-            var url = info.CustomSchemeUrl;
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"); 
+            var bundleId = info.CustomSchemeUrl;
+            AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"); 
 
             AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager"); 
 
-            Debug.LogWarning($"OfferWallWindow: bundleId = {url}");
+            Debug.LogWarning($"OfferWallWindow: bundleId = {bundleId}");
             AndroidJavaObject launchIntent = null; 
             try 
             {
                 // getLaunchIntentForPackage returns null when the package is not installed.
-                launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", url);
+                launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleId);
             }
             catch (System.Exception) 
             { 
@@ -170,7 +170,7 @@ namespace Windows
             }
 
             // Releases the Java references created in this handler.
-            jc.Dispose();
+            unityPlayer.Dispose();
             currentActivity.Dispose();
             packageManager.Dispose();
             if (launchIntent != null)

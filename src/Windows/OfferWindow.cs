@@ -50,13 +50,13 @@ namespace Windows
 
             WindowTitle.SetText(LanguageController.GetText(_offerData.TitleElement));
             var message = LanguageController.GetText(_offerData.MessageElement);
-            string tmpCount = string.Empty;
+            string countText = string.Empty;
 
             // The coin reward comes from the payment controller for the shop item, not from
             // OffersData.
             int coins = _paymentController.GetCoinsRewardForPurchase(_offerData.ShopType);
             if (coins > 0)
-                tmpCount = coins.ToString();
+                countText = coins.ToString();
             else
                 Debug.LogError("Offer doesn't contain coins!");
             string forText;
@@ -67,9 +67,9 @@ namespace Windows
                 // 500 for each message argument and "500+500" as the count label.
                 case OfferType.Double:
 
-                    tmpCount = ((int.Parse(tmpCount) / 2)).ToString();
-                    message = string.Format(message, tmpCount, tmpCount);
-                    tmpCount = tmpCount + "+" + tmpCount;
+                    countText = ((int.Parse(countText) / 2)).ToString();
+                    message = string.Format(message, countText, countText);
+                    countText = countText + "+" + countText;
                     forText = "你将获得";
                     priceText = "1500金币";
                     break;
@@ -78,7 +78,7 @@ namespace Windows
                     priceText = "1000金币";
                     break;
                 default:
-                    message = string.Format(message, tmpCount);
+                    message = string.Format(message, countText);
                     forText = "500金币+";
                     priceText = "2个道具";
                     break;
@@ -91,7 +91,7 @@ namespace Windows
             Price.transform.parent.Find("For").GetComponent<TextMeshController>().SetText(forText);
             // Each offer group has its own Count label, so the text goes to the group shown by
             // UpdateOfferGroups.
-            _offerData.Count.SetText(tmpCount);
+            _offerData.Count.SetText(countText);
         }
 
         /// <summary>

@@ -76,14 +76,14 @@ namespace Windows
             var questData = QuestsData[0];
             // The dictionary lookup throws if CheckViralQuest returns no entry for this quest
             // type.
-            var isSocNetworkAvailable = viralQuests[questData.QuestType];
-            questData.InactiveButton.SetActive(!isSocNetworkAvailable);
-            questData.ActiveButton.SetActive(isSocNetworkAvailable);
-            questData.Check.SetActive(isSocNetworkAvailable);
+            var isQuestConditionMet = viralQuests[questData.QuestType];
+            questData.InactiveButton.SetActive(!isQuestConditionMet);
+            questData.ActiveButton.SetActive(isQuestConditionMet);
+            questData.Check.SetActive(isQuestConditionMet);
             var isRewardGot = viralQuests[ViralQuestType.AlreadyCompleted];
             // The claim button shows only when the quest is available and the reward has not been
             // taken yet.
-            ActiveButton.SetActive(isSocNetworkAvailable && !isRewardGot);
+            ActiveButton.SetActive(isQuestConditionMet && !isRewardGot);
             InactiveButton.SetActive(false);
         }
 

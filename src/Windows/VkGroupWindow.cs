@@ -32,7 +32,7 @@ namespace Windows
         [SerializeField] private BaseAsyncIndication _infication;
         [SerializeField] private GameObject _group;
 
-        private bool _isThGroupMember;
+        private bool _isGameGroupMember;
         private bool _isOfficialGroupMember;
         
         public override void Initialize(BaseWindowParams @params)
@@ -111,7 +111,7 @@ namespace Windows
                 OnOfficialGroupMemberFinished);
             mobileAdapter.PerformIsMember(
                 NY2_GROUP_URL,
-                OnThGroupMemberFinished);
+                OnGameGroupMemberFinished);
         }
 
         private void OnOfficialGroupMemberFinished(HttpUtils.HttpResponse res)
@@ -129,13 +129,13 @@ namespace Windows
             UpdateButtonText();
         }
 
-        private void OnThGroupMemberFinished(HttpUtils.HttpResponse res)
+        private void OnGameGroupMemberFinished(HttpUtils.HttpResponse res)
         {
             switch (res.Type)
             {
                 case HttpUtils.HttpResponseType.Success:
                     var vkRes = new JSON(res.www.text);
-                    _isThGroupMember = vkRes.ToInt("response") == 1;
+                    _isGameGroupMember = vkRes.ToInt("response") == 1;
                     break;
             }
             UpdateButtonText();
@@ -143,7 +143,7 @@ namespace Windows
 
         private void UpdateButtonText()
         {
-            _thButtonText.SetText(_isThGroupMember ? "Перейти" : "Вступить");
+            _thButtonText.SetText(_isGameGroupMember ? "Перейти" : "Вступить");
             _officialButtonText.SetText(_isOfficialGroupMember ? "Перейти" : "Вступить");
         }
 
