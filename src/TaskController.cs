@@ -129,8 +129,7 @@ public class TaskController : ITaskController, IInitializable, IDisposable
         // task.
         if (!returnFalseIfComplete) return true;
         
-        var result = currentTarget.Any(target => target.Quantity > 0);
-        return result;
+        return currentTarget.Any(target => target.Quantity > 0);
     }
 
     public void CheckTasksForItem(BaseItem item)

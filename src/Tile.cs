@@ -44,8 +44,7 @@ public class Tile : BaseItem, IMovable, IColorable, ISelectable, ISuperable, ITa
     public override void Damage() {
         // DamageSource is read once here and reset to Default below, so each Damage call sees the
         // source set just before it and no later call inherits it.
-        var damageSource = DamageSource;
-        switch (damageSource) {
+        switch (DamageSource) {
             case DamageSource.Default:
                 // Only a default hit spawns an explosion; a Super hit spawns none here.
                 _explosionsFactory.CreateExplosion(this);

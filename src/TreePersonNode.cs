@@ -8,8 +8,7 @@ public class TreePersonNode : BasePersonNode
     public override void Initialize(PersonNodeData data)
     {
         base.Initialize(data);
-        var textTemplate = "{0}";
-        _nameTextMesh.Text = string.Format(textTemplate, data.Name);
+        _nameTextMesh.Text = string.Format("{0}", data.Name);
         _nameTextMesh.Commit();
     }
 }

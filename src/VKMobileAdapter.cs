@@ -88,10 +88,9 @@ public class VKMobileAdapter : BaseSocialAdapter
 		BaseResponse baseResponse = new BaseResponse();
 		baseResponse.Code = 10;
 		baseResponse.Text = "Logged out";
-		BaseResponse response = baseResponse;
 		LogoutWithSDK(delegate
 			{
-				callback(response);
+				callback(baseResponse);
 			});
 	}
 
@@ -468,8 +467,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		dictionary.Add("count", "1000");
 		dictionary.Add("v", "5.37");
 		dictionary.Add("access_token", _accessToken);
-		Dictionary<string, string> args = dictionary;
-		string url = PrepareRequest(options != null && options.InApp ? "friends.getAppUsers" : "friends.get", args);
+		string url = PrepareRequest(options != null && options.InApp ? "friends.getAppUsers" : "friends.get", dictionary);
 		PerformGetFriends(url, callback);
 	}
 
@@ -479,8 +477,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		dictionary.Add("access_token", _accessToken);
 		dictionary.Add("uids", _userID);
 		dictionary.Add("fields", "photo_medium,sex,bdate,city,country");
-		Dictionary<string, string> args = dictionary;
-		string url = PrepareRequest("users.get", args);
+		string url = PrepareRequest("users.get", dictionary);
 		StartWebRequest(new HttpRequest
 		{
 			Url = url
@@ -510,8 +507,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		dictionary.Add("user_ids", id);
 		dictionary.Add("fields", "uid");
 		dictionary.Add("access_token", savedLoginResponse.access_token);
-		Dictionary<string, string> args = dictionary;
-		string url = PrepareRequest("users.get", args);
+		string url = PrepareRequest("users.get", dictionary);
 		StartWebRequest(new HttpRequest
 		{
 			Url = url
@@ -574,8 +570,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 			'='
 		};
 		string[] parts = webViewString.Split(separator);
-		string[] array3 = parts;
-		foreach (string text in array3)
+		foreach (string text in parts)
 		{
 			string[] keyValue = text.Split(keyValueSeparator);
 			if (keyValue.Length == 2 && keyValue[0] == "access_token")
@@ -800,8 +795,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		{
 			dictionary.Add("attachments", attachments.Trim(','));
 		}
-		Dictionary<string, string> args = dictionary;
-		string url = PrepareRequest("wall.post", args);
+		string url = PrepareRequest("wall.post", dictionary);
 		StartWebRequest(new HttpRequest
 		{
 			Url = url
@@ -839,16 +833,14 @@ public class VKMobileAdapter : BaseSocialAdapter
 
 	private void OnPerformWallPostFinished(HttpResponse httpResponse, Action<BaseResponse> callback)
 	{
-		BaseResponse baseResponseFromHttp = GetBaseResponeFromHttp(httpResponse);
-		callback(baseResponseFromHttp);
+		callback(GetBaseResponeFromHttp(httpResponse));
 	}
 
 	private void UploadPhoto(string pictureUrl, Action<BaseResponse> callback)
 	{
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		dictionary.Add("access_token", _accessToken);
-		Dictionary<string, string> args = dictionary;
-		string url = PrepareRequest("photos.getWallUploadServer", args);
+		string url = PrepareRequest("photos.getWallUploadServer", dictionary);
 		StartWebRequest(new HttpRequest
 		{
 			Url = url
@@ -920,8 +912,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 			dictionary.Add("photo", uploadResult.photo);
 			dictionary.Add("hash", uploadResult.hash);
 			dictionary.Add("access_token", _accessToken);
-			Dictionary<string, string> args = dictionary;
-			string text = PrepareRequest("photos.saveWallPhoto", args);
+			string text = PrepareRequest("photos.saveWallPhoto", dictionary);
 			// The photo and hash values can contain characters that are not allowed in a URL, so
 			// the whole URL is escaped here.
 			text = Uri.EscapeUriString(text);

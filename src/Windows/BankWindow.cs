@@ -122,8 +122,7 @@ public class BankWindow : BaseWindow
 	{
 		foreach (var item in offers)
 		{
-			var priceText = _paymentController.GetPriceForPackage(item.PurchaseType);
-			item.Price.SetText(priceText);
+			item.Price.SetText(_paymentController.GetPriceForPackage(item.PurchaseType));
 
             // Also updates the coin amount, because PurchaseType may have changed to a discount
             // package.

@@ -93,8 +93,7 @@ namespace Windows
             List<TopPersonData> persons=new List<TopPersonData>();
 
             //ДАННЫЕ ИГРОКА
-            TopPersonData playerData=GetPlayerData();
-            persons.Add(playerData);
+            persons.Add(GetPlayerData());
             
             FriendsBestScore score= _socialController.GetFriendsBestScoreCache(_gameParams.Season,_gameParams.Level);
             // Always produces three entries: the player plus two slots. A missing friend is
@@ -107,14 +106,12 @@ namespace Windows
                 if (flagIsFriendExist)
                 {
                     //ДРУГ ЕСТЬ
-                    TopPersonData friendData = GetFriendData(score.LevelInfo[i].Uid,score.LevelInfo[i].Score);
-                    persons.Add(friendData);
+                    persons.Add(GetFriendData(score.LevelInfo[i].Uid,score.LevelInfo[i].Score));
                 }
                 else
                 {
                     //Заглушка
-                    TopPersonData dummyData=GetDummyData(i);
-                    persons.Add(dummyData);
+                    persons.Add(GetDummyData(i));
                 }
             }
             

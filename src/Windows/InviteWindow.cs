@@ -137,7 +137,7 @@ namespace Windows
 
 		private void InviteButtonClick(VKNodeItem slot)
 		{
-			var inviteData = new InviteData((LanguageController.GetText(LangElement.SelectFriendsWindow_SendInviteTitle)).ToString(),"http://vk.com/appYOUR_APP_ID");
+			var inviteData = new InviteData(LanguageController.GetText(LangElement.SelectFriendsWindow_SendInviteTitle),"http://vk.com/appYOUR_APP_ID");
 			inviteData.UserIds = new[] { slot.ID };
 			_socialController.Invite(inviteData);
 			// The id is remembered so the row still shows as invited after paging or searching.

@@ -135,7 +135,7 @@ namespace Windows
                         if (result && obj.Price > 0)
                         {
                             SoundController.Play(SoundType.common_buy);
-                            UserDataHolder.Pay((int) obj.Price);
+                            UserDataHolder.Pay(obj.Price);
                         }
                     }, AuthWindowCallReason.unknown);
                 }
