@@ -171,8 +171,8 @@ public class TaskController : ITaskController, IInitializable, IDisposable
         var openSeason = openLevel.OpenedSeason;
         var openLevelNumber = openLevel.OpenedLevel;
         // Levels rank as 20 per season plus the level number, e.g. season 2 level 5 gives 45.
-        var openedLvlValue = 20 * openSeason + openLevelNumber;
-        var levelValue = 20 * seasonNumber + levelNumber;
+        var openedLvlValue = Constants.MAX_LEVEL_IN_SEASON * openSeason + openLevelNumber;
+        var levelValue = Constants.MAX_LEVEL_IN_SEASON * seasonNumber + levelNumber;
         // The achieved-level event is logged only for a regular level at or past the furthest
         // opened one.
         if (levelType == LevelType.Normal && (seasonNumber > openSeason || (seasonNumber == openSeason && levelValue >= openedLvlValue)))

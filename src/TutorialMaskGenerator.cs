@@ -76,7 +76,7 @@ public class TutorialMaskGenerator : MonoBehaviour
 	private Vector3 CalculateVertex(int i, int j, Vector3 fieldStart, Vector3 upperRight)
 	{
 		Vector3 result = Vector3.zero;
-		Vector3 vector = new Vector3(fieldStart.x + (float)(70 * i), fieldStart.y - (float)(70 * j));
+		Vector3 vector = new Vector3(fieldStart.x + (float)(Constants.CELL_SIZE * i), fieldStart.y - (float)(Constants.CELL_SIZE * j));
 		result = vector;
 		if (j == 0)
 		{
@@ -182,12 +182,12 @@ public class TutorialMaskGenerator : MonoBehaviour
 				}
 				if (!isIgnored)
 				{
-					triangles.Add(i * 12 + 1 + j);
-					triangles.Add(i * 12 + j);
-					triangles.Add(i * 12 + 12 + j);
-					triangles.Add(i * 12 + 12 + j);
-					triangles.Add(i * 12 + 12 + 1 + j);
-					triangles.Add(i * 12 + 1 + j);
+					triangles.Add(i * Y_LENGTH + 1 + j);
+					triangles.Add(i * Y_LENGTH + j);
+					triangles.Add(i * Y_LENGTH + Y_LENGTH + j);
+					triangles.Add(i * Y_LENGTH + Y_LENGTH + j);
+					triangles.Add(i * Y_LENGTH + Y_LENGTH + 1 + j);
+					triangles.Add(i * Y_LENGTH + 1 + j);
 				}
 			}
 		}

@@ -32,7 +32,7 @@ public class TutorialsController : ITutorialsController, IInitializable, System.
         var level = gameParams.Level;
         // Regular levels are looked up by 20 per season plus level, e.g. season 1 level 3 gives
         // 23; other types by season alone.
-        var sesonLevel = levelType != LevelType.Normal ? season : level + season * 20;
+        var sesonLevel = levelType != LevelType.Normal ? season : level + season * Constants.MAX_LEVEL_IN_SEASON;
         GameObject prefab = _view.GetPrefab(levelType, sesonLevel);
         // Without a prefab IsTutorial stays false and _tutorial stays null, so the step methods
         // must not be called.

@@ -85,7 +85,7 @@ public class UserData
     /// </summary>
     public UserData()
     {
-        Lives = 5;
+        Lives = Constants.MAX_LIVES;
         LineBonus = 3;
         SingleBonus = 3;
         MixerBonus = 3;

@@ -42,13 +42,13 @@ public class UserDataHolder : IInitializable
         // LiveTime marks the start of the current 1800-second refill period. Backdating it by
         // (1800 - timer) leaves timer seconds until the next life. For example, timer 600 puts
         // LiveTime 1200 seconds in the past.
-        _userData.LiveTime = DateTime.Now.AddSeconds(timer).AddSeconds(-1800).ToString("yyyy.MM.dd HH:mm:ss");
+        _userData.LiveTime = DateTime.Now.AddSeconds(timer).AddSeconds(-Constants.LIVE_RESTORE_TIME).ToString("yyyy.MM.dd HH:mm:ss");
         WriteUserData();
         // Reloading reruns CalculateLives and the other daily checks against the new LiveTime, and
         // CalculateLives recomputes _timer. The next line then overwrites _timer, so it has to
         // come after the reload.
         LoadUserData();
-        _timer = 1800f - timer;
+        _timer = Constants.LIVE_RESTORE_TIME - timer;
     }
 
     /// <summary>
@@ -556,8 +556,8 @@ public class UserDataHolder : IInitializable
         data.Price = 0;
         data.Count = 5;
         data.Lives = true;
-        _userData.Lives = Mathf.Min(_userData.Lives + data.Count, 5);
-        _fakeLives = Mathf.Min(_userData.Lives + 1, 5);
+        _userData.Lives = Mathf.Min(_userData.Lives + data.Count, Constants.MAX_LIVES);
+        _fakeLives = Mathf.Min(_userData.Lives + 1, Constants.MAX_LIVES);
         CalculateLives();
 
         _userData.Coins -= 80;
@@ -574,8 +574,8 @@ public class UserDataHolder : IInitializable
     {
         int lives = _userData.Lives + count;
 
-        if (lives > 5)
-            lives = 5;
+        if (lives > Constants.MAX_LIVES)
+            lives = Constants.MAX_LIVES;
 
         _userData.Lives = lives;
 
@@ -588,8 +588,8 @@ public class UserDataHolder : IInitializable
     {
         int lives = _userData.Lives + count;
 
-        if (lives > 5)
-            lives = 5;
+        if (lives > Constants.MAX_LIVES)
+            lives = Constants.MAX_LIVES;
 
         _userData.Lives = lives;
 
@@ -705,7 +705,7 @@ public class UserDataHolder : IInitializable
                         {
                             if (!_userData.Seasons[data.Season].OpenedBags[i])
                             {
-                                int starsNeeded = 20 * (i + 1);
+                                int starsNeeded = Constants.STARS_PER_BAG * (i + 1);
                                 if (totalStars >= starsNeeded)
                                 {
                                     result.BagOpened = i;
@@ -723,7 +723,7 @@ public class UserDataHolder : IInitializable
                     break;
             }
 
-            if (_userData.Lives < 5)
+            if (_userData.Lives < Constants.MAX_LIVES)
                 _userData.Lives += 1;
 
             WriteUserData();
@@ -773,21 +773,21 @@ public class UserDataHolder : IInitializable
 
         if (unlimited)
         {
-            _userData.Lives = 5;
+            _userData.Lives = Constants.MAX_LIVES;
         }
         else
         {
-            if (_userData.Lives < 5)
+            if (_userData.Lives < Constants.MAX_LIVES)
             {
                 DateTime liveTime = DateTime.Parse(_userData.LiveTime);
 
                 var ts = DateTime.Now - liveTime;
-                int timeCountHalfHours = (int)(ts.TotalSeconds / 1800);
+                int timeCountHalfHours = (int)(ts.TotalSeconds / Constants.LIVE_RESTORE_TIME);
 
                 // A span of exactly 1800 seconds does not enter this branch, so that life is
                 // granted on the next check. timeCount is capped at 5 only for moving LiveTime
                 // forward; lives are capped separately below.
-                if (ts.TotalSeconds > 1800)
+                if (ts.TotalSeconds > Constants.LIVE_RESTORE_TIME)
                 {
                     int timeCount = timeCountHalfHours;
 
@@ -797,7 +797,7 @@ public class UserDataHolder : IInitializable
                     if (timeCount > 5)
                         timeCount = 5;
 
-                    DateTime newTime = liveTime.Add(new TimeSpan(0, 0, timeCount * 1800));
+                    DateTime newTime = liveTime.Add(new TimeSpan(0, 0, timeCount * Constants.LIVE_RESTORE_TIME));
 
                     _userData.LiveTime = newTime.ToString("yyyy.MM.dd HH:mm:ss");
 
@@ -806,25 +806,25 @@ public class UserDataHolder : IInitializable
                         int lives = _userData.Lives + timeCountHalfHours;
                         int fakeLives = _fakeLives + timeCountHalfHours;
 
-                        if (lives > 5)
-                            _userData.Lives = 5;
+                        if (lives > Constants.MAX_LIVES)
+                            _userData.Lives = Constants.MAX_LIVES;
                         else
                             _userData.Lives = lives;
 
-                        if (fakeLives > 5)
-                            _fakeLives = 5;
+                        if (fakeLives > Constants.MAX_LIVES)
+                            _fakeLives = Constants.MAX_LIVES;
                         else
                             _fakeLives = fakeLives;
                     }
                 }
 
-                if (_userData.Lives < 5)
+                if (_userData.Lives < Constants.MAX_LIVES)
                 {
                     // With periods elapsed, the modulo is meant to give the seconds spent in the
                     // current period. For example, 4000 seconds over 2 periods gives 4000 % 3600 =
                     // 400.
                     if (timeCountHalfHours > 0)
-                        _timer = (float)ts.TotalSeconds % (timeCountHalfHours * 1800);
+                        _timer = (float)ts.TotalSeconds % (timeCountHalfHours * Constants.LIVE_RESTORE_TIME);
                     else if (ts.TotalSeconds < 0)
                     {
                         _userData.LiveTime = DateTime.Now.ToString("yyyy.MM.dd HH:mm:ss");
@@ -834,10 +834,10 @@ public class UserDataHolder : IInitializable
                         _timer = (float)ts.TotalSeconds;
                 }
                 else
-                    _timer = 1800;
+                    _timer = Constants.LIVE_RESTORE_TIME;
             }
             else
-                _timer = 1800;
+                _timer = Constants.LIVE_RESTORE_TIME;
         }
 
         WriteUserData();
@@ -980,7 +980,7 @@ public class UserDataHolder : IInitializable
         if (_userData.Lives > 0)
         {
             _fakeLives = _userData.Lives;
-            if (_userData.Lives == 5)
+            if (_userData.Lives == Constants.MAX_LIVES)
                 _userData.LiveTime = DateTime.Now.ToString("yyyy.MM.dd HH:mm:ss");
 
 
@@ -1047,7 +1047,7 @@ public class UserDataHolder : IInitializable
     /// </summary>
     public static void CheatOpenLevel(int season, int level, bool isUnlockPaywall)
     {
-        _userData.Seasons = new PlayerData.Season[53];
+        _userData.Seasons = new PlayerData.Season[UserData.SEASONS_COUNT];
 
         for (int k = 0; k < _userData.Seasons.Length; k++)
         {
@@ -1078,26 +1078,26 @@ public class UserDataHolder : IInitializable
             }
         }
 
-        if (level == 20)
+        if (level == PlayerData.Season.LEVELS_COUNT)
         {
             if (isUnlockPaywall)
                 _userData.Seasons[season - 1].PaywallLevel.Win = true;
         }
 
         WriteUserData();
-        Debug.Log(string.Format("{0} season, {1} level unlocked" + (level == 20 && isUnlockPaywall ? ", paywall unlocked" : string.Empty), season, level));
+        Debug.Log(string.Format("{0} season, {1} level unlocked" + (level == PlayerData.Season.LEVELS_COUNT && isUnlockPaywall ? ", paywall unlocked" : string.Empty), season, level));
     }
 
     public static void CheatSetLives(int lives)
     {
-        _userData.Lives = Mathf.Clamp(lives, 0, 5);
+        _userData.Lives = Mathf.Clamp(lives, 0, Constants.MAX_LIVES);
         WriteUserData();
         Debug.Log(lives + " lives");
     }
 
     public static void CheatClear()
     {
-        _userData.Seasons = new PlayerData.Season[53];
+        _userData.Seasons = new PlayerData.Season[UserData.SEASONS_COUNT];
 
         for (int j = 0; j < _userData.Seasons.Length; j++)
         {
@@ -1196,9 +1196,9 @@ public class UserDataHolder : IInitializable
 
     public static void OnSucessLoginedFirstTime()
     {
-        _userData.Coins += 300;
+        _userData.Coins += Constants.AUTH_REWARD;
         WriteUserData();
-        _rewardsController.AddRewardToQueue(RewardType.Coins, 300);
+        _rewardsController.AddRewardToQueue(RewardType.Coins, Constants.AUTH_REWARD);
         FireOnCoinsChangedEvent();
     }
 
@@ -1272,8 +1272,8 @@ public class UserDataHolder : IInitializable
             case RewardType.Life:
                 int livesBefore = _userData.Lives;
                 _userData.Lives += gift.Count;
-                if (_userData.Lives > 5)
-                    _userData.Lives = 5;
+                if (_userData.Lives > Constants.MAX_LIVES)
+                    _userData.Lives = Constants.MAX_LIVES;
                 data.Count += (_userData.Lives - livesBefore);
                 break;
             case RewardType.BonusWind:
@@ -1338,7 +1338,7 @@ public class UserDataHolder : IInitializable
 
     public static void OnQuestRewardCompleted()
     {
-        _userData.Coins += 500;
+        _userData.Coins += Constants.VIRAL_QUEST_COINS;
         FireOnCoinsChangedEvent();
         WriteUserData();
     }
@@ -1389,7 +1389,7 @@ public class UserDataHolder : IInitializable
 
     public static void GiveAdReward()
     {
-        _userData.Coins += 10;
+        _userData.Coins += Constants.AD_REWARD;
         WriteUserData();
         FireOnCoinsChangedEvent();
     }
@@ -1515,7 +1515,7 @@ public class UserDataHolder : IInitializable
         DateTime dt = DateTime.Parse(_userData.LiveTime);
         float diff = (float)(DateTime.Now - dt).TotalSeconds;
 
-        return (5 - _userData.Lives) * 1800 - diff;
+        return (Constants.MAX_LIVES - _userData.Lives) * Constants.LIVE_RESTORE_TIME - diff;
     }
 
     /// <summary>

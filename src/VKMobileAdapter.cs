@@ -86,7 +86,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		IsLogined = false;
 		ClearLoginData();
 		BaseResponse baseResponse = new BaseResponse();
-		baseResponse.Code = 10;
+		baseResponse.Code = BaseResponse.CODE_SUCCESS;
 		baseResponse.Text = "Logged out";
 		LogoutWithSDK(delegate
 			{
@@ -118,7 +118,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 				// contained "error", and in that case the post goes out without a picture.
 				switch (response.Code)
 				{
-				case 10:
+				case BaseResponse.CODE_SUCCESS:
 					PerformWallPost(message, name, response.Text, callback);
 					break;
 				case 0:
@@ -151,11 +151,11 @@ public class VKMobileAdapter : BaseSocialAdapter
 		{
 			switch (innerResponse.Code)
 			{
-			case 10:
-				baseResponse.Code = 10;
+			case BaseResponse.CODE_SUCCESS:
+				baseResponse.Code = BaseResponse.CODE_SUCCESS;
 				break;
 			default:
-				baseResponse.Code = ((!IS_ONE_SUCCESS_REQUEST) ? (-11) : 10);
+				baseResponse.Code = ((!IS_ONE_SUCCESS_REQUEST) ? (BaseResponse.CODE_HTTP_ERROR) : BaseResponse.CODE_SUCCESS);
 				break;
 			}
 			callback(baseResponse);
@@ -169,7 +169,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		{
 			callback(new BaseResponse
 			{
-				Code = 10
+				Code = BaseResponse.CODE_SUCCESS
 			});
 			return;
 		}
@@ -235,10 +235,10 @@ public class VKMobileAdapter : BaseSocialAdapter
 				{
 					CALLBACK_REQUEST((!IS_ONE_SUCCESS_REQUEST) ? new BaseResponse
 					{
-						Code = -11
+						Code = BaseResponse.CODE_HTTP_ERROR
 					} : new BaseResponse
 					{
-						Code = 10
+						Code = BaseResponse.CODE_SUCCESS
 					});
 				}
 			});
@@ -247,10 +247,10 @@ public class VKMobileAdapter : BaseSocialAdapter
 		{
 			CALLBACK_REQUEST((!IS_ONE_SUCCESS_REQUEST) ? new BaseResponse
 			{
-				Code = -11
+				Code = BaseResponse.CODE_HTTP_ERROR
 			} : new BaseResponse
 			{
-				Code = 10
+				Code = BaseResponse.CODE_SUCCESS
 			});
 		}
 	}
@@ -268,7 +268,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		{
 			callback(new BaseResponse
 			{
-				Code = 10
+				Code = BaseResponse.CODE_SUCCESS
 			});
 			return;
 		}
@@ -317,7 +317,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		CreateWebView(url, string.Empty, SocialNetworkType.VK, delegate(string s)
 		{
 			int isFailed = ((new Uri(s).Fragment.IndexOf("success") != 1) ? 1 : 0);
-			response.Code = ((isFailed != 0) ? (-11) : 10);
+			response.Code = ((isFailed != 0) ? (BaseResponse.CODE_HTTP_ERROR) : BaseResponse.CODE_SUCCESS);
 			if (isFailed != 0 && requestIndexAtOpen == REQUEST_INDEX)
 			{
 				// When the dialog fails, each listed friend who is not yet in Wins gets a Wins
@@ -524,7 +524,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		{
 		case HttpResponseType.Success:
 		{
-			profileResponse.Code = 10;
+			profileResponse.Code = BaseResponse.CODE_SUCCESS;
 			VKPesonResponce vKPesonResponce = new VKPesonResponce();
 			vKPesonResponce.ReadFromJson(new JSON(httpResponse.www.text));
 			profileResponse.Profile = vKPesonResponce.response[0];
@@ -532,10 +532,10 @@ public class VKMobileAdapter : BaseSocialAdapter
 			break;
 		}
 		case HttpResponseType.Timeout:
-			profileResponse.Code = -12;
+			profileResponse.Code = BaseResponse.CODE_TIMEOUT;
 			break;
 		case HttpResponseType.Error:
-			profileResponse.Code = -11;
+			profileResponse.Code = BaseResponse.CODE_HTTP_ERROR;
 			profileResponse.Text = httpResponse.www.error;
 			break;
 		}
@@ -554,7 +554,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		LoginResponse loginResponse = new LoginResponse();
 		if (string.IsNullOrEmpty(webViewString))
 		{
-			loginResponse.Code = -13;
+			loginResponse.Code = LoginResponse.CODE_CANCEL;
 			loginResponse.Text = "Cancel";
 			callback(loginResponse);
 			return;
@@ -596,7 +596,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		LoginResponse loginResponse = new LoginResponse();
 		switch (profileResponse.Code)
 		{
-		case 10:
+		case BaseResponse.CODE_SUCCESS:
 		{
 			BaseAuthData baseAuthData = new BaseAuthData();
 			baseAuthData.access_token = _accessToken;
@@ -611,10 +611,10 @@ public class VKMobileAdapter : BaseSocialAdapter
 			_userProfile = profileResponse.Profile;
 			break;
 		}
-		case -11:
+		case BaseResponse.CODE_HTTP_ERROR:
 			loginResponse.Code = profileResponse.Code;
 			break;
-		case -12:
+		case BaseResponse.CODE_TIMEOUT:
 			loginResponse.Code = profileResponse.Code;
 			loginResponse.Text = "Timeout";
 			break;
@@ -640,18 +640,18 @@ public class VKMobileAdapter : BaseSocialAdapter
 				vKPesonResponce.ReadFromJson(new JSON(httpResponse.www.text));
 				if (vKPesonResponce.response[0].uid.ToString() == id)
 				{
-					baseResponse.Code = 10;
+					baseResponse.Code = BaseResponse.CODE_SUCCESS;
 					baseResponse.Text = httpResponse.www.text;
 					_userProfile = vKPesonResponce.response[0];
 				}
 				break;
 			}
 			case HttpResponseType.Timeout:
-				baseResponse.Code = -12;
+				baseResponse.Code = BaseResponse.CODE_TIMEOUT;
 				baseResponse.Text = "Timeout";
 				break;
 			case HttpResponseType.Error:
-				baseResponse.Code = -11;
+				baseResponse.Code = BaseResponse.CODE_HTTP_ERROR;
 				baseResponse.Text = httpResponse.www.text;
 				break;
 			}
@@ -687,12 +687,12 @@ public class VKMobileAdapter : BaseSocialAdapter
 		switch (httpResponse.Type)
 		{
 		case HttpResponseType.Timeout:
-			friendsListResponse.Code = -12;
+			friendsListResponse.Code = BaseResponse.CODE_TIMEOUT;
 			friendsListResponse.Text = "Timeout";
 			callback(friendsListResponse);
 			return;
 		case HttpResponseType.Error:
-			friendsListResponse.Code = -11;
+			friendsListResponse.Code = BaseResponse.CODE_HTTP_ERROR;
 			friendsListResponse.Text = httpResponse.www.text;
 			callback(friendsListResponse);
 			return;
@@ -708,7 +708,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		// An empty id list is still reported as success (10), with an empty FriendsList.
 		if (vKIdsResponce.response.Length == 0)
 		{
-			friendsListResponse.Code = 10;
+			friendsListResponse.Code = BaseResponse.CODE_SUCCESS;
 			friendsListResponse.Text = "no friends";
 			VKPesonResponce body = new VKPesonResponce();
 			body.ReadFromJson(jSON);
@@ -748,7 +748,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		{
 		case HttpResponseType.Success:
 		{
-			friendsListResponse.Code = 10;
+			friendsListResponse.Code = BaseResponse.CODE_SUCCESS;
 			friendsListResponse.Text = httpResponse.www.text;
 			VKPesonResponce vKPesonResponce = new VKPesonResponce();
 			vKPesonResponce.ReadFromJson(new JSON(httpResponse.www.text));
@@ -761,11 +761,11 @@ public class VKMobileAdapter : BaseSocialAdapter
 			break;
 		}
 		case HttpResponseType.Error:
-			friendsListResponse.Code = -11;
+			friendsListResponse.Code = BaseResponse.CODE_HTTP_ERROR;
 			friendsListResponse.Text = httpResponse.www.text;
 			break;
 		case HttpResponseType.Timeout:
-			friendsListResponse.Code = -12;
+			friendsListResponse.Code = BaseResponse.CODE_TIMEOUT;
 			friendsListResponse.Text = "Timeout";
 			break;
 		}
@@ -879,12 +879,12 @@ public class VKMobileAdapter : BaseSocialAdapter
 			break;
 		}
 		case HttpResponseType.Error:
-			baseResponse.Code = -11;
+			baseResponse.Code = BaseResponse.CODE_HTTP_ERROR;
 			baseResponse.Text = httpResponse.www.error;
 			callback(baseResponse);
 			break;
 		case HttpResponseType.Timeout:
-			baseResponse.Code = -12;
+			baseResponse.Code = BaseResponse.CODE_TIMEOUT;
 			callback(baseResponse);
 			break;
 		default:
@@ -899,7 +899,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		switch (httpResponse.Type)
 		{
 		case HttpResponseType.Timeout:
-			baseResponse.Code = -12;
+			baseResponse.Code = BaseResponse.CODE_TIMEOUT;
 			baseResponse.Text = "Timeout";
 			break;
 		case HttpResponseType.Success:
@@ -926,7 +926,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 			return;
 		}
 		case HttpResponseType.Error:
-			baseResponse.Code = -11;
+			baseResponse.Code = BaseResponse.CODE_HTTP_ERROR;
 			baseResponse.Text = httpResponse.www.error;
 			break;
 		}
@@ -941,7 +941,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 		switch (httpResponse.Type)
 		{
 		case HttpResponseType.Timeout:
-			baseResponse.Code = -12;
+			baseResponse.Code = BaseResponse.CODE_TIMEOUT;
 			baseResponse.Text = "Timeout";
 			break;
 		case HttpResponseType.Success:
@@ -949,7 +949,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 			// with the raw text. Otherwise, Text carries the id of the first saved photo.
 			if (!httpResponse.www.text.ToLower().Contains("error"))
 			{
-				baseResponse.Code = 10;
+				baseResponse.Code = BaseResponse.CODE_SUCCESS;
 				VKPhotoRoot vKPhotoRoot = new VKPhotoRoot();
 				vKPhotoRoot.ReadFromJson(new JSON(httpResponse.www.text));
 				Debug.Log(httpResponse.www.text);
@@ -962,7 +962,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 			}
 			break;
 		case HttpResponseType.Error:
-			baseResponse.Code = -11;
+			baseResponse.Code = BaseResponse.CODE_HTTP_ERROR;
 			baseResponse.Text = httpResponse.www.error;
 			break;
 		}

@@ -17,7 +17,7 @@ public class VerticalLineFromCenterDamagePattern : LineFromCenterDamagePattern
 
         // Distances 0 to 8 are checked; nodes 9 or more away in J from the centre are never
         // damaged.
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < Constants.FIELD_SIZE; i++)
         {
             List<DestroyNode> localNodes = new List<DestroyNode>();
 

@@ -42,8 +42,8 @@ namespace StandaloneEditor
 
             // Starts at the highest allowed values, the last level of the last season, with
             // paywall on.
-            _season.text = 53.ToString();
-            _level.text = 20.ToString();
+            _season.text = Constants.MAX_SEASON_COUNT.ToString();
+            _level.text = Constants.MAX_LEVEL_IN_SEASON.ToString();
             _paywallToggle.Switch(true);
         }
 
@@ -56,7 +56,7 @@ namespace StandaloneEditor
 
             // Accepted range is 1 to 53. Writing the text back raises the change event again, but
             // the clamped value is stable, so it stops after one extra call.
-            value = Mathf.Clamp(value, 1, 53);
+            value = Mathf.Clamp(value, 1, Constants.MAX_SEASON_COUNT);
 
             _season.text = value.ToString();
         }
@@ -68,12 +68,12 @@ namespace StandaloneEditor
 
             var value = int.Parse(str);
 
-            value = Mathf.Clamp(value, 1, 20);
+            value = Mathf.Clamp(value, 1, Constants.MAX_LEVEL_IN_SEASON);
 
             _level.text = value.ToString();
 
             // The paywall option only shows for level 20, the highest level.
-            _paywallToggleGroup.SetActive(value == 20);
+            _paywallToggleGroup.SetActive(value == Constants.MAX_LEVEL_IN_SEASON);
         }
 
         private void OpenLevelButtonClick()

@@ -258,7 +258,7 @@ namespace Tree
 					var data = UserDataHolder.GetOpenedLevel();
 					// Levels left, counting 20 per season up to season 52. For example, season 52,
 					// level 15 gives 1*20-15 = 5.
-					amount = (53 - data.OpenedSeason) * 20 - data.OpenedLevel;
+					amount = (Constants.MAX_SEASON_COUNT - data.OpenedSeason) * Constants.MAX_LEVEL_IN_SEASON - data.OpenedLevel;
 					break;
 				default:
 					Debug.LogException(new Exception("TreeQuest.GenerateNew.CheckIfAnyLeft: \"" + type + "\" is not implemented"));

@@ -193,7 +193,7 @@ namespace Tree
 
         private void OnPostFinished (BaseResponse response) {
             // Only code 10 counts as success. A code of 0 shows as failure but is not logged.
-            bool isSuccess = response.Code == 10;
+            bool isSuccess = response.Code == BaseResponse.CODE_SUCCESS;
 
             EventPublisher.Publish(new TreePostFinishedEvent(isSuccess, _postWallData));
 

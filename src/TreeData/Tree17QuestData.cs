@@ -108,7 +108,7 @@ namespace TreeData
 						OpenedLevelData position = UserDataHolder.GetOpenedLevel();
 						// Levels left assuming 20 per season up to 53. Example: season 50, level 5
 						// gives 3*20-5 = 55.
-						actualTask = (53 - position.OpenedSeason) * 20 - position.OpenedLevel;
+						actualTask = (Constants.MAX_SEASON_COUNT - position.OpenedSeason) * Constants.MAX_LEVEL_IN_SEASON - position.OpenedLevel;
 						break;
 					
 					default:

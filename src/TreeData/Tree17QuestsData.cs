@@ -262,7 +262,7 @@ namespace TreeData
 				TimerQuestData = null;
 
 			var indecesToReset = new List<int>();
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < MaxQuestsCount; i++)
 			{
 				foreach (var cond in QuestsData[i].Conditions)
 				{

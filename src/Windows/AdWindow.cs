@@ -22,7 +22,7 @@ namespace Windows
         public override void Initialize(BaseWindowParams @params)
         {
             base.Initialize(@params);
-            MessageText.SetText(LangElement.AdWindow_Text, 10);
+            MessageText.SetText(LangElement.AdWindow_Text, Constants.AD_REWARD);
             _analyticsController.SendPaidAdScreenViewEvent();
         }
 

@@ -154,7 +154,7 @@ namespace Windows
         {
             // Code 10 is the only result handled as success; any other code shows the Fail state
             // with a retry.
-            if (loginResponse.Code == 10)
+            if (loginResponse.Code == BaseResponse.CODE_SUCCESS)
             {
                 SwitchToState(State.Success);
                 if (loginResponse.RewardToken)

@@ -54,7 +54,7 @@ namespace Windows
 
                 // Reports how many lives are being restored, counted up to 5; for example, 2
                 // current lives reports 3.
-                _analytics.SendRestoreAttemptsEvent(_params.CallReason,5-UserDataHolder.GetLives());
+                _analytics.SendRestoreAttemptsEvent(_params.CallReason,Constants.MAX_LIVES-UserDataHolder.GetLives());
                 
                 // The shown code uses packagePurchased without a null check, unlike
                 // BuyBonusWindow.

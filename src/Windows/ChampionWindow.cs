@@ -68,7 +68,7 @@ namespace Windows
             {
                 // Splits the flat index into 20 levels per season; for example, 45 becomes season
                 // 2, level 5.
-                _gameParams = new GameParams(_params.Lvl / 20, _params.Lvl % 20, LevelType.Normal,LevelStartCallType.FromMap);
+                _gameParams = new GameParams(_params.Lvl / Constants.MAX_LEVEL_IN_SEASON, _params.Lvl % Constants.MAX_LEVEL_IN_SEASON, LevelType.Normal,LevelStartCallType.FromMap);
             }
             else
             {
@@ -170,7 +170,7 @@ namespace Windows
             
             // Displayed level number counts from 1; for example, season 2, level 5 is shown as 45
             // + 1 = 46.
-            int lvl = _gameParams.Season * 20 + _gameParams.Level + 1;
+            int lvl = _gameParams.Season * Constants.MAX_LEVEL_IN_SEASON + _gameParams.Level + 1;
             int score = UserDataHolder.GetScoreForLevel(_gameParams.Season,_gameParams.Level);
             string message = LanguageController.GetText(LangElement.Post_Champion_Text);
             string picture = PostWallPictures.GetLevelChampionPicture(_socialController.GetCurrentType());

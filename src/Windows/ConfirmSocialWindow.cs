@@ -64,7 +64,7 @@ namespace Windows
         {
             // Only response code 10 counts as success; any other code ends the indication as
             // failed. The window closes in both cases.
-            bool flagIsSuccess = loginResponse.Code == 10;
+            bool flagIsSuccess = loginResponse.Code == BaseResponse.CODE_SUCCESS;
             FinishIndication(flagIsSuccess);
 			_windowsController.CloseWindow(WindowType.ConfirmSocial);
         }

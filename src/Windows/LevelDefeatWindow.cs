@@ -63,7 +63,7 @@ namespace Windows
 		{
 			// There are 20 levels per season and the display is one-based: season 1, level 4 gives
 			// 25. Paywall levels show no number.
-			var order = _gameParams.Season * 20 + _gameParams.Level + 1;
+			var order = _gameParams.Season * Constants.MAX_LEVEL_IN_SEASON + _gameParams.Level + 1;
 			var number = _gameParams.LevelType == LevelType.PayWall ? string.Empty : order.ToString();
 			WindowTitle.SetText(string.Format(LanguageController.GetText(LangElement.LevelDefeatWindow_Title), number));
 

@@ -86,7 +86,7 @@ namespace Windows
         {
             var langText = LanguageController.GetText(LangElement.LevelStartWindow_Title);
             // Same as the defeat title: season*20+level, shown one-based.
-            var indexData = _params.Season * 20 + _params.Level;
+            var indexData = _params.Season * Constants.MAX_LEVEL_IN_SEASON + _params.Level;
 
             WindowTitle.SetText(string.Format(langText, indexData + 1));
 

@@ -103,7 +103,7 @@ namespace Windows
 			string text = LanguageController.GetText(LangElement.LevelWinWindow_Title);
 			// Twenty levels per season, shown one-based: season 2, level 4 gives 2 * 20 + 4 + 1 =
 			// 45.
-			int levelNumber = _gameParams.Season * 20 + _gameParams.Level + 1;
+			int levelNumber = _gameParams.Season * Constants.MAX_LEVEL_IN_SEASON + _gameParams.Level + 1;
 			// Only Normal levels get a number in the title; other types format the title with an
 			// empty string.
 			string levelNumberStr = _gameParams.LevelType == LevelType.Normal ? levelNumber.ToString() : string.Empty;
@@ -224,7 +224,7 @@ namespace Windows
 		{
 			// Frees unused assets before the social SDK takes over the screen.
 			Resources.UnloadUnusedAssets();
-			int levelNumber = _gameParams.Season * 20 + _gameParams.Level + 1;
+			int levelNumber = _gameParams.Season * Constants.MAX_LEVEL_IN_SEASON + _gameParams.Level + 1;
 			string message = LanguageController.GetText(LangElement.Post_LevelWin_Text);
 			string picture = PostWallPictures.GetLevelCompleteCommonPicture(_socialController.GetCurrentType());
 			// The base post uses the Russian title; Facebook gets the English title and message
@@ -255,7 +255,7 @@ namespace Windows
 		{
 			// Code 10 is the only response treated as success; any other code still continues to
 			// the next screen.
-			bool isSuccess = response.Code == 10;
+			bool isSuccess = response.Code == BaseResponse.CODE_SUCCESS;
 			// Focus is handed back before Handle closes this window.
 			HandleFocus(true, isSuccess);
 			Handle();

@@ -125,7 +125,7 @@ namespace Windows
                     {
                         // Code 10 counts as success. The indicator, the event and the payment all
                         // use this same result.
-                        var result = a.Code == 10;
+                        var result = a.Code == BaseResponse.CODE_SUCCESS;
                         _postIndication.ReportOperationEnd(result);
 
                         EventPublisher.Publish(new PostcardFinishedEvent(result, data));

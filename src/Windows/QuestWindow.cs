@@ -65,9 +65,9 @@ namespace Windows
 
         private void UpdateWindow()
         {
-            // The shown amount must match the 500 coins granted in GetRewardButtonClick; change
-            // both together.
-            Reward.SetText(500.ToString());
+            // The shown amount is the same VIRAL_QUEST_COINS constant that GetRewardButtonClick
+            // grants.
+            Reward.SetText(Constants.VIRAL_QUEST_COINS.ToString());
             // Task3 is hidden on every redraw, so a prefab that re-enables it is overridden.
             transform.Find("Layout/TasksGroup/Task3").gameObject.SetActive(false);
             var viralQuests = ViralController.CheckViralQuest();
@@ -120,7 +120,7 @@ namespace Windows
                 UserDataHolder.OnQuestRewardCompleted();
                 ViralController.ReportQuestRewardToken();
                 _windowsController.CloseWindow(WindowType.Quest);
-                _rewardsController.AddRewardToQueue(RewardType.Coins, 500);
+                _rewardsController.AddRewardToQueue(RewardType.Coins, Constants.VIRAL_QUEST_COINS);
                 return;
             }
             _windowsController.CloseWindow(WindowType.Quest);

@@ -103,7 +103,7 @@ namespace Windows
         {
             // Only code 10 counts as success; any other code ends the indicator as failed and
             // opens no link.
-            var result = loginResponse.Code == 10;
+            var result = loginResponse.Code == BaseResponse.CODE_SUCCESS;
             FinishIndication(result);
             UpdateWindow();
             if (!result)

@@ -150,7 +150,7 @@ namespace Windows
         private void OnSocialLoginFinished(LoginResponse loginResponse)
         {
             // Only code 10 counts as success; on failure the membership check does not run again.
-            var result = loginResponse.Code == 10;
+            var result = loginResponse.Code == BaseResponse.CODE_SUCCESS;
             FinishIndication(result);
             if (!result)
             {
