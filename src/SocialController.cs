@@ -1000,9 +1000,9 @@ public class SocialController : IInitializable, ISocialController
             if (this.WasLoginedBefore())
             {
                 PostRequestData requestData = new PostRequestData();
-                // The sender id here comes from _userProfile, which is set only after invitable
-                // friends load and is cleared by Logout.
-                requestData.Id = this._userProfile.Uid;
+                // The server is addressed with the saved UserId, which is there before the login
+                // chain loads the user profile.
+                requestData.Id = this._socialData.UserId;
                 requestData.type = this._socialData.Type;
                 requestData.requestType = type;
                 requestData.Friends = data;

@@ -83,7 +83,7 @@ public class TreeMapQuestsButtonUpdater : MonoBehaviour
 	{
 		while ((_timer != null) && (_timerTMC != null))
 		{
-			if ((_timed != null) && _timer.activeSelf)
+			if (_timed != null)
 			{
 				// The end time is compared with UTC time.
 				_span = _targetDate - DateTime.UtcNow;

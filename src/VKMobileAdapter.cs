@@ -309,7 +309,7 @@ public class VKMobileAdapter : BaseSocialAdapter
 			}
 		};
 		REQUEST_INDEX += num;
-		string url = PrepareRequest("https://oauth.vk.com/authorize?", request, false);
+		string url = PrepareRequest("https://oauth.vk.com/authorize", request, false);
 		BaseResponse response = new BaseResponse();
 		// requestIndexAtOpen captures REQUEST_INDEX so the callback can check that no other call
 		// changed the index while the web view was open.
@@ -387,13 +387,14 @@ public class VKMobileAdapter : BaseSocialAdapter
 	}
 
 	/// <summary>
-	/// Sends the help request to friends[0] only. An empty list returns without invoking
-	/// onRequestWindowClosed.
+	/// Sends the help request to friends[0] only. An empty list ends the chain and reports
+	/// requestOnce to onRequestWindowClosed.
 	/// </summary>
 	private void HelpRequestQuery(List<SocialProfile> friends, Action<bool> onRequestWindowClosed, bool requestOnce = false)
 	{
 		if (friends.Count <= 0)
 		{
+			onRequestWindowClosed(requestOnce);
 			return;
 		}
 		Dictionary<string, string> request = new Dictionary<string, string>

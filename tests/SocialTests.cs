@@ -185,6 +185,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void VkHelpRequestAsksEachFriendInTurnAndReportsTheEnd()
+        {
+            Assert.Equal(10, Login().Code);
+            object asked = null;
+
+            Zenject.SceneCompositionRoot.GlobalContainer.Resolve<IIntegrationController>().GetVkModileAdapter().StartRequestHelpQuery(once => asked = once);
+
+            Assert.Equal(true, Wait(() => asked));
+        }
+
+        [Fact]
         public void SessionLostByTheServerIsSignedInAgainAndTheAcceptReplayed()
         {
             Assert.Equal(10, Login().Code);

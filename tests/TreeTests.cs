@@ -246,6 +246,25 @@ namespace Game.Tests
             Engine.RunFor(2);
             Assert.True(Data.LoadTimed().StartTime > DateTime.UtcNow.AddMinutes(-1));
         }
+
+        [Fact]
+        public void TheMapQuestsButtonCountsDownTheTimedQuestOnItsHiddenTimer()
+        {
+            Boot();
+            Data.ReportQuestsStarted();
+            var button = new GameObject("TreeQuestsButton");
+            button.SetActive(false);
+            var updater = button.AddComponent<TreeMapQuestsButtonUpdater>();
+            Engine.FillBlanks(updater);
+            SceneCompositionRoot.GlobalContainer.Inject(updater);
+            var timer = (GameObject) typeof(TreeMapQuestsButtonUpdater).GetField("_timer", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(updater);
+            timer.SetActive(false);
+
+            button.SetActive(true);
+            Engine.RunFor(2);
+
+            Assert.True(timer.activeSelf);
+        }
     }
 
     /// <summary>

@@ -316,6 +316,7 @@ namespace Game.Tests
             Click("VKNodeItem.ButtonClick");
             Until(() => invited != null);
             Assert.Equal(true, invited);
+            Assert.Contains(WebViewObject.StubLoadedUrls, url => url.StartsWith("https://oauth.vk.com/authorize?appId="));
         }
 
         [Fact]

@@ -92,8 +92,8 @@ namespace Windows
 			}
 
 			_windowsController.CloseWindow(WindowType.LevelDefeat, true);
-			// A defeat reached from the game restarts as FromRestart; any other reason restarts as
-			// FromDefeat.
+			// A defeat reached by exiting restarts as RestartAfterExit; any other reason restarts as
+			// RestartAfterLose.
 			var startType = _params.CallReason == LevelDefeatCallReason.FromExit
 				? LevelStartCallType.RestartAfterExit
 				: LevelStartCallType.RestartAfterLose;
